@@ -1,0 +1,10 @@
+using UnityEngine;
+
+internal class ChallengeTrackerIntEvent : ChallengeTracker
+{
+	public override void OnProgress(int progress)
+	{
+		// The event's value is added directly as progress.
+		this.SimpleProgress(progress);
+	}
+}

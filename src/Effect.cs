@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Placeholder result type; carries no data.
+/// </summary>
+public class Effect
+{
+}

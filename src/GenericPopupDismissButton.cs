@@ -1,0 +1,6 @@
+internal class GenericPopupDismissButton : GPBehavior {
+   public GenericPopupDismissButton() {}
+   private void OnClick() {
+      GenericPopup.Dismiss();
+   }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+class KingdomSupercourtsButton : GPBehavior
+{
+	void OnClick()
+	{
+		ViewManager.Push( typeof(SupercourtsView), false, null, null );
+	}
+}

@@ -1,0 +1,15 @@
+#region Using Statements
+using UnityEngine;
+
+using GameSparksPartial;
+using Tool.TransformDebug;
+#endregion
+
+public class LeaderboardsItemButton : GPBehavior
+{
+	public int playerId;
+	
+	void OnClick()
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+class MainView : View
+{
+  public static string[] view =
+  {
+    "Asphalt Background Element",
+    "Main Element",
+    "Menu",
+  };	
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class RuntimeServices : GPBehavior
+{
+    public GameObject googleAnalytics;
+
+    private void Awake()
+    {
+        Object.DontDestroyOnLoad(googleAnalytics);
+    }
+}

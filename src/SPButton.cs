@@ -1,0 +1,7 @@
+using UnityEngine;
+
+class SPButton : GPBehavior {
+    public void OnClick() {
+        GameMode.TransitionToSP();
+    }
+}

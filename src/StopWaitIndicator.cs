@@ -1,0 +1,9 @@
+using UnityEngine;
+
+class StopWaitIndicator : GPBehavior
+{
+	void OnDestroy()
+	{
+		WaitIndicator.Off();
+	}
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// Empty marker type.
+/// </summary>
+public class Target : GPBehavior {
+}
