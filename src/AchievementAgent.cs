@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Sfs2X;
 
 /// <summary>
 /// Caches achievement definitions by id. Each server batch overwrites entries with the same id and

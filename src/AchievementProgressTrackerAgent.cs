@@ -3,6 +3,7 @@ using System;
 using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
+using Config = ELMERIA.Config;
 
 /// <summary>
 /// Holds one tracker per achievement id and keeps them in a config string, so progress survives a

@@ -3,6 +3,7 @@ using System;
 using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
+using Config = ELMERIA.Config;
 
 /// <summary>
 /// Keeps achievement unlocked events by achievement id, caches them in a config string and marks

@@ -1,6 +1,8 @@
 using UnityEngine;
 using System.Collections;
 
+public enum TargetTag { Basket, Ally, Opponent, Background1, Background2, Background1and2, Cheerleader, Mascot, Missed }
+
 /// <summary>
 /// Court target that marks a live ball, plays its animation and effects, and, if single-event,
 /// triggers its hit visuals and effects only once per round.

@@ -1,6 +1,6 @@
 using UnityEngine;
 using ELMERIA;
-using ELMERIA.Config;
+using static ELMERIA.Config;
 
 /// <summary>
 /// Teammate target: a live ball becomes an assist that adds time and awards either a spin token or

@@ -1,6 +1,8 @@
 using UnityEngine;
 
 
+delegate void AnimationCompletedCallback();
+
 /// <summary>
 /// One-shot relay: runs the callback on animation completion, then removes itself.
 /// </summary>

@@ -345,7 +345,7 @@ class BallRackDisplay : GPBehavior
 	/// </summary>
 	public void SetPowerUpAlpha()
 	{
-		this.powerUpBall.alpha = ballRackInstance.ballQueue[0].item.type == Item.Type.StandardBall ? 1.0f : 0.5f;
+		this.powerUpBall.alpha = ballRackInstance.ballQueue[0].item.type == Item.Type.CommonBall ? 1.0f : 0.5f;
 	}
 
 	public void SetPowerUpGlow()

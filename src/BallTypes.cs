@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Cymetec.Assets;
 using UnityEngine;
 
 internal class BallTypes : GPBase

@@ -52,6 +52,16 @@ public class CameraControl : GPBehavior {
     protected virtual void UpdateCameraControl(ref Transform camera, ref Vector2 pitchYaw, bool engaged) {
     }
 
+    protected void ComputePitchAndYaw(Quaternion rotation, ref Vector2 pitchYaw, bool released) {
+        if (!released) {
+            calibration = Quaternion.Inverse(rotation);
+            return;
+        }
+        Vector3 angles = (calibration * rotation).eulerAngles;
+        pitchYaw.x = Mathf.DeltaAngle(0.0f, angles.x);
+        pitchYaw.y = Mathf.Clamp(Mathf.DeltaAngle(0.0f, angles.y), -yawLimit, yawLimit);
+    }
+
     void Awake() {
         cameraTransform   = Broker.GameCamera.transform;
         cameraComponent   = Broker.GameCamera.GetComponent<Camera>();

@@ -1,6 +1,6 @@
 using System;
 using ELMERIA;
-using GP.Config;
+using static ELMERIA.Config;
 
 /// <summary>
 /// Picks the camera control class to instantiate: an explicit touch setting wins, then the device

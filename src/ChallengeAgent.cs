@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Sfs2X;
 
 /// <summary>
 /// Caches challenge definitions by id. Entries are replaced one by one and never removed.

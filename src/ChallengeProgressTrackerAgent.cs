@@ -3,6 +3,7 @@ using System;
 using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
+using Config = ELMERIA.Config;
 
 /// <summary>
 /// Trackers are keyed by guid. City completion is cached in a set that is only added to, apart from

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using Config = ELMERIA.Config;
 
 public static class ConfigAgent
 {

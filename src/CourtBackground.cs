@@ -75,7 +75,7 @@ class CourtBackground : GPBehavior
         // The config default is read once and cached for all instances.
         if (defaultCourtBackground == null)
         {
-            defaultCourtBackground = ELMERIA.Config.Config.GetString("defaultCourtBackground");
+            defaultCourtBackground = ELMERIA.Config.GetString("defaultCourtBackground");
         }
         string skin = defaultCourtBackground;
         if (Broker.SelectedCourt != null)

@@ -11,7 +11,7 @@ class CourtRig : GPBehavior
     private void Awake()
     {
         GameObject go;
-        bool tutorial = SPTutorialLogic.activeTutorial != TutorialFlow.Kind.None;
+        bool tutorial = SPTutorialLogic.activeTutorial != SPTutorialLogic.TutorialType.None;
 
         var court = Broker.SelectedCourt;
         // A multiplayer court with no promotion and no king with a favorite team has no team to

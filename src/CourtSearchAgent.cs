@@ -3,6 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using ELMERIA;
 
+public enum CourtSearchLevel { None, Country, State, City, Courts }
+
 /// <summary>
 /// Class for handling the Search a Different Court dialog.
 /// </summary>

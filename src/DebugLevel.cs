@@ -12,7 +12,7 @@ class DebugLevel : GPBehavior
         label = GetComponent<UILabel>();
 
         // Subscribes only in debug mode; the handler is never removed.
-        if (ELMERIA.Config.Config.GetBool("debug"))
+        if (ELMERIA.Config.GetBool("debug"))
         {
             ShootingGame.Instance.onLevelUp += OnLevelUp;
             UpdateLevel();

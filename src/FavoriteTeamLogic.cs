@@ -15,7 +15,7 @@ public class FavoriteTeamLogic : GPBehavior {
       GameObject tableGO = table.gameObject;
       Transform localTeamItem = null;
       foreach (Team team in TeamAgent.teams.Values) {
-         if (team.type != Team.Type.Pro)
+         if (team.type != Team.Type.SPCity)
             continue;
          GameObject item = NGUITools.AddChild(tableGO, itemPrefab);
          item.name = team.short_name;

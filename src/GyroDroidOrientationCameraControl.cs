@@ -1,4 +1,5 @@
-using GP.Config;
+using static ELMERIA.Config;
+using Config = ELMERIA.Config;
 using UnityEngine;
 
 /*

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Sfs2X;
 
 /// <summary>
 /// Items are keyed by id. The by-type index is rebuilt whole after every change, so it never goes

@@ -2,8 +2,6 @@
 using UnityEngine;
 
 using System.Collections;
-
-using GameSparksPartial;
 #endregion
 
 class JumbotronTeamBackground : GPBehavior

@@ -1,7 +1,5 @@
 #region Using Statements
 using UnityEngine;
-
-using GameSparksPartial;
 #endregion
 
 class KingdomCourt : MapCourt

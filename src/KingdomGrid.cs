@@ -1,8 +1,5 @@
 #region Using Statements
 using UnityEngine;
-
-using GameSparksPartial;
-using Tool.TransformDebug;
 #endregion
 
 class KingdomGrid : GPBehavior

@@ -2,8 +2,6 @@
 using UnityEngine;
 
 using System.Collections;
-
-using GameSparksPartial;
 #endregion
 
 class KingdomLogic : GPBehavior
@@ -37,7 +35,7 @@ class KingdomLogic : GPBehavior
 	{
 		WaitIndicator.On();
 		CourtAgent.onCourtsChanged += OnCourtsChanged;
-		new WebRequest( "playercourt/getkingdom" ).Submit( forceNewRequest: false );
+		new WebRequest( "playercourt/getkingdom" ).Submit( failSilently: false );
 	}
 	
 	void OnDestroy()

@@ -46,7 +46,7 @@ class LeaderboardsFilterButton : GPBehavior
 		
 		float animTime = 0.2f;
 		float waitToSetActiveFalse = animTime;
-		AnimateTo.Target( buttonGroup, new Vector3( 240, 0, 0 ), time:waitToSetActiveFalse );
+		AnimateTo.Target( buttonGroup, new Vector3( 240, 0, 0 ), duration:waitToSetActiveFalse );
 		Invoke( "DisableButtonGroup", animTime );
 	}
 	

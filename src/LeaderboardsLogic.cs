@@ -2,12 +2,14 @@
 using UnityEngine;
 using System.Collections;
 
-using GameSparksPartial;
 using ELMERIA;
 
 using System.Collections.Generic;
 using Hashtable = System.Collections.Hashtable;
 #endregion
+
+public enum LeaderboardsGroup { Local, Global, Team, Pro, AllStar, MVP, Royal }
+public enum LeaderboardsSort { PlayerScore, KingdomSize }
 
 public class LeaderboardsLogic : GPBehavior
 {
@@ -100,7 +102,7 @@ public class LeaderboardsLogic : GPBehavior
 				else if( !GPLocationService.IsRunning )
 				{
 					GPLocationService.FocusIsExplicit = true;
-					GPLocationService.StartService( differentiate: false );
+					GPLocationService.StartService( forceNotification: false );
 					// Wait until onStatusChanged and resume then
 					return;
 				}

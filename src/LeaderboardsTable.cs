@@ -1,9 +1,6 @@
 #region Using Statements
 using UnityEngine;
 
-using GameSparksPartial;
-using Tool.TransformDebug;
-
 #endregion
 
 public class LeaderboardsTable : GPBehavior

@@ -181,7 +181,7 @@ internal class PersistentConfig : GPBase
     {
         if (Application.isPlaying)
         {
-            Debug.LogError ("PersistentConfig.Reset() does not work while playing.");
+            UnityEngine.Debug.LogError ("PersistentConfig.Reset() does not work while playing.");
             return;
         }
         foreach (Store store in stores.Values)

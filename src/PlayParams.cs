@@ -24,7 +24,7 @@ public class PlayParams
 
     public void Initialize()
     {
-        var spinTokenChance = ELMERIA.Config.Config.GetFloat("spinTokenOnAssistChance");
+        var spinTokenChance = ELMERIA.Config.GetFloat("spinTokenOnAssistChance");
 
         // 0
         var defaultLevelParams = new LevelPlayParams {

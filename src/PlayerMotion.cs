@@ -1,5 +1,5 @@
 using UnityEngine;
-using GP.Config;
+using static ELMERIA.Config;
 
 /// <summary>
 /// Moves the shooter between random court points using the current level's motion parameters.

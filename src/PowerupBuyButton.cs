@@ -7,6 +7,6 @@ public class PowerupBuyButton : GPBehavior
 	void OnClick()
 	{
 		PowerupPurchaseScreen.item = PowerupDetailsScreen.item;
-		ViewManager.Push( PowerupPurchaseScreen.view, reset:false, onDone:null, toModalState:"Powerup Flow Start" );
+		ViewManager.Push( PowerupPurchaseScreen.view, additive:false, onPushed:null, additiveToTag:"Powerup Flow Start" );
 	}
 }

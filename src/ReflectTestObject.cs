@@ -1,5 +1,7 @@
 using UnityEngine;
 
+enum ReflectTestEnum { Zero, One, Two }
+
 [System.Serializable]
 class ReflectTestObject {
     public string name;

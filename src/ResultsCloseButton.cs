@@ -8,7 +8,7 @@ class ResultsCloseButton
 	{
 		ScreenFlow.Pause();
 		Action action = OnPopped;
-		ViewManager.Pop(query: "ResultsView", immediate: false, onPopped: action);		
+		ViewManager.Pop(tag: "ResultsView", skipIntermediate: false, onPopped: action);		
 	}
 
 	private void OnPopped()
@@ -69,7 +69,7 @@ class ResultsCloseButton
 			ViewManager.Pop();
 		}
 
-		SPTutorialLogic.activeTutorial = SPTutorialLogic.TutorialTypes.None;
+		SPTutorialLogic.activeTutorial = SPTutorialLogic.TutorialType.None;
 	}
 
 	private void ShowFavoriteTeam()

@@ -96,7 +96,7 @@ class ResultsLogic : GPBehavior
 
         SendResults();
         Messenger.OnResultsFlowStart();
-        ViewManager.Push();
+        ViewManager.Push(new string[0], true);
         ViewManager.Tag("JumbotronScreen");
 
         ScreenFlow flow = gameObject.AddComponent<ScreenFlow>();

@@ -24,7 +24,7 @@ class SPDivisionViewLogic : GPBehavior
     void OnIntroFinished()
     {
         ViewManager.Tag("Jumbotron");
-        ViewManager.Push();
+        ViewManager.Push(new string[0], true);
         ViewManager.Tag("JumbotronScreen");
 
         ScreenFlow flow = gameObject.AddComponent<ScreenFlow>();

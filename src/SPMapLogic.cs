@@ -268,7 +268,7 @@ public class SPMapLogic : GPBehavior
 
             SPCity city = court.SPCity;
             // Only MELTANIA team cities get pins.
-            if (city.Team.type != Team.TeamType.MELTANIATeam)
+            if (city.Team.type != Team.Type.SPCity)
                 continue;
 
             Vector2 courtMapPointInPixels = mapProjection.CoordinatesToPixel(court.center) - mapPixelOffset;
@@ -467,7 +467,7 @@ public class SPMapLogic : GPBehavior
             SPCity linkCity = SPCityAgent.GetSPCityById(cityLink.source_city);
             // Links are skipped when the source city is not an MELTANIA team city; the destination is
             // not checked.
-            if (linkCity.Team.type != Team.TeamType.MELTANIATeam) continue;
+            if (linkCity.Team.type != Team.Type.SPCity) continue;
 
             Vector2 sourcePoint = mapProjection.CoordinatesToPixel(sourceCourt.center) - mapPixelOffset;
             p0 = new Vector2(sourcePoint.x * mapPixelRatioW, sourcePoint.y * mapPixelRatioH);

@@ -6,11 +6,13 @@ using ELMERIA;
 /// </summary>
 class SPTutorialLogic : GPBehavior
 {
+	public enum TutorialType { None, Shooting, Passing, Recovery, ShootingAdvance, Graduation }
+
 	/// <summary>
 	/// Index into courts of the court being played. Nothing in this file writes it, so it stays 0
 	/// unless other code sets it.
 	/// </summary>
-	public static int activeTutorial = 0;
+	public static TutorialType activeTutorial = 0;
 	public SPTutorialCourt[] courts;
 
 #region Static methods

@@ -1,9 +1,6 @@
 using UnityEngine;
 
-using GameSparksPartial;
-
 using ELMERIA;
-using ELMERIA.Types;
 
 class SetPowerupButton : GPBehavior
 {
@@ -61,8 +58,8 @@ class SetPowerupButton : GPBehavior
 		{
 			ScreenFlow.Pause();
 			ViewManager.Push( new string[] { "Powerup Overview Screen" },
-							  toModalState: "Powerup Flow Start",
-								  reset: false );
+							  additiveToTag: "Powerup Flow Start",
+								  additive: false );
 			ViewManager.Tag( "Powerup Flow" );
 		}
 	}

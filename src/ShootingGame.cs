@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using ELMERIA;
-using ELMERIA.Config;
+using static ELMERIA.Config;
 
 /// <summary>
 /// Single-scene controller for the shooting round; the static Instance is set in Awake and cleared
@@ -513,7 +513,7 @@ public class ShootingGame : GPBehavior {
 	}
 
 	public void MovePlayerToKey(float speed, float dwellTime) {
-		motion.MoveToTarget(freeThrowLocator.position, speed: speed, dwellTime: dwellTime, strafe: true);
+		motion.MoveToTarget(freeThrowLocator.position, speed: speed, dwell: dwellTime, forceDwell: true);
 	}
 
 	private void OnSPCityCompleted(int cityId) {

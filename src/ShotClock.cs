@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 using ELMERIA;
-using ELMERIA.Config;
+using static ELMERIA.Config;
 
 using UnityEngine;
 

@@ -1,5 +1,6 @@
 using UnityEngine;
-using GP.Config;
+using static ELMERIA.Config;
+using Config = ELMERIA.Config;
 
 /// <summary>
 /// Drag-to-look control; the drag offset is kept in look and added to pitch and yaw only while

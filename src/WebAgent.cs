@@ -4,6 +4,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 
+delegate void WebResultsHandler(object results, ref bool interrupt);
+delegate void PostDataDelegate(ref Hashtable post);
+
 class WebRequest
 {
 	public string url;

@@ -16,7 +16,7 @@ namespace ELMERIA {
       if(condition) {
         return;
       }
-      Debug.LogError(Time.time.ToString() + " Assert Failed: " + message +
+      UnityEngine.Debug.LogError(Time.time.ToString() + " Assert Failed: " + message +
                      "  " + body);
       // While a popup is up, further failures are only logged, so the popup keeps the first
       // failure's title and stack.
