@@ -170,6 +170,8 @@ namespace UnityEngine
 	public class WWW : IDisposable
 	{
 		static readonly HttpClient client = new HttpClient();
+		/// Requests still in flight.
+		internal static readonly List<Task> inFlight = new List<Task>();
 		readonly Task task;
 		byte[] body;
 		string failure;
@@ -201,6 +203,7 @@ namespace UnityEngine
 					body = new byte[0];
 				}
 			});
+			lock (inFlight) inFlight.Add(task);
 		}
 
 		public static WWW LoadFromCacheOrDownload(string url, int version)

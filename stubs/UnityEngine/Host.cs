@@ -21,10 +21,31 @@ namespace UnityEngine
 			for (int i = 0; i < 3; i++) Input.buttonsDown[i] = false;
 		}
 
+		/// Waits (real time, at most the given milliseconds) until every HTTP request made so far has its answer,
+		/// so that a run does not depend on how fast the network is.
+		public static void AwaitRequests(int milliseconds = 5000)
+		{
+			System.Threading.Tasks.Task[] pending;
+			lock (WWW.inFlight)
+			{
+				WWW.inFlight.RemoveAll(t => t.IsCompleted);
+				pending = WWW.inFlight.ToArray();
+			}
+			System.Threading.Tasks.Task.WaitAll(pending, milliseconds);
+		}
+
+		/// The player went to the background (or came back), or quits: sent to every object, as Unity does.
+		public static void Pause(bool paused) { foreach (GameObject go in Scene.All()) Scene.Send(go, "OnApplicationPause", paused, true); }
+		public static void Quit() { foreach (GameObject go in Scene.All()) Scene.Send(go, "OnApplicationQuit", null, false); }
+
 		/// Steps frames of dt seconds until the given real time has passed.
 		public static void Run(float seconds, float dt = 1f / 30f)
 		{
-			for (float t = 0f; t < seconds - 1e-4f; t += dt) Step(dt);
+			for (float t = 0f; t < seconds - 1e-4f; t += dt)
+			{
+				AwaitRequests();
+				Step(dt);
+			}
 		}
 
 		/// Loads a new scene: destroys every object (those kept by DontDestroyOnLoad too when everything is
