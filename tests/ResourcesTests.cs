@@ -8,8 +8,15 @@ using Config = ELMERIA.Config;
 
 /// The data shipped in Resources, read the way the game reads it: the config resource through ELMERIA.Config,
 /// the bundled server dictionaries through RemoteResourcesAgent, and stored options across a restart.
-public class ResourcesTests
+public class ResourcesTests : IDisposable
 {
+	/// Each test's own Application.persistentDataPath, removed after it.
+	string folder = Path.Combine(Path.GetTempPath(), "resources-tests-" + System.Guid.NewGuid().ToString("N"));
+
+	public ResourcesTests() { Directory.CreateDirectory(folder); }
+
+	public void Dispose() { Directory.Delete(folder, true); }
+
 	/// Starts like a new process over the given persistent folder: the config singleton and the loaded stores
 	/// are static and have no reset of their own, so both are cleared by reflection before the config loads.
 	static void LoadConfig(string persistentDataPath)
@@ -21,18 +28,10 @@ public class ResourcesTests
 		Config.Initialize();
 	}
 
-	static string NewFolder()
-	{
-		string path = Path.Combine(Path.GetTempPath(), "resources-tests-" + System.Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(path);
-		return path;
-	}
-
 	[Fact]
 	public void ConfigResourceDefinesTypedOptionsAndKeepsTheUserConfigLocked()
 	{
 		Host.Reset();
-		string folder = NewFolder();
 		File.WriteAllText(Path.Combine(folder, "userconfigkey.txt"), "");
 		File.WriteAllText(Path.Combine(folder, "userconfig.txt"), "debug = true\nappURL = example.org\n");
 		LoadConfig(folder);
@@ -58,7 +57,7 @@ public class ResourcesTests
 	public void BundledDictionariesFillTheAgentsWhileNothingIsCached()
 	{
 		Host.Reset();
-		LoadConfig(NewFolder());
+		LoadConfig(folder);
 		Host.Reachability = NetworkReachability.NotReachable;
 		new GameObject("Web").AddComponent<WebAgent>();
 		new GameObject("Agents").AddComponent<AgentAgent>();
@@ -99,7 +98,6 @@ public class ResourcesTests
 	public void StoredOptionsComeBackAfterARestartAndOthersKeepTheFileDefault()
 	{
 		Host.Reset();
-		string folder = NewFolder();
 		LoadConfig(folder);
 		Assert.False(Config.GetBool("spWelcomeShown"));
 		Config.GetBool("spWelcomeShown").Value = true;
