@@ -9,17 +9,21 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 
-public static class Player
+public static class PlayerStart
 {
-	/// Sets the device values, registers the placeholder elements and builds the boot scene.
-	public static void Boot()
+	/// The device: screen, persistent data folder, network, id and model.
+	public static void Device()
 	{
-		Host.Reset();
 		Host.SetScreen(800, 480, 240f);
 		Host.PersistentDataPath = Path.Combine(Path.GetTempPath(), "player-data");
 		Host.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		Host.DeviceId = "player-device";
 		Host.SetAndroidStatic("android.os.Build.MODEL", "Nexus S");
+	}
+
+	/// Registers the placeholder elements and builds the boot scene.
+	public static void Boot()
+	{
 		foreach (string element in MainView.view) Host.Prefab("Elements/" + element, Blank(element));
 
 		GameObject gameCamera = new GameObject("Game Camera", typeof(Camera), typeof(UICamera), typeof(Animation), typeof(AudioListener));
@@ -54,13 +58,15 @@ public static class Player
 	{
 		GameObject root = GameObject.Find("UI Root");
 		if (root == null) return new string[0];
-		return root.GetComponentsInChildren<ViewElement>().Select(e => e.name).ToArray();
+		return root.GetComponentsInChildren<ViewElement>().Select(e => e.name.Replace("(Clone)", "")).ToArray();
 	}
 
 	public static int Main(string[] args)
 	{
 		float seconds = args.Length > 0 ? float.Parse(args[0], System.Globalization.CultureInfo.InvariantCulture) : 5f;
 		Host.Echo = (type, text) => Console.WriteLine("[{0}] {1}", type, text);
+		Host.Reset();
+		Device();
 		Boot();
 		string shown = "";
 		for (float t = 0f; t < seconds; t += 1f / 30f)

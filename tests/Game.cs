@@ -1,0 +1,95 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Config = ELMERIA.Config;
+
+/// The test scene: a fresh config over a temporary persistent folder, the server stand-in on a free loopback
+/// port answering from its own folder, and (unless told otherwise) the game booted as the player boots it.
+public sealed class Game : IDisposable
+{
+	public readonly GameServer server;
+	public readonly string answers = Temp("answers"), store = Temp("store");
+
+	public Game(bool boot = true)
+	{
+		Host.Reset();
+		PlayerStart.Device();
+		server = new GameServer(GameServer.FreePort(), answers);
+		server.Start();
+		NewConfig(store);
+		Config.GetString("appURL").Set("127.0.0.1");
+		Config.GetString("appPort").Set(server.port.ToString());
+		Config.GetString("mapURL").Set("127.0.0.1");
+		Config.GetString("mapPort").Set(server.port.ToString());
+		SetStatic(typeof(WebAgent), "idle", true);
+		SetStatic(typeof(WebAgent), "abortDispatch", false);
+		SetStatic(typeof(WebAgent), "queue", new Queue<WebRequest>());
+		if (boot) PlayerStart.Boot();
+	}
+
+	static string Temp(string what)
+	{
+		string path = Path.Combine(Path.GetTempPath(), "game-tests-" + what + "-" + System.Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(path);
+		return path;
+	}
+
+	/// Starts like a new process over the given persistent folder: the config singleton and the loaded stores
+	/// are static and have no reset of their own, so both are cleared before the config loads.
+	public static void NewConfig(string persistentDataPath)
+	{
+		Host.PersistentDataPath = persistentDataPath;
+		Host.DeviceId = "test-device";
+		SetStatic(typeof(Config), "config", null);
+		((IDictionary)typeof(PersistentConfig).GetField("stores", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+		Config.Initialize();
+	}
+
+	public static void SetStatic(Type type, string field, object value)
+	{
+		type.GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static).SetValue(null, value);
+	}
+
+	/// The server answers this JSON for /path.
+	public void Answer(string path, string json)
+	{
+		string file = Path.Combine(answers, path + ".json");
+		Directory.CreateDirectory(Path.GetDirectoryName(file));
+		File.WriteAllText(file, json);
+	}
+
+	/// The requests the server received for this path.
+	public List<GameServer.Request> Requests(string path) { return server.Received.Where(r => r.path == path).ToList(); }
+
+	/// Runs frames of 1/30 s for the given time, each after the answers to the requests made so far arrived.
+	public void Frames(float seconds) { Host.Run(seconds); }
+
+	/// Registers a view element prefab: an inactive object with a ViewElement and the given components.
+	public static GameObject Element(string name, params Type[] components)
+	{
+		GameObject go = PlayerStart.Blank(name);
+		foreach (Type t in components) go.AddComponent(t);
+		Host.Prefab("Elements/" + name, go);
+		return go;
+	}
+
+	public static string[] OpenElements { get { return PlayerStart.OpenElements(); } }
+
+	/// What was logged as an error or exception.
+	public static string[] Errors
+	{
+		get { return Host.Log.Where(e => e.Key == LogType.Error || e.Key == LogType.Exception).Select(e => e.Value).ToArray(); }
+	}
+
+	public void Dispose()
+	{
+		server.Stop();
+		Host.Reset();
+		Directory.Delete(answers, true);
+		Directory.Delete(store, true);
+	}
+}
