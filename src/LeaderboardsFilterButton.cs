@@ -37,7 +37,7 @@ class LeaderboardsFilterButton : GPBehavior
 		
 		NGUITools.SetActive( buttonGroup, true );
 		
-		AnimateTo.Target( buttonGroup, new Vector3( 0, 0, 0 ) );
+		AnimateTo.Target( buttonGroup, new Vector3( 0, 0, 0 ), duration:0.2f );
 	}
 	
 	public void Close()

@@ -76,6 +76,7 @@ public static class MessageAgent
 
     public static void MarkRead(Message message) {
         message.read_flag = true;
+        localUnreadCount--;
 
         Hashtable post = new Hashtable();
         post["messageId"] = message.id;
@@ -84,7 +85,7 @@ public static class MessageAgent
     }
 
     /// <summary>
-    /// Marks every cached message read locally, resets the new-message counter and raises
+    /// Marks every cached message read locally, resets the new-message and unread counters and raises
     /// onMessagesReadAll rather than onMessagesChanged.
     /// </summary>
     public static void MarkAllRead() {
@@ -95,6 +96,7 @@ public static class MessageAgent
         Hashtable post = new Hashtable();
         new WebRequest("message/markAllRead", post).Submit(true);
         newMessagesCounter = 0;
+        localUnreadCount = 0;
 
         if(onMessagesReadAll != null) {
             onMessagesReadAll();

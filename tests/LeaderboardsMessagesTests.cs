@@ -1,0 +1,137 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// J15 leaderboards and J16 messages, from the menu and profile buttons to the rows the player sees.
+public class LeaderboardsMessagesTests
+{
+	const string Leaders = "{\"profile\":{\"id\":7,\"player_name\":\"me\"},\"players\":[" +
+		"{\"id\":5,\"player_name\":\"ann\",\"lbRank\":1,\"lbKingdomSize\":9,\"lbHighScore\":90}," +
+		"{\"id\":7,\"player_name\":\"me\",\"lbRank\":2,\"lbKingdomSize\":4,\"lbHighScore\":70}," +
+		"{\"id\":9,\"player_name\":\"bob\",\"lbRank\":3,\"lbKingdomSize\":1,\"lbHighScore\":50}]," +
+		"\"leaderBoard\":{\"leaderIds\":[5,7,9]},\"priority\":[\"profile\",\"players\",\"leaderBoard\"]}";
+
+	/// A child of parent with the given components, added once it is in place (so a prefab's stay asleep).
+	internal static GameObject Child(GameObject parent, string name, params Type[] types)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		foreach (Type t in types) go.AddComponent(t);
+		return go;
+	}
+
+	internal static UILabel Label(GameObject parent, string name) { return Child(parent, name, typeof(UILabel)).GetComponent<UILabel>(); }
+
+	/// The slide-out menu and the title, as the elements of every screen hold them.
+	internal static void MenuAndTitle(string title)
+	{
+		Menu menu = Game.Element("Menu", typeof(Menu)).GetComponent<Menu>();
+		menu.inputBlocker = Child(menu.gameObject, "Blocker");
+		menu.buttonBackground = Child(menu.gameObject, "Background");
+		menu.buttonRoot = Child(menu.gameObject, "Buttons");
+		menu.closeButton = Child(menu.gameObject, "Close", typeof(UISprite));
+		menu.disabledObjects = new GameObject[0];
+		Title t = Game.Element(title, typeof(Title)).GetComponent<Title>();
+		t.label = Label(t.gameObject, "Label");
+		t.shadow = Label(t.gameObject, "Shadow");
+		Game.Element("Wait Indicator", typeof(WaitIndicator)).GetComponent<WaitIndicator>().indicator = Child(Game.Element("Wait Indicator"), "Spinner");
+	}
+
+	static LeaderboardsFilterButton LeaderboardScreens()
+	{
+		MenuAndTitle("Leaderboards Title Element");
+		Game.Element("Leaderboards Element", typeof(LeaderboardsLogic));
+		GameObject filters = Game.Element("Leaderboards Filter Buttons Element");
+		LeaderboardsFilterButton filter = Child(filters, "Filter", typeof(LeaderboardsFilterButton)).GetComponent<LeaderboardsFilterButton>();
+		filter.buttonGroup = Child(filters, "Groups");
+		filter.buttonGroup.transform.localPosition = new Vector3(240, 0, 0);
+		foreach (LeaderboardsGroup g in Enum.GetValues(typeof(LeaderboardsGroup)))
+			Child(filter.buttonGroup, g.ToString(), typeof(LeaderboardsFilterSubButton)).GetComponent<LeaderboardsFilterSubButton>().group = g;
+		foreach (LeaderboardsSort s in Enum.GetValues(typeof(LeaderboardsSort)))
+			Child(filters, s.ToString(), typeof(UICheckbox), typeof(LeaderboardsSortButton)).GetComponent<LeaderboardsSortButton>().sort = s;
+		LeaderboardsTable table = Game.Element("Leaderboards Table Element", typeof(LeaderboardsTable)).GetComponent<LeaderboardsTable>();
+		table.noLeadersLabel = Label(table.gameObject, "No Leaders");
+		table.table = Child(table.gameObject, "Table", typeof(UITable)).GetComponent<UITable>();
+		GameObject row = new GameObject("Row");
+		row.active = false;
+		LeaderboardsItem item = row.AddComponent<LeaderboardsItem>();
+		item.rank = Label(row, "Rank");
+		item.playerName = Label(row, "Name");
+		item.kingdom = Label(row, "Kingdom");
+		item.highScore = Label(row, "High Score");
+		item.button = Child(row, "Button", typeof(UISlicedSprite), typeof(LeaderboardsItemButton)).GetComponent<LeaderboardsItemButton>();
+		item.selectedColor = Color.yellow;
+		table.leaderboardsItemPrefab = Host.Prefab("Row", row);
+		return filter;
+	}
+
+	static LeaderboardsItem[] Rows()
+	{
+		return GameObject.Find("Table").GetComponentsInChildren<LeaderboardsItem>().OrderBy(r => r.name).ToArray();
+	}
+
+	[Fact]
+	public void GlobalLeadersShowInRankOrderAndTheGroupIsRememberedForTheNextVisit()
+	{
+		using (Game game = new Game())
+		{
+			Host.SetLocation(true, LocationServiceStatus.Running, 34f, -118f);
+			LeaderboardsFilterButton filter = LeaderboardScreens();
+			game.Answer("playercourt/leaderboard", Leaders);
+			game.Frames(1f);
+			GameObject menuButton = new GameObject("Leaderboards Button", typeof(MenuLeaderboardsButton));
+			menuButton.SendMessage("OnClick");
+			game.Frames(2f);
+			Assert.True(false, string.Join("\n", Game.OpenElements) + "\n" + string.Join("\n", Host.Log.Select(e => e.Key + " " + e.Value.Split((char)10)[0] + (e.Value.Split((char)10).Length > 1 ? e.Value.Split((char)10)[1] : ""))));
+			Assert.Contains("\"group\":\"Local\"", game.Requests("playercourt/leaderboard")[0].body);
+			Assert.Contains("\"lat\":34", game.Requests("playercourt/leaderboard")[0].body);
+
+			filter.SendMessage("OnClick");
+			game.Frames(0.3f);
+			Assert.Equal(Vector3.zero, filter.buttonGroup.transform.localPosition);
+			GameObject.Find("Global").SendMessage("OnClick");
+			game.Frames(2f);
+
+			Assert.Contains("\"group\":\"Global\"", game.Requests("playercourt/leaderboard").Last().body);
+			Assert.Equal("GLOBAL LEADERS", GameObject.Find("Leaderboards Title Element(Clone)").GetComponent<Title>().label.text);
+			Assert.Contains("Leaderboards Table Element", Game.OpenElements);
+			LeaderboardsItem[] rows = Rows();
+			Assert.Equal(new[] { "1", "2", "3" }, rows.Select(r => r.rank.text));
+			Assert.Equal(new[] { "ANN", "ME", "BOB" }, rows.Select(r => r.playerName.text));
+			Assert.Equal(Color.yellow, rows[1].button.GetComponent<UISlicedSprite>().color);
+			Assert.Equal(Color.white, rows[0].button.GetComponent<UISlicedSprite>().color);
+
+			ViewManager.Pop();
+			game.Frames(1f);
+			int asked = game.Requests("playercourt/leaderboard").Count;
+			menuButton.SendMessage("OnClick");
+			game.Frames(2f);
+			Assert.Contains("\"group\":\"Global\"", game.Requests("playercourt/leaderboard")[asked].body);
+			Assert.Empty(Game.Errors);
+		}
+	}
+
+	[Fact]
+	public void AnEmptyAnswerShowsTheNoLeadersTextAndASortButtonAsksAgain()
+	{
+		using (Game game = new Game())
+		{
+			ELMERIA.Config.GetString("leaderboardGroup").Set("Team");
+			LeaderboardScreens();
+			game.Answer("playercourt/leaderboard", "{\"leaderBoard\":{\"leaderIds\":[]}}");
+			game.Frames(1f);
+			ViewManager.Push(typeof(LeaderboardsView));
+			game.Frames(2f);
+			Assert.Contains("\"team\":0", game.Requests("playercourt/leaderboard")[0].body);
+			Assert.Equal("BECOME THE KING OF A COURT TO REPRESENT YOUR FAVORITE MELTANIA TEAM!", GameObject.Find("No Leaders").GetComponent<UILabel>().text);
+
+			GameObject kingdom = GameObject.Find("KingdomSize");
+			kingdom.SendMessage("OnClick");
+			kingdom.GetComponent<UICheckbox>().isChecked = true;
+			game.Frames(1f);
+			Assert.Contains("\"sort\":\"KingdomSize\"", game.Requests("playercourt/leaderboard").Last().body);
+			Assert.Equal("KingdomSize", (string)ELMERIA.Config.GetString("leaderboardSort"));
+		}
+	}
+}
