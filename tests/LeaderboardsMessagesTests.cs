@@ -35,7 +35,10 @@ public class LeaderboardsMessagesTests
 		Title t = Game.Element(title, typeof(Title)).GetComponent<Title>();
 		t.label = Label(t.gameObject, "Label");
 		t.shadow = Label(t.gameObject, "Shadow");
-		Game.Element("Wait Indicator", typeof(WaitIndicator)).GetComponent<WaitIndicator>().indicator = Child(Game.Element("Wait Indicator"), "Spinner");
+		GameObject wait = new GameObject("Wait Indicator");
+		wait.active = false;
+		wait.AddComponent<WaitIndicator>().indicator = Child(wait, "Spinner");
+		Host.Prefab("Wait Indicator", wait);
 	}
 
 	static LeaderboardsFilterButton LeaderboardScreens()
