@@ -66,6 +66,7 @@ public class LeaderboardsMessagesTests
 		item.button = Child(row, "Button", typeof(UISlicedSprite), typeof(LeaderboardsItemButton)).GetComponent<LeaderboardsItemButton>();
 		item.selectedColor = Color.yellow;
 		table.leaderboardsItemPrefab = Host.Prefab("Row", row);
+		Game.Blanks(typeof(LeaderboardsTableView));
 		return filter;
 	}
 
