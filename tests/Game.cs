@@ -44,6 +44,7 @@ public sealed class Game : IDisposable
 	{
 		Host.PersistentDataPath = persistentDataPath;
 		Host.DeviceId = "test-device";
+		SetStatic(typeof(Device), "_uniqueId", null);
 		SetStatic(typeof(Config), "config", null);
 		((IDictionary)typeof(PersistentConfig).GetField("stores", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		Config.Initialize();
