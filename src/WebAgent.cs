@@ -191,6 +191,7 @@ class WebAgent
 		temp.RemoveAll(entry => !entry.sticky);
 		
 		queue = new Queue<WebRequest>(temp);
+		idle = true;
 		
 		return true;
 	}
@@ -295,6 +296,7 @@ class WebAgent
 		{
 			if (queue.Count > 0)
 			{
+				abortDispatch = false;
 				StartCoroutine(ProcessRequestQueue());
 				yield break;
 			}

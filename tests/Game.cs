@@ -5,7 +5,11 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
 using Config = ELMERIA.Config;
+
+[assembly: TestCollectionOrderer("BootFirst", "Tests")]
 
 /// The test scene: a fresh config over a temporary persistent folder, the server stand-in on a free loopback
 /// port answering from its own folder, and (unless told otherwise) the game booted as the player boots it.
@@ -28,6 +32,7 @@ public sealed class Game : IDisposable
 		SetStatic(typeof(WebAgent), "idle", true);
 		SetStatic(typeof(WebAgent), "abortDispatch", false);
 		SetStatic(typeof(WebAgent), "queue", new Queue<WebRequest>());
+		SetStatic(typeof(Broker), "debugNetConnectionOn", null);
 		if (boot) PlayerStart.Boot();
 	}
 
@@ -92,5 +97,15 @@ public sealed class Game : IDisposable
 		Host.Reset();
 		Directory.Delete(answers, true);
 		Directory.Delete(store, true);
+	}
+}
+
+/// The agents' static constructors run once per process and send their start requests then: the boot test (J1)
+/// runs first, so that its boot is the process's first, as in the game; the others keep their order.
+public sealed class BootFirst : ITestCollectionOrderer
+{
+	public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> collections)
+	{
+		return collections.OrderBy(c => c.DisplayName.EndsWith(" StartTests") ? 0 : 1);
 	}
 }

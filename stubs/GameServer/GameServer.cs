@@ -17,6 +17,7 @@ public class GameServer
 	public class Request
 	{
 		public string method, path, body;
+		public System.Collections.Specialized.NameValueCollection headers;
 	}
 
 	readonly HttpListener listener = new HttpListener();
@@ -68,6 +69,7 @@ public class GameServer
 		string body;
 		using (StreamReader reader = new StreamReader(context.Request.InputStream, Encoding.UTF8)) body = reader.ReadToEnd();
 		Request request = new Request { method = context.Request.HttpMethod, path = context.Request.Url.AbsolutePath.TrimStart('/'), body = body };
+		request.headers = new System.Collections.Specialized.NameValueCollection(context.Request.Headers);
 		lock (received) received.Add(request);
 		Console.WriteLine("{0} /{1} {2}", request.method, request.path, body);
 		string file = Path.Combine(folder, request.path + ".json");
