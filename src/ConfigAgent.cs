@@ -29,7 +29,7 @@ public static class ConfigAgent
             }
 
             // Every value is passed as text, so the option itself parses it to its own type.
-            option.Set(((Hashtable)configJson)[key].ToString());
+            option.Set(System.Convert.ToString(((Hashtable)configJson)[key], System.Globalization.CultureInfo.InvariantCulture));
         }
     }
 }

@@ -20,12 +20,15 @@ internal class PersistentConfig : GPBase
 
     public static void SuspendWrite()
     {
-
+        suspendCount++;
     }
 
     public static void ResumeWrite()
     {
-
+        if(--suspendCount == 0)
+        {
+            WriteDirty();
+        }
     }
 
 

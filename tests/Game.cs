@@ -43,8 +43,9 @@ public sealed class Game : IDisposable
 		return path;
 	}
 
-	/// Starts like a new process over the given persistent folder: the config singleton and the loaded stores
-	/// are static and have no reset of their own, so both are cleared before the config loads.
+	/// Starts like a new process over the given persistent folder: the config singleton, the loaded stores (and
+	/// their write suspension) and the cached device id are static and have no reset of their own, so they are
+	/// cleared before the config loads.
 	public static void NewConfig(string persistentDataPath)
 	{
 		Host.PersistentDataPath = persistentDataPath;
@@ -52,6 +53,7 @@ public sealed class Game : IDisposable
 		SetStatic(typeof(Device), "_uniqueId", null);
 		SetStatic(typeof(Config), "config", null);
 		((IDictionary)typeof(PersistentConfig).GetField("stores", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+		SetStatic(typeof(PersistentConfig), "suspendCount", 0);
 		Config.Initialize();
 	}
 

@@ -88,10 +88,8 @@ namespace ELMERIA
 
 			public override bool DrawControl(Rect rect)
 			{
-				// Toggling here writes the field directly, so the change is not saved through
-				// PersistentConfig.
 				if (UnityEngine.GUI.Button(rect, value ? "On" : "Off")) {
-					value = !value;
+					Value = !value;
 				}
 				return false;
 			}
@@ -152,8 +150,6 @@ namespace ELMERIA
 						guiCurrent = Get();
 					}
 					else {
-						// A bad parse still stores whatever TryParse produced, because Set assigns
-						// before returning.
 						Set(guiCurrent);
 					}
 					guiEditing = newEditing;
@@ -189,10 +185,9 @@ namespace ELMERIA
 			public override bool Set(string value)
 			{
 				int newValue;
-				// On failure TryParse yields 0, and that 0 is assigned anyway; the result only
-				// reports success.
 				bool good = Int32.TryParse(value, out newValue);
-				Value = newValue;
+				if (good)
+					Value = newValue;
 				return good;
 			}
 
@@ -239,16 +234,15 @@ namespace ELMERIA
 			public override bool Set(string value)
 			{
 				float newValue;
-				// Get formats with the current culture, so the text it returns may not parse back
-				// here.
 				bool good = Single.TryParse(value, System.Globalization.NumberStyles.Float, info, out newValue);
-				Value = newValue;
+				if (good)
+					Value = newValue;
 				return good;
 			}
 
 			public override string Get()
 			{
-				return value.ToString();
+				return value.ToString(info);
 			}
 
 			public static implicit operator float(FloatOption option)
@@ -283,8 +277,7 @@ namespace ELMERIA
 
 			public override bool DrawControl(Rect rect)
 			{
-				// Direct field write; GUI edits to strings skip persistence.
-				value = UnityEngine.GUI.TextField(rect, value);
+				Value = UnityEngine.GUI.TextField(rect, value);
 				return false;
 			}
 
@@ -769,7 +762,7 @@ namespace ELMERIA
 			if (!guiVisible) {
 				// While the menu is closed, only a square hot spot in the top right corner is
 				// drawn to open it.
-				Rect hit = new Rect((Screen.width - padHeight) / s, 0, padHeight, padHeight);
+				Rect hit = new Rect(Screen.width / s - padHeight, 0, padHeight, padHeight);
 				if (UnityEngine.GUI.Button(hit, String.Empty, crumbStyle)) {
 					guiVisible = true;
 				}
@@ -790,7 +783,7 @@ namespace ELMERIA
 			// first one shown.
 			float w = GUI.ScreenWidth / trailSlots;
 			for (int i = Math.Min(trailSlots, trailKeys.Count), b = 0; b < i; ++b) {
-				Rect rect = new Rect((Screen.width - i * w) / s + b * w, 0, (w), padHeight);
+				Rect rect = new Rect(Screen.width / s - i * w + b * w, 0, (w), padHeight);
 				int index = trailLimit + b;
 				string caption = StringUtil.HumanizeName(trailKeys[index]);
 				if (UnityEngine.GUI.Button(rect, caption, crumbStyle)) {

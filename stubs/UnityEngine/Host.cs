@@ -118,6 +118,8 @@ namespace UnityEngine
 		public static List<GUI.Control> GUIControls { get { return GUI.drawn; } }
 		/// The GUI button, toggle or field with this text answers as pressed on the next pass.
 		public static void PressGUI(string text) { GUI.pressed.Add(text); }
+		/// A touch at this screen point (pixels from the top left) presses the GUI button or toggle under it on the next pass.
+		public static void TapGUI(float x, float y) { GUI.tap = new Vector2(x, y); }
 		/// The GUI text field now showing this text returns the given value on the next passes.
 		public static void TypeGUI(string currentText, string value) { GUI.typed[currentText] = value; }
 
