@@ -42,6 +42,7 @@ public sealed class Game : IDisposable
 		SetStatic(typeof(WebAgent), "idle", true);
 		SetStatic(typeof(WebAgent), "abortDispatch", false);
 		SetStatic(typeof(WebAgent), "queue", new Queue<WebRequest>());
+		SetStatic(typeof(Broker), "debugNetConnectionOn", null);
 		if (boot) PlayerStart.Boot();
 	}
 
@@ -52,14 +53,17 @@ public sealed class Game : IDisposable
 		return path;
 	}
 
-	/// Starts like a new process over the given persistent folder: the config singleton and the loaded stores
-	/// are static and have no reset of their own, so both are cleared before the config loads.
+	/// Starts like a new process over the given persistent folder: the config singleton, the loaded stores (and
+	/// their write suspension) and the cached device id are static and have no reset of their own, so they are
+	/// cleared before the config loads.
 	public static void NewConfig(string persistentDataPath)
 	{
 		Host.PersistentDataPath = persistentDataPath;
 		Host.DeviceId = "test-device";
+		SetStatic(typeof(Device), "_uniqueId", null);
 		SetStatic(typeof(Config), "config", null);
 		((IDictionary)typeof(PersistentConfig).GetField("stores", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+		SetStatic(typeof(PersistentConfig), "suspendCount", 0);
 		Config.Initialize();
 	}
 
