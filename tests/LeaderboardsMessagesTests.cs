@@ -87,7 +87,7 @@ public class LeaderboardsMessagesTests
 			GameObject menuButton = new GameObject("Leaderboards Button", typeof(MenuLeaderboardsButton));
 			menuButton.SendMessage("OnClick");
 			game.Frames(2f);
-			Assert.True(false, string.Join("\n", Game.OpenElements) + "\n" + string.Join("\n", Host.Log.Select(e => e.Key + " " + e.Value.Split((char)10)[0] + (e.Value.Split((char)10).Length > 1 ? e.Value.Split((char)10)[1] : ""))));
+			Assert.True(false, GPLocationService.status + " " + GPLocationService.RealLocation + " " + LeaderboardsLogic.CurrentGroup + string.Join("\n", Game.OpenElements) + "\n" + string.Join("\n", Host.Log.Select(e => e.Key + " " + e.Value.Split((char)10)[0] + (e.Value.Split((char)10).Length > 1 ? e.Value.Split((char)10)[1] : ""))));
 			Assert.Contains("\"group\":\"Local\"", game.Requests("playercourt/leaderboard")[0].body);
 			Assert.Contains("\"lat\":34", game.Requests("playercourt/leaderboard")[0].body);
 
