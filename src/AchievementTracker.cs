@@ -23,6 +23,11 @@ class AchievementTracker : GPBehavior
     public void Configure()
     {
         achievement = achievementProgressTracker.Achievement;
+        // Non-cumulative achievements restart from zero each game.
+        if (!achievement.cumulative)
+        {
+            achievementProgressTracker.progress = 0;
+        }
         AchievementTrackerConfigure();
     }
     protected virtual void AchievementTrackerConfigure() { }

@@ -193,6 +193,7 @@ class ChallengesScreen : GPBehavior {
 		}
 		if (coins > 0) {
 			item.coins.text = coins.ToString();
+			NGUITools.SetActive(item.coins.gameObject, true);
 		}
 		else {
 			NGUITools.SetActive(item.coins.gameObject, false);
