@@ -129,7 +129,7 @@ public static class ChallengeProgressTrackerAgent
     {
         foreach (ChallengeProgressTracker a in challengeProgressTrackers.Values)
         {
-            if (a.sp_division == spDivision.id && a.challenge == challenge.id)
+            if (a.sp_division == spDivision.id && a.challenge == challenge.id && a.isCompleted == false)
             {
                 return a;
             }

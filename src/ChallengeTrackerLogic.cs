@@ -218,7 +218,7 @@ internal static class ChallengeTrackerLogic {
             // challenges available the inner retry never ends.
             while (trackerCount < 3) {
                 Challenge challenge;
-                // Retries until the selector returns a challenge not already tracked in this
+                // Retries until the selector returns a challenge not already open in this
                 // division, so no challenge appears twice.
                 do {
                     challenge = (Challenge)challengeSelector.Select(1);

@@ -327,4 +327,39 @@ public class ProgressTests
 			Assert.Empty(Game.Errors);
 		}
 	}
+
+	[Fact]
+	public void DivisionChallengesOnceCompletedAreIssuedAgainAtTheNextLevel()
+	{
+		using (Game game = Start(Completed(6, 7, 8)))
+		{
+			Broker.gameMode = Broker.GameMode.SP;
+			SPDivision pacific = SPDivisionAgent.FindSPDivisionByName("Pacific");
+			int coins = PlayerAgent.LocalPlayer.coins, won = 0;
+			for (int i = 0; i < 4; i++)
+			{
+				ShootingGame round = Round(game, SPCourtAgent.FindCourtBySPCity(6));
+				for (int n = 0; n < 40; n++)
+				{
+					Messenger.OnShotMade(null, TargetTag.Basket);
+					Messenger.OnAssist(null, TargetTag.Ally);
+					Messenger.OnHitActive(null, TargetTag.Background1);
+				}
+				Messenger.OnPointsAwarded(1000);
+				Messenger.OnSpinTokensAwarded(20);
+				won += round.completedChallenges.Sum(t => t.coins) + round.completedAchievements.Sum(t => t.Achievement.coins);
+				EndRound();
+				List<ChallengeProgressTracker> open = ChallengeProgressTrackerAgent.FindTrackersBySPDivision(pacific);
+				Assert.Equal(3, open.Select(t => t.challenge).Distinct().Count());
+				Assert.All(open, t => Assert.Equal((int)(t.Challenge.param0_base + t.level * t.Challenge.param0_level_increment), t.param0));
+				Assert.All(open, t => Assert.Equal((int)(t.Challenge.coins_base + t.level * t.Challenge.coins_level_increment), t.coins));
+				if (i == 3) Assert.Contains(open, t => t.level > 1);
+				Messenger.OnTransitionToMapStart();
+				game.Frames(0.5f);
+			}
+			Assert.True(won > 0);
+			Assert.Equal(coins + won, PlayerAgent.LocalPlayer.coins);
+			Assert.Empty(Game.Errors);
+		}
+	}
 }
