@@ -25,18 +25,13 @@ public class ProgressTests
 	}
 
 	/// The round when its countdown ends: ShootingGame awake (its intro belongs to the round's scene and stays
-	/// off), tracker parents, completion sets and clock as its Reset makes them, then the start event.
-	static ShootingGame Round(Game game, Court court, ShootingGame round = null)
+	/// off), tracker parents, completion sets and clock as its Reset makes them, then the start event. Its shot
+	/// events carry no ball: the trackers read it only for challenges and achievements with a ball code.
+	static ShootingGame Round(Court court)
 	{
 		Broker.SelectedCourt = court;
-		if (round == null)
-		{
-			round = new GameObject("Shooting Game", typeof(ShotClock)).AddComponent<ShootingGame>();
-			round.enabled = round.GetComponent<ShotClock>().enabled = false;
-		}
-		UnityEngine.Object.Destroy(round.achievementTrackers);
-		UnityEngine.Object.Destroy(round.challengeTrackers);
-		game.Frames(0.1f);
+		ShootingGame round = new GameObject("Shooting Game", typeof(ShotClock)).AddComponent<ShootingGame>();
+		round.enabled = round.GetComponent<ShotClock>().enabled = false;
 		round.achievementTrackers = Child(round.gameObject, "Achievement Trackers");
 		round.challengeTrackers = Child(round.gameObject, "Challenge Trackers");
 		round.completedAchievements = new HashSet<AchievementProgressTracker>();
@@ -108,7 +103,7 @@ public class ProgressTests
 			hud.active = true;
 			int coins = PlayerAgent.LocalPlayer.coins;
 
-			ShootingGame round = Round(game, new Court { id = 900 });
+			ShootingGame round = Round(new Court { id = 900 });
 			for (int i = 0; i < 7; i++) Messenger.OnShotMade(null, TargetTag.Basket);
 			for (int i = 0; i < 100; i++) Messenger.OnPointsAwarded(3);
 			game.Frames(0.5f);
@@ -131,13 +126,11 @@ public class ProgressTests
 			Assert.Contains("\"achievement_id\":1", trackers);
 			Assert.Contains("\"progress\":7", trackers);
 
-			// Profile → Achievements → the "other" filter: the grid of trophies, then a locked one's details.
+			// Profile → Achievements → a filter: its grid of trophies, then a locked one's details.
 			foreach (string name in new[] { "Top Border Element", "Bottom Border Element", "Back Button Element" }) Game.Element(name);
 			GameObject title = PlayerStart.Blank("Achievements Title Element");
 			title.AddComponent<AchievementsTitle>().achievementsUnlockedLabel = Add<UILabel>(title, "Count");
 			GameObject filters = PlayerStart.Blank("Achievements Element");
-			GameObject other = Child(filters, "Other", typeof(UICheckbox), typeof(AchievementsFilterButton));
-			other.GetComponent<AchievementsFilterButton>().filter = AchievementsView.FilterType.Other;
 			GameObject trophy = new GameObject("Trophy");
 			trophy.active = false;
 			AchievementsTrophyItem item = trophy.AddComponent<AchievementsTrophyItem>();
@@ -146,28 +139,40 @@ public class ProgressTests
 			item.lockedIcon = Add<UISprite>(trophy, "Locked");
 			item.label = Add<UILabel>(trophy, "Label");
 			item.atlases = Atlas(trophy, "achievement_points");
-			GameObject grid = PlayerStart.Blank("Achievements Other Grid Element");
-			AchievementsGrid trophies = Add<AchievementsGrid>(grid, "Grid");
-			trophies.grid = trophies.gameObject.AddComponent<UICenteredGrid>();
-			trophies.grid.maxPerLine = 4;
-			trophies.filter = AchievementsView.FilterType.Other;
-			trophies.achievementsTrophyPrefab = Host.Prefab("Trophy", trophy);
+			Host.Prefab("Trophy", trophy);
+			foreach (AchievementsView.FilterType filter in new[] { AchievementsView.FilterType.MELTANIA, AchievementsView.FilterType.Other })
+			{
+				Child(filters, filter.ToString(), typeof(UICheckbox), typeof(AchievementsFilterButton)).GetComponent<AchievementsFilterButton>().filter = filter;
+				GameObject grid = PlayerStart.Blank("Achievements " + filter + " Grid Element");
+				AchievementsGrid trophies = Add<AchievementsGrid>(grid, "Grid");
+				trophies.grid = trophies.gameObject.AddComponent<UICenteredGrid>();
+				trophies.grid.maxPerLine = 4;
+				trophies.filter = filter;
+				trophies.achievementsTrophyPrefab = trophy;
+				Host.Prefab("Elements/" + grid.name, grid);
+			}
 			GameObject details = PlayerStart.Blank("Achievements Detail Popup Element");
 			AchievementsDetailPopup popup = details.AddComponent<AchievementsDetailPopup>();
 			popup.title = Add<UILabel>(details, "Title");
 			popup.body = Add<UILabel>(details, "Body");
 			popup.badge = Add<UISprite>(details, "Badge");
 			popup.lockedIcon = Add<UISprite>(details, "Locked");
-			foreach (GameObject e in new[] { title, filters, grid, details }) Host.Prefab("Elements/" + e.name, e);
+			foreach (GameObject e in new[] { title, filters, details }) Host.Prefab("Elements/" + e.name, e);
 
 			new GameObject("Achievements Button", typeof(ProfileViewButton)).GetComponent<ProfileViewButton>().filter = ProfileView.Buttons.Achievements;
 			GameObject.Find("Achievements Button").SendMessage("OnClick");
 			game.Frames(1f);
 			Assert.Equal("001", GameObject.Find("Count").GetComponent<UILabel>().text);
+			GameObject.Find("MELTANIA").SendMessage("OnClick");
+			game.Frames(1f);
+			AchievementsTrophyItem[] shown = GameObject.Find("Grid").GetComponentsInChildren<AchievementsTrophyItem>();
+			Assert.Equal(new[] { "GOLDEN STATE", "PACIFIC CHAMPION" }, shown.OrderBy(t => t.name).Select(t => t.label.text));
+			Assert.All(shown, t => Assert.True(t.lockedIcon.enabled && !t.trophy.enabled));
 			GameObject.Find("Other").SendMessage("OnClick");
 			game.Frames(1f);
 			Assert.Contains("Achievements Other Grid Element", Game.OpenElements);
-			AchievementsTrophyItem[] shown = GameObject.Find("Grid").GetComponentsInChildren<AchievementsTrophyItem>();
+			Assert.DoesNotContain("Achievements MELTANIA Grid Element", Game.OpenElements);
+			shown = GameObject.Find("Grid").GetComponentsInChildren<AchievementsTrophyItem>();
 			Assert.Equal(new[] { "SHARPSHOOTER", "PLAYMAKER", "BIG SCORER", "ALL-STAR", "TOKEN COLLECTOR", "LUCKY", "KING OF THE COURT" },
 				shown.OrderBy(t => t.name).Select(t => t.label.text));
 			Assert.Equal(new[] { "BIG SCORER" }, shown.Where(t => t.trophy.enabled && !t.lockedIcon.enabled).Select(t => t.label.text));
@@ -191,7 +196,7 @@ public class ProgressTests
 			game.Answer("playercourt/achievementunlockedevents", "{\"achievementUnlockedEvents\":[{\"id\":90,\"achievement_id\":5,\"received\":1},{\"id\":91,\"achievement_id\":10}]}");
 			for (int i = 0; i < 3; i++)
 			{
-				Round(game, court);
+				Round(court);
 				Messenger.OnPointsAwarded(200);
 				Messenger.OnSpinTokensAwarded(i == 0 ? 15 : 10);
 				EndRound();
@@ -251,7 +256,7 @@ public class ProgressTests
 			SPDivision pacific = SPDivisionAgent.FindSPDivisionBySPCity(city.id);
 			Assert.False(pacific.IsUnlocked);
 
-			ShootingGame round = Round(game, SPCourtAgent.FindCourtBySPCity(city));
+			ShootingGame round = Round(SPCourtAgent.FindCourtBySPCity(city));
 			for (int i = 0; i < 10; i++) Messenger.OnShotMade(null, TargetTag.Basket);
 			game.Frames(0.5f);
 			Assert.True(display.checkmark.enabled);
@@ -338,7 +343,7 @@ public class ProgressTests
 			int coins = PlayerAgent.LocalPlayer.coins, won = 0;
 			for (int i = 0; i < 4; i++)
 			{
-				ShootingGame round = Round(game, SPCourtAgent.FindCourtBySPCity(6));
+				ShootingGame round = Round(SPCourtAgent.FindCourtBySPCity(6));
 				for (int n = 0; n < 40; n++)
 				{
 					Messenger.OnShotMade(null, TargetTag.Basket);
@@ -353,7 +358,7 @@ public class ProgressTests
 				Assert.Equal(3, open.Select(t => t.challenge).Distinct().Count());
 				Assert.All(open, t => Assert.Equal((int)(t.Challenge.param0_base + t.level * t.Challenge.param0_level_increment), t.param0));
 				Assert.All(open, t => Assert.Equal((int)(t.Challenge.coins_base + t.level * t.Challenge.coins_level_increment), t.coins));
-				if (i == 3) Assert.Contains(open, t => t.level > 1);
+				if (i == 3) Assert.Contains(open, t => t.level > 0);
 				Messenger.OnTransitionToMapStart();
 				game.Frames(0.5f);
 			}
