@@ -377,6 +377,8 @@ public class SPMapLogic : GPBehavior
         for (int i = 0; i < courtCount; i++)
         {
             GameObject child = courtDistances[i].Value;
+            // Pins replaced by a later court update are destroyed by now and skipped.
+            if (child == null) continue;
             NGUITools.SetActive(child, true);
             child.animation.Play("intro");
 

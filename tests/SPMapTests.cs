@@ -122,7 +122,7 @@ public class SPMapTests
 			Element<Transform>("Bottom Border Element"), Element<InterstitialTitle>("Interstitial Title Element"),
 			Element<Transform>("SP Map Title Element"), Element<JumbotronLogic>("Jumbotron Element"),
 			Element<Transform>("Team Background Screen"), Element<SPDivisionViewLogic>("SP Division Challenge Element"));
-		foreach (Type sequence in new[] { typeof(Tutorial1Sequence), typeof(Tutorial2Sequence), typeof(Tutorial5Sequence) })
+		foreach (Type sequence in new[] { typeof(Tutorial1Sequence), typeof(Tutorial2Sequence) })
 			Register(Callouts(sequence));
 
 		// The round's space, with what a tutorial round asks of it before play; its intro outlasts the tests.
@@ -229,7 +229,7 @@ public class SPMapTests
 	}
 
 	[Fact]
-	public void ACompletedCityUnlocksItsLinkedCitiesAndFinishingTutorialFiveCompletesTheTutorial()
+	public void TheFinishedTutorialAndACompletedCityUnlockItsLinkedCitiesAndALockedCityCannotBeShot()
 	{
 		using (Game game = Start(1, 2, 3, 4, 5, 6))
 		{
@@ -248,17 +248,25 @@ public class SPMapTests
 			Assert.Contains(Dots, d => d.color.r > 0f);
 			Assert.Null(GameObject.Find("Lock"));
 			Assert.True(Tutorial(5).collider.enabled && !Tutorial(5).glow.activeSelf);
+
+			Click("Sacramento");
+			game.Frames(1f);
+			Assert.Equal("Sacramento Court", Broker.SelectedCourt.name);
+			Assert.Equal(new[] { "Jumbotron Element", "Court Details Element" }, Game.OpenElements);
+			Assert.Null(GameObject.Find("Shoot"));
 			Assert.Empty(Game.Errors);
 		}
 	}
 
 	[Fact]
-	public void ZoomButtonsAndDivisionTapsZoomOrOpenTheDivisionWithItsLockedText()
+	public void ZoomButtonsAndDivisionTapsZoomOrOpenTheDivisionWithItsLockedTextAndAHiddenTutorialLeavesTheMap()
 	{
 		using (Game game = Start(1, 2, 3, 4, 5))
 		{
+			ELMERIA.Config.GetBool("tutorialVisible").Value = false;
 			Click("SP");
 			game.Frames(2f);
+			Assert.DoesNotContain("SP Tutorial Element", Game.OpenElements);
 			Assert.False(GameObject.Find("Zoom 1").GetComponent<UIButton>().isEnabled);
 			Click("Zoom 0");
 			game.Frames(2f);
@@ -284,49 +292,137 @@ public class SPMapTests
 		}
 	}
 
+	/// Enters SP and opens the details of this tutorial court as far as its intro screen.
+	static void Details(Game game, int tutorial)
+	{
+		Click("SP");
+		game.Frames(2f);
+		Click("Tutorial " + tutorial);
+		game.Frames(1f);
+		GameObject.Find("Court Details Element(Clone)").SendMessage("OnIntroFinished");
+		game.Frames(1f);
+	}
+
+	/// Shoots from the court details, then does what the round does up to the countdown's pop: ball types
+	/// filled (the rack), clock reset, shooting view tagged.
+	static void Round(Game game)
+	{
+		Click("Shoot");
+		game.Frames(2f);
+		BallTypes.PopulateBallTypes();
+		ShotClock.Reset();
+		ViewManager.Tag("Shooting");
+		ShootingCountdown.onCountdownPopped();
+		game.Frames(1f);
+	}
+
+	static bool Shown(string set) { return GameObject.Find(set) != null; }
+
+	static bool ClockRuns { get { return GameObject.Find("Shot Clock").GetComponent<ShotClock>().enabled; } }
+
+	static Ball Ball(string item)
+	{
+		GameObject go = new GameObject("Ball");
+		go.active = false;
+		Ball ball = go.AddComponent<Ball>();
+		ball.spec = BallTypes.ballSpecs[ItemAgent.FindItemByCodeName(item).id];
+		return ball;
+	}
+
 	[Fact]
 	public void ATutorialCourtOpensItsCourtDetailsAndTheRoundStepsThroughItsCallouts()
 	{
 		using (Game game = Start())
 		{
 			ELMERIA.Config.GetBool("spWelcomeShown").Value = true;
-			Click("SP");
-			game.Frames(2f);
-			Click("Tutorial 1");
-			game.Frames(1f);
+			Details(game, 1);
 			Assert.Equal(SPTutorialLogic.TutorialType.Shooting, SPTutorialLogic.activeTutorial);
 			Assert.Equal("Shooting Drill", Broker.SelectedCourt.name);
-			Assert.Equal(new[] { "Jumbotron Element", "Court Details Element" }, Game.OpenElements);
-			GameObject.Find("Court Details Element(Clone)").SendMessage("OnIntroFinished");
-			game.Frames(1f);
+			Assert.Equal(new[] { "Jumbotron Element", "Court Details Element", "Team Background Screen", "Tutorial Intro Screen" }, Game.OpenElements);
 			Assert.StartsWith("WELCOME TO TRAINING CAMP!", GameObject.Find("Intro").GetComponent<UILabel>().text);
 			Assert.Null(GameObject.Find("Powerup"));
 
-			Click("Shoot");
-			game.Frames(2f);
+			Round(game);
 			Assert.NotNull(ShootingGame.Instance);
 			Assert.NotNull(GameObject.Find("tutorial_1(Clone)"));
-
-			// What the round does before the countdown pops: clock reset, shooting view tagged.
-			ShotClock.Reset();
-			ViewManager.Tag("Shooting");
-			ShootingCountdown.onCountdownPopped();
-			game.Frames(1f);
 			Assert.Equal(new[] { "Tutorial 1 Element" }, Game.OpenElements);
-			Assert.NotNull(GameObject.Find("set1"));
-			Assert.Null(GameObject.Find("set2"));
-			Assert.False(GameObject.Find("Shot Clock").GetComponent<ShotClock>().enabled);
+			Assert.True(Shown("set1") && !Shown("set2") && !ClockRuns);
 
 			GameObject.Find("set1 Tap").SendMessage("OnPress", true);
 			game.Frames(1f);
-			Assert.Null(GameObject.Find("set1"));
-			Assert.NotNull(GameObject.Find("set2"));
-			Assert.True(GameObject.Find("Shot Clock").GetComponent<ShotClock>().enabled);
+			Assert.True(!Shown("set1") && Shown("set2") && ClockRuns);
 
-			Messenger.OnShotMade(null, TargetTag.Basket);
+			Messenger.OnShotMade(Ball("common"), TargetTag.Basket);
 			game.Frames(1f);
-			Assert.NotNull(GameObject.Find("set3"));
-			Assert.False(GameObject.Find("Shot Clock").GetComponent<ShotClock>().enabled);
+			Assert.True(!Shown("set2") && Shown("set3") && !ClockRuns);
+			Assert.Empty(Game.Errors);
+		}
+	}
+
+	[Fact]
+	public void TutorialTwoMovesOnAfterAnAssistAndThenOnlyOnASlamDunkMake()
+	{
+		using (Game game = Start(1))
+		{
+			Details(game, 2);
+			Assert.StartsWith("TEAMWORK!", GameObject.Find("Intro").GetComponent<UILabel>().text);
+			Round(game);
+			GameObject.Find("set1 Tap").SendMessage("OnPress", true);
+			game.Frames(1f);
+			Messenger.OnShotMade(Ball("common"), TargetTag.Basket);
+			Assert.True(Shown("set2") && !Shown("set3"));
+
+			Messenger.OnAssist(Ball("common"), TargetTag.Ally);
+			game.Frames(1f);
+			Assert.True(!Shown("set2") && Shown("set3"));
+			Messenger.OnShotMade(Ball("common"), TargetTag.Basket);
+			game.Frames(1f);
+			Assert.True(Shown("set3") && !Shown("set4"));
+
+			Messenger.OnShotMade(Ball("slamdunk"), TargetTag.Basket);
+			game.Frames(1f);
+			Assert.True(!Shown("set3") && Shown("set4"));
+			Assert.Equal(-100, ShootingGame.Level);
+			Assert.Empty(Game.Errors);
+		}
+	}
+
+	[Fact]
+	public void SPCourtsArrivingAgainWhileThePinsAreRevealedRebuildThemWithoutErrors()
+	{
+		using (Game game = Start(1, 2, 3, 4, 5))
+		{
+			Click("SP");
+			while (GameObject.Find("Courts") == null || GameObject.Find("Courts").transform.childCount == 0) Host.Step(1f / 30f);
+			Host.Step(1f / 15f);
+			// The dictionary request the game sends at its start, answered only now.
+			game.Answer("loaddictionary", System.IO.File.ReadAllText("Resources/Remote/spData.json"));
+			new WebRequest("loaddictionary", new System.Collections.Hashtable { { "category", "sp" } }).Submit(true);
+			game.Frames(2f);
+			Assert.Equal(6, GameObject.Find("Courts").transform.childCount);
+			Assert.All(GameObject.Find("Courts").GetComponentsInChildren<SPMapCourt>(true), p => Assert.True(p.gameObject.activeSelf));
+			Assert.Empty(Game.Errors);
+		}
+	}
+
+	[Fact]
+	public void APersistentCalloutIsNoLongerShownOnceDismissedTwice()
+	{
+		using (Game game = new Game())
+		{
+			GameObject prefab = Prefab("Swipe Callout", typeof(Callout), typeof(CalloutPersistDismiss));
+			prefab.GetComponent<CalloutPersistDismiss>().id = CalloutPersistDismiss.CalloutId.SwipeForPowerup;
+			prefab.GetComponent<CalloutPersistDismiss>().callout = prefab.GetComponent<Callout>();
+			Host.Prefab("Swipe Callout", prefab);
+			for (int i = 0; i < 2; i++)
+			{
+				((GameObject)UnityEngine.Object.Instantiate(prefab)).GetComponent<Callout>().Dismiss();
+				game.Frames(0.1f);
+			}
+			Assert.Equal(2, (int)ELMERIA.Config.GetInt("calloutDismissedSwipeForPowerup"));
+			UnityEngine.Object.Instantiate(prefab);
+			game.Frames(0.1f);
+			Assert.Null(GameObject.Find("Swipe Callout(Clone)"));
 			Assert.Empty(Game.Errors);
 		}
 	}
