@@ -21,7 +21,7 @@ public sealed class Game : IDisposable
 		server = new GameServer(GameServer.FreePort(), answers);
 		server.Start();
 		NewConfig(store);
-		SetStatic(typeof(Device), "_uniqueId", null);
+		SetStatic(typeof(Device), "_uniqueId", null);	// cached on first read, so a boot reads this device's id
 		Config.GetString("appURL").Set("127.0.0.1");
 		Config.GetString("appPort").Set(server.port.ToString());
 		Config.GetString("mapURL").Set("127.0.0.1");

@@ -32,9 +32,9 @@ public class SPMapTests
 
 	static void Register(params Component[] elements) { foreach (Component c in elements) Host.Prefab("Elements/" + c.name, c.gameObject); }
 
-	static GameObject Prefab(string path, params Type[] components)
+	static GameObject Prefab(string name, params Type[] components)
 	{
-		GameObject go = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
+		GameObject go = new GameObject(name);
 		go.active = false;
 		foreach (Type t in components) go.AddComponent(t);
 		return go;
@@ -163,7 +163,7 @@ public class SPMapTests
 		Game game = new Game();
 		ChallengeProgressTrackerAgent.Clear();
 		Game.SetStatic(typeof(SPTutorialLogic), "configured", false);
-		Game.SetStatic(typeof(SPTutorialLogic), "activeTutorial", SPTutorialLogic.TutorialType.None);
+		SPTutorialLogic.activeTutorial = SPTutorialLogic.TutorialType.None;
 		string trackers = string.Join(",", completedCities.Select(c => "{\"guid\":\"g" + c + "\",\"sp_city\":" + c + ",\"isCompleted\":true}"));
 		game.Answer("user/useraccount/startsession", "{\"JSESSIONID\":\"abc\",\"challengeProgressTrackers\":[" + trackers + "]}");
 		Scene();
@@ -393,7 +393,7 @@ public class SPMapTests
 		using (Game game = Start(1, 2, 3, 4, 5))
 		{
 			Click("SP");
-			while (GameObject.Find("Courts") == null || GameObject.Find("Courts").transform.childCount == 0) Host.Step(1f / 30f);
+			for (int i = 0; i < 90 && (GameObject.Find("Courts") == null || GameObject.Find("Courts").transform.childCount == 0); i++) Host.Step(1f / 30f);
 			Host.Step(1f / 15f);
 			// The dictionary request the game sends at its start, answered only now.
 			game.Answer("loaddictionary", System.IO.File.ReadAllText("Resources/Remote/spData.json"));
