@@ -41,7 +41,7 @@ public class LeaderboardsMessagesTests
 		Host.Prefab("Wait Indicator", wait);
 	}
 
-	static LeaderboardsFilterButton LeaderboardScreens()
+	static void LeaderboardScreens()
 	{
 		MenuAndTitle("Leaderboards Title Element");
 		Game.Element("Leaderboards Element", typeof(LeaderboardsLogic));
@@ -52,7 +52,7 @@ public class LeaderboardsMessagesTests
 		foreach (LeaderboardsGroup g in Enum.GetValues(typeof(LeaderboardsGroup)))
 			Child(filter.buttonGroup, g.ToString(), typeof(LeaderboardsFilterSubButton)).GetComponent<LeaderboardsFilterSubButton>().group = g;
 		foreach (LeaderboardsSort s in Enum.GetValues(typeof(LeaderboardsSort)))
-			Child(filters, s.ToString(), typeof(UICheckbox), typeof(LeaderboardsSortButton)).GetComponent<LeaderboardsSortButton>().sort = s;
+			Child(filters, s.ToString(), typeof(LeaderboardsSortButton), typeof(UICheckbox)).GetComponent<LeaderboardsSortButton>().sort = s;
 		LeaderboardsTable table = Game.Element("Leaderboards Table Element", typeof(LeaderboardsTable)).GetComponent<LeaderboardsTable>();
 		table.noLeadersLabel = Label(table.gameObject, "No Leaders");
 		table.table = Child(table.gameObject, "Table", typeof(UITable)).GetComponent<UITable>();
@@ -67,7 +67,6 @@ public class LeaderboardsMessagesTests
 		item.selectedColor = Color.yellow;
 		table.leaderboardsItemPrefab = Host.Prefab("Row", row);
 		Game.Blanks(typeof(LeaderboardsTableView));
-		return filter;
 	}
 
 	static LeaderboardsItem[] Rows()
@@ -81,16 +80,16 @@ public class LeaderboardsMessagesTests
 		using (Game game = new Game())
 		{
 			Host.SetLocation(true, LocationServiceStatus.Running, 34f, -118f);
-			LeaderboardsFilterButton filter = LeaderboardScreens();
+			LeaderboardScreens();
 			game.Answer("playercourt/leaderboard", Leaders);
 			game.Frames(1f);
 			GameObject menuButton = new GameObject("Leaderboards Button", typeof(MenuLeaderboardsButton));
 			menuButton.SendMessage("OnClick");
 			game.Frames(2f);
-			Assert.True(false, GPLocationService.status + " " + GPLocationService.RealLocation + " " + LeaderboardsLogic.CurrentGroup + string.Join("\n", Game.OpenElements) + "\n" + string.Join("\n", Host.Log.Select(e => e.Key + " " + e.Value.Split((char)10)[0] + (e.Value.Split((char)10).Length > 1 ? e.Value.Split((char)10)[1] : ""))));
 			Assert.Contains("\"group\":\"Local\"", game.Requests("playercourt/leaderboard")[0].body);
 			Assert.Contains("\"lat\":34", game.Requests("playercourt/leaderboard")[0].body);
 
+			LeaderboardsFilterButton filter = LeaderboardsFilterButton.instance;
 			filter.SendMessage("OnClick");
 			game.Frames(0.3f);
 			Assert.Equal(Vector3.zero, filter.buttonGroup.transform.localPosition);
@@ -132,7 +131,6 @@ public class LeaderboardsMessagesTests
 
 			GameObject kingdom = GameObject.Find("KingdomSize");
 			kingdom.SendMessage("OnClick");
-			kingdom.GetComponent<UICheckbox>().isChecked = true;
 			game.Frames(1f);
 			Assert.Contains("\"sort\":\"KingdomSize\"", game.Requests("playercourt/leaderboard").Last().body);
 			Assert.Equal("KingdomSize", (string)ELMERIA.Config.GetString("leaderboardSort"));
