@@ -105,6 +105,8 @@ namespace UnityEngine
 		/// A static field of an Android class (for example "android.os.Build.MODEL").
 		public static void SetAndroidStatic(string classAndField, object value) { AndroidJavaObject.statics[classAndField] = value; }
 		public static List<object[]> AndroidCalls { get { return AndroidJavaObject.calls; } }
+		/// Every clip this audio source started (played or as a one-shot), in order.
+		public static List<AudioClip> Played(AudioSource source) { return source.played; }
 
 		public static void PressKey(KeyCode key) { Input.keysDown.Add(key); }
 		public static void Mouse(Vector3 position, bool held, bool pressedThisFrame)
