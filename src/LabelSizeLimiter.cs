@@ -14,10 +14,10 @@ internal class LabelSizeLimiter : GPBehavior {
       // Left and right pivots move x. Centre pivots keep their x.
       switch (attachedLabel.pivot) {
       case UIWidget.Pivot.TopLeft: case UIWidget.Pivot.Left: case UIWidget.Pivot.BottomLeft:
-         retPosition.x = virtualWidth / 2 + padding;
+         retPosition.x = -virtualWidth / 2 + padding;
          break;
       case UIWidget.Pivot.TopRight: case UIWidget.Pivot.Right: case UIWidget.Pivot.BottomRight:
-         retPosition.x = -virtualWidth / 2 + padding;
+         retPosition.x = virtualWidth / 2 - padding;
          break;
       }
       t.localPosition = retPosition;

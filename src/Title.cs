@@ -28,6 +28,7 @@ class Title : GPBehavior
 			}
 			_label.text = value;
 			_shadow.text = value;
+			_label.lineWidth = _shadow.lineWidth = 0;
 			Bounds bounds = NGUIMath.CalculateRelativeWidgetBounds(cachedTransform);
 			_label.lineWidth = bounds.size.x > 500 ? 500 : 0;
 			_shadow.lineWidth = _label.lineWidth;

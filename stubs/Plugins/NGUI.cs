@@ -33,6 +33,8 @@ public abstract class UIWidget : MonoBehaviour
 	public int depth { get { return mDepth; } set { mDepth = value; } }
 	public Transform cachedTransform { get { if (mTrans == null) mTrans = transform; return mTrans; } }
 	public UIPanel panel { get { return NGUITools.FindInParents<UIPanel>(gameObject); } }
+	/// The widget's size relative to its local scale.
+	public virtual Vector2 relativeSize { get { return Vector2.one; } }
 	public virtual void MakePixelPerfect() { }
 	public void MarkAsChanged() { }
 	public virtual bool OnUpdate() { return false; }
@@ -50,8 +52,8 @@ public class UILabel : UIWidget
 	public int lineWidth { get { return mLineWidth; } set { mLineWidth = value; } }
 	public int maxLineCount { get { return mMaxLineCount; } set { mMaxLineCount = value; } }
 	public UIFont font { get { return mFont; } set { mFont = value; } }
-	/// The printed size in pixels: a fixed advance per character, in lines of at most lineWidth.
-	public Vector2 relativeSize
+	/// The printed size (pixels at scale 1): a fixed advance per character, in lines of at most lineWidth.
+	public override Vector2 relativeSize
 	{
 		get
 		{
@@ -562,7 +564,8 @@ public static class NGUITools
 
 public static class NGUIMath
 {
-	/// The bounds of the widgets under the child, relative to the root; each widget covers its local scale.
+	/// The bounds of the widgets under the child, relative to the root; each widget covers its relative size
+	/// times its local scale.
 	public static Bounds CalculateRelativeWidgetBounds(Transform root, Transform child)
 	{
 		UIWidget[] widgets = child.GetComponentsInChildren<UIWidget>();
@@ -571,8 +574,8 @@ public static class NGUIMath
 		Bounds b = new Bounds();
 		foreach (UIWidget w in widgets)
 		{
-			Vector3 s = w.cachedTransform.localScale;
-			foreach (Vector3 corner in new[] { new Vector3(-0.5f, -0.5f, 0), new Vector3(0.5f, 0.5f, 0) })
+			Vector2 s = w.relativeSize;
+			foreach (Vector3 corner in new[] { new Vector3(-0.5f * s.x, -0.5f * s.y, 0), new Vector3(0.5f * s.x, 0.5f * s.y, 0) })
 			{
 				Vector3 p = root.InverseTransformPoint(w.cachedTransform.TransformPoint(corner));
 				if (first) { b = new Bounds(p, Vector3.zero); first = false; }
