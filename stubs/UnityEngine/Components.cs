@@ -124,7 +124,8 @@ namespace UnityEngine
 
 	public sealed class Animation : Behaviour, IEnumerable, IFrameStep
 	{
-		readonly List<AnimationState> states = new List<AnimationState>();
+		/// Not readonly: Instantiate copies the states (with their clips), as Unity copies an animation's clips.
+		List<AnimationState> states = new List<AnimationState>();
 		readonly List<string> queued = new List<string>();
 		public AnimationClip clip;
 		public bool playAutomatically = true;
