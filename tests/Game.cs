@@ -7,6 +7,8 @@ using System.Reflection;
 using UnityEngine;
 using Config = ELMERIA.Config;
 
+[assembly: Xunit.TestCollectionOrderer("StartTestsFirst", "Tests")]
+
 /// The test scene: a fresh config over a temporary persistent folder, the server stand-in on a free loopback
 /// port answering from its own folder, and (unless told otherwise) the game booted as the player boots it.
 public sealed class Game : IDisposable
@@ -91,5 +93,15 @@ public sealed class Game : IDisposable
 		Host.Reset();
 		Directory.Delete(answers, true);
 		Directory.Delete(store, true);
+	}
+}
+
+/// Runs StartTests before the other classes (xunit orders them at random): the boot requests it checks are made
+/// by the agents' static constructors, which run once a process, at the first boot.
+public class StartTestsFirst : Xunit.ITestCollectionOrderer
+{
+	public IEnumerable<Xunit.Abstractions.ITestCollection> OrderTestCollections(IEnumerable<Xunit.Abstractions.ITestCollection> collections)
+	{
+		return collections.OrderBy(c => c.DisplayName.Contains("StartTests") ? 0 : 1);
 	}
 }
