@@ -168,6 +168,8 @@ public class ShootingGame : GPBehavior {
 
 		// Preload ball spawns so there's no lag when you make your first bucket with a powerup
 		Ball dummy = Ball.Allocate(Vector3.zero, BallTypes.common);
+		// Not a shot: out of play before it goes back, so it does not count as a miss.
+		dummy.State = Ball.States.Missed;
 		Ball.Deallocate(dummy.gameObject);
 
 		StartGame();		

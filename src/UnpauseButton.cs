@@ -11,5 +11,7 @@ class UnpauseButton : GPBehavior
 	{
 		// Time resumes only once the pop back to the Jumbotron tag completes.
 		Time.timeScale = 1.0f;
+		// The shooting elements were built anew on the pop, with a camera control not yet engaged.
+		ShootingGame.Instance.controls.cameraControl.Engage(true);
 	}
 }
