@@ -216,6 +216,7 @@ public class Scorekeeper : GPBehavior {
     inAllStarStreak = true;
     // Decay stops during all-star; the streak only ends when allStarStreakTimer runs out.
     instance.CancelInvoke("OnDecayStreak");
+    instance.CancelInvoke("OnAllStarStreakEmpty");
     instance.Invoke("OnAllStarStreakEmpty", allStarStreakTimer);
     ShootAnims.Play("AllStar");
     ShotClock.AddTime(allStarStreakTimeBonus);

@@ -329,6 +329,41 @@ public class RoundTests
 	}
 
 	[Fact]
+	public void MakesBuildAnAllStarStreakThatAnAllStarBallProlongsAndTheClockStopsAtItsMaximum()
+	{
+		using (Game game = RoundScene.Start())
+		{
+			Assert.NotNull(RoundScene.Shoot());
+			game.Frames(0.3f);
+			Assert.Null(RoundScene.Shoot());
+			Makes(game, 12);
+			Assert.True(Scorekeeper.inAllStarStreak);
+			Assert.Equal(12 * 3, Scorekeeper.score.points);
+			float start = Time.time;
+			Makes(game, 4);
+			Assert.Equal(12 * 3 + 4 * 6, Scorekeeper.score.points);
+			RoundScene.Make(RoundScene.ShootPowerUp(game, "allstar"));
+			Assert.Equal(12 * 3 + 5 * 6, Scorekeeper.score.points);
+			Assert.Equal(60f, ShotClock.Seconds, 1);
+			game.Frames(start + 12f - Time.time);
+			Assert.True(Scorekeeper.inAllStarStreak);
+			game.Frames(4f);
+			Assert.False(Scorekeeper.inAllStarStreak);
+			Assert.Empty(Game.Errors);
+		}
+	}
+
+	static void Makes(Game game, int count)
+	{
+		for (int i = 0; i < count; i++)
+		{
+			game.Frames(0.6f);
+			RoundScene.Make(RoundScene.Shoot());
+			Assert.True(ShotClock.Seconds <= 60f);
+		}
+	}
+
+	[Fact]
 	public void StreakDecaysOneUnitPerTickDownALevelAndStopsAtZero()
 	{
 		using (Game game = RoundScene.Start())
