@@ -35,6 +35,7 @@ public class ShootAnims : GPBehavior {
   public UILabel[] putbacklabels;
 
   private static ShootAnims instance;
+  private Dictionary<Animation, int> plays = new Dictionary<Animation, int>();
 
   void Awake() {
     instance = this;
@@ -275,8 +276,15 @@ public class ShootAnims : GPBehavior {
       }
     }
     anim.Play();
-    // Waits for the rest of the clip, with no correction for the doubled speed.
-    yield return new WaitForSeconds(anim.clip.length - anim[anim.clip.name].time);
+    int play;
+    plays.TryGetValue(anim, out play);
+    plays[anim] = ++play;
+    // Waits for the rest of the clip at its speed.
+    yield return new WaitForSeconds((anim.clip.length - anim[anim.clip.name].time) / anim[anim.clip.name].speed);
+    // A later playback of the same animation stops it itself.
+    if (plays[anim] != play) {
+      yield break;
+    }
     anim.Stop();
     anim.gameObject.SetActiveRecursively(false);
   }

@@ -364,6 +364,25 @@ public class RoundTests
 	}
 
 	[Fact]
+	public void FeedbackAnimationsShowForTheirWholeClipAtNormalAndFastBreakSpeed()
+	{
+		using (Game game = RoundScene.Start())
+		{
+			ShootAnims anims = RoundScene.Find<ShootAnims>();
+			Makes(game, 2);
+			game.Frames(0.6f);
+			Assert.True(anims.MakeAnim.active && anims.MakeAnim.animation.isPlaying);
+			game.Frames(0.6f);
+			Assert.False(anims.MakeAnim.active);
+			RoundScene.Make(RoundScene.ShootPowerUp(game, "fastbreak"));
+			Assert.True(anims.FastbreakAnim.active);
+			game.Frames(0.4f);
+			Assert.False(anims.FastbreakAnim.active);
+			Assert.Empty(Game.Errors);
+		}
+	}
+
+	[Fact]
 	public void StreakDecaysOneUnitPerTickDownALevelAndStopsAtZero()
 	{
 		using (Game game = RoundScene.Start())
