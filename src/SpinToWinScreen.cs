@@ -76,7 +76,7 @@ internal class SpinToWinScreen : GPBehavior {
 
       Dictionary<string, string> analyticsParameters = new Dictionary<string, string>();
       analyticsParameters.Add("tokens", spinTokensLeft.ToString());
-      Analytics.TriggerEvent("SpinToWin Started", false);
+      Analytics.TriggerEvent("SpinToWin Started", analyticsParameters, false);
    }
    
    private void OnIntroFinished() {
