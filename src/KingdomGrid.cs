@@ -30,7 +30,7 @@ class KingdomGrid : GPBehavior
 			if( filter == KingdomView.FilterType.Super && court.promotion == 0 )
 				continue;
 			
-			if( court.King.player != PlayerAgent.LocalPlayer.id )
+			if( court.King == null || court.King.player != PlayerAgent.LocalPlayer.id )
 			{
 				continue;
 			}
