@@ -12,32 +12,24 @@ public class LeaderboardsMessagesTests
 		"{\"id\":9,\"player_name\":\"bob\",\"lbRank\":3,\"lbKingdomSize\":1,\"lbHighScore\":50}]," +
 		"\"leaderBoard\":{\"leaderIds\":[5,7,9]},\"priority\":[\"profile\",\"players\",\"leaderBoard\"]}";
 
-	/// A child of parent with the given components, added once it is in place (so a prefab's stay asleep).
-	internal static GameObject Child(GameObject parent, string name, params Type[] types)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		foreach (Type t in types) go.AddComponent(t);
-		return go;
-	}
-
-	internal static UILabel Label(GameObject parent, string name) { return Child(parent, name, typeof(UILabel)).GetComponent<UILabel>(); }
+	internal static UILabel Label(GameObject parent, string name) { return RoundScene.Child(parent, name, typeof(UILabel)).GetComponent<UILabel>(); }
 
 	/// The slide-out menu and the title, as the elements of every screen hold them.
 	internal static void MenuAndTitle(string title)
 	{
 		Menu menu = Game.Element("Menu", typeof(Menu)).GetComponent<Menu>();
-		menu.inputBlocker = Child(menu.gameObject, "Blocker");
-		menu.buttonBackground = Child(menu.gameObject, "Background");
-		menu.buttonRoot = Child(menu.gameObject, "Buttons");
-		menu.closeButton = Child(menu.gameObject, "Close", typeof(UISprite));
+		menu.inputBlocker = RoundScene.Child(menu.gameObject, "Blocker");
+		menu.buttonBackground = RoundScene.Child(menu.gameObject, "Background");
+		menu.buttonRoot = RoundScene.Child(menu.gameObject, "Buttons");
+		menu.closeButton = RoundScene.Child(menu.gameObject, "Close", typeof(UISprite));
 		menu.disabledObjects = new GameObject[0];
 		Title t = Game.Element(title, typeof(Title)).GetComponent<Title>();
 		t.label = Label(t.gameObject, "Label");
 		t.shadow = Label(t.gameObject, "Shadow");
 		GameObject wait = new GameObject("Wait Indicator");
 		wait.active = false;
-		wait.AddComponent<WaitIndicator>().indicator = Child(wait, "Spinner");
+		wait.AddComponent<Animation>();
+		wait.AddComponent<WaitIndicator>().indicator = RoundScene.Child(wait, "Spinner");
 		Host.Prefab("Wait Indicator", wait);
 	}
 
@@ -46,16 +38,16 @@ public class LeaderboardsMessagesTests
 		MenuAndTitle("Leaderboards Title Element");
 		Game.Element("Leaderboards Element", typeof(LeaderboardsLogic));
 		GameObject filters = Game.Element("Leaderboards Filter Buttons Element");
-		LeaderboardsFilterButton filter = Child(filters, "Filter", typeof(LeaderboardsFilterButton)).GetComponent<LeaderboardsFilterButton>();
-		filter.buttonGroup = Child(filters, "Groups");
+		LeaderboardsFilterButton filter = RoundScene.Child(filters, "Filter", typeof(LeaderboardsFilterButton)).GetComponent<LeaderboardsFilterButton>();
+		filter.buttonGroup = RoundScene.Child(filters, "Groups");
 		filter.buttonGroup.transform.localPosition = new Vector3(240, 0, 0);
 		foreach (LeaderboardsGroup g in Enum.GetValues(typeof(LeaderboardsGroup)))
-			Child(filter.buttonGroup, g.ToString(), typeof(LeaderboardsFilterSubButton)).GetComponent<LeaderboardsFilterSubButton>().group = g;
+			RoundScene.Child(filter.buttonGroup, g.ToString(), typeof(LeaderboardsFilterSubButton)).GetComponent<LeaderboardsFilterSubButton>().group = g;
 		foreach (LeaderboardsSort s in Enum.GetValues(typeof(LeaderboardsSort)))
-			Child(filters, s.ToString(), typeof(LeaderboardsSortButton), typeof(UICheckbox)).GetComponent<LeaderboardsSortButton>().sort = s;
+			RoundScene.Child(filters, s.ToString(), typeof(LeaderboardsSortButton), typeof(UICheckbox)).GetComponent<LeaderboardsSortButton>().sort = s;
 		LeaderboardsTable table = Game.Element("Leaderboards Table Element", typeof(LeaderboardsTable)).GetComponent<LeaderboardsTable>();
 		table.noLeadersLabel = Label(table.gameObject, "No Leaders");
-		table.table = Child(table.gameObject, "Table", typeof(UITable)).GetComponent<UITable>();
+		table.table = RoundScene.Child(table.gameObject, "Table", typeof(UITable)).GetComponent<UITable>();
 		GameObject row = new GameObject("Row");
 		row.active = false;
 		LeaderboardsItem item = row.AddComponent<LeaderboardsItem>();
@@ -63,7 +55,7 @@ public class LeaderboardsMessagesTests
 		item.playerName = Label(row, "Name");
 		item.kingdom = Label(row, "Kingdom");
 		item.highScore = Label(row, "High Score");
-		item.button = Child(row, "Button", typeof(UISlicedSprite), typeof(LeaderboardsItemButton)).GetComponent<LeaderboardsItemButton>();
+		item.button = RoundScene.Child(row, "Button", typeof(UISlicedSprite), typeof(LeaderboardsItemButton)).GetComponent<LeaderboardsItemButton>();
 		item.selectedColor = Color.yellow;
 		table.leaderboardsItemPrefab = Host.Prefab("Row", row);
 		Game.Blanks(typeof(LeaderboardsTableView));
@@ -134,6 +126,77 @@ public class LeaderboardsMessagesTests
 			game.Frames(1f);
 			Assert.Contains("\"sort\":\"KingdomSize\"", game.Requests("playercourt/leaderboard").Last().body);
 			Assert.Equal("KingdomSize", (string)ELMERIA.Config.GetString("leaderboardSort"));
+		}
+	}
+
+	const string Inbox = "{\"messagesCount\":3,\"newMessagesCount\":2,\"messages\":[" +
+		"{\"id\":1,\"subject\":\"COURT LOST\\nRUCKER PARK\",\"message\":\"Take it back\",\"type\":\"CourtLost\",\"created_at\":86400000}," +
+		"{\"id\":2,\"subject\":\"HELLO\",\"message\":\"Welcome\",\"type\":\"GenericMessage\"}," +
+		"{\"id\":3,\"subject\":\"REWARD\",\"message\":\"Coins\",\"type\":\"RewardEarned\",\"read_flag\":true}]}";
+
+	static void MessageScreens()
+	{
+		MenuAndTitle("Messages Title Element");
+		MessagesLogic logic = Game.Element("Messages Element", typeof(MessagesLogic)).GetComponent<MessagesLogic>();
+		logic.noMessagesLabel = Label(logic.gameObject, "No Messages");
+		logic.countMessages = Label(logic.gameObject, "Count");
+		GameObject filters = Game.Element("Messages Filter Buttons Element");
+		MessagesFilterButton filter = RoundScene.Child(filters, "Filter", typeof(MessagesFilterButton)).GetComponent<MessagesFilterButton>();
+		filter.buttonGroup = RoundScene.Child(filters, "Group");
+		filter.buttonClearGroup = RoundScene.Child(filters, "Clear Group");
+		RoundScene.Child(filter.buttonGroup, "Read All", typeof(UIButton), typeof(MessagesFilterReadAllButton));
+		MessagesTable table = Game.Element("Messages Table Element", typeof(MessagesTable)).GetComponent<MessagesTable>();
+		table.table = RoundScene.Child(table.gameObject, "Table", typeof(UITable)).GetComponent<UITable>();
+		GameObject row = new GameObject("Message Row");
+		row.active = false;
+		MessageItem item = RoundScene.Child(row, "Item", typeof(UISlicedSprite), typeof(MessageItem)).GetComponent<MessageItem>();
+		item.icon = RoundScene.Child(item.gameObject, "Icon", typeof(UISprite)).GetComponent<UISprite>();
+		item.titleLine1 = Label(item.gameObject, "Title 1");
+		item.titleLine2 = Label(item.gameObject, "Title 2");
+		item.content = Label(item.gameObject, "Content");
+		item.time = Label(item.gameObject, "Time");
+		item.readColor = Color.gray;
+		RoundScene.Child(item.gameObject, "Delete", typeof(MessageItemDeleteButton)).GetComponent<MessageItemDeleteButton>().item = item;
+		table.itemPrefab = Host.Prefab("Message Row", row);
+		Game.Blanks(typeof(MessagesTableView));
+	}
+
+	[Fact]
+	public void MessagesListThenOneIsDeletedAndReadAllReadsTheRestAndDisablesItself()
+	{
+		using (Game game = new Game())
+		{
+			MessageScreens();
+			game.Answer("message/list", Inbox);
+			game.Frames(1f);
+			GameObject profileButton = new GameObject("Messages Button", typeof(ProfileViewButton));
+			profileButton.GetComponent<ProfileViewButton>().filter = ProfileView.Buttons.Messages;
+			profileButton.SendMessage("OnClick");
+			game.Frames(2f);
+
+			Assert.Contains("\"maxResults\":", game.Requests("message/list").Single().body);
+			Assert.Equal("ALL MESSAGES", GameObject.Find("Count").GetComponent<UILabel>().text);
+			MessageItem[] rows = GameObject.Find("Table").GetComponentsInChildren<MessageItem>().OrderBy(r => r.message.id).ToArray();
+			Assert.Equal(new[] { "COURT LOST", "HELLO", "REWARD" }, rows.Select(r => r.titleLine1.text));
+			Assert.Equal("RUCKER PARK", rows[0].titleLine2.text);
+			Assert.Equal("courtlost", rows[0].icon.spriteName);
+			Assert.Equal(new[] { Color.white, Color.white, Color.gray }, rows.Select(r => r.GetComponent<UISlicedSprite>().color));
+			rows[1].transform.Find("Delete").SendMessage("OnClick");
+			game.Frames(0.5f);
+			Assert.Equal(0f, rows[1].transform.parent.localScale.y);
+
+			MessagesFilterButton.instance.SendMessage("OnClick");
+			game.Frames(0.5f);
+			UIButton readAll = GameObject.Find("Read All").GetComponent<UIButton>();
+			Assert.True(readAll.isEnabled);
+			readAll.SendMessage("OnClick");
+			game.Frames(0.5f);
+
+			Assert.Contains("\"messageId\":2", game.Requests("message/removeOne").Single().body);
+			Assert.Single(game.Requests("message/markAllRead"));
+			Assert.Equal(Color.gray, rows[0].GetComponent<UISlicedSprite>().color);
+			Assert.False(readAll.isEnabled);
+			Assert.Empty(Game.Errors);
 		}
 	}
 }
