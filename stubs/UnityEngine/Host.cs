@@ -71,12 +71,12 @@ namespace UnityEngine
 		/// Makes Resources.Load(path) answer this asset.
 		public static void Register(string path, Object asset) { Resources.registered[path] = asset; }
 
-		/// A prefab: an object that Resources.Load returns and Instantiate copies; it is not in play itself.
-		/// Build it inactive (so that nothing wakes), then hand it here: it leaves the scene and becomes active,
-		/// so that its copies are.
+		/// A prefab: an object that Resources.Load returns and Instantiate copies; it is not in play itself,
+		/// and what is added to it afterwards stays asleep. Build it inactive (so that nothing wakes before it
+		/// comes here); it becomes active, so that its copies are.
 		public static GameObject Prefab(string path, GameObject root)
 		{
-			Scene.Retract(root);
+			root.prefab = true;
 			root.activeSelfFlag = true;
 			Register(path, root);
 			return root;

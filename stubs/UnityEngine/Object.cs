@@ -80,6 +80,8 @@ namespace UnityEngine
 		internal readonly List<Component> components = new List<Component>();
 		internal bool activeSelfFlag = true;
 		internal bool keep;
+		/// A prefab root (Host.Prefab): its hierarchy is out of play, so nothing in it wakes or runs.
+		internal bool prefab;
 		public int layer;
 		public string tag = "Untagged";
 
@@ -102,7 +104,7 @@ namespace UnityEngine
 			{
 				if (destroyed || !activeSelfFlag) return false;
 				Transform p = transform.parent;
-				return p == null || p.gameObject.activeInHierarchy;
+				return p == null ? !prefab : p.gameObject.activeInHierarchy;
 			}
 		}
 		/// Unity 3: the object's own flag.

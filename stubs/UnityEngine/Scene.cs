@@ -35,13 +35,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 
 		internal static void Add(GameObject go) { objects.Add(go); }
-		internal static void Retract(GameObject go)
-		{
-			List<GameObject> all = new List<GameObject>();
-			go.Collect(all);
-			foreach (GameObject g in all) objects.Remove(g);
-		}
-		internal static List<GameObject> All() { return objects.Where(o => !o.destroyed).ToList(); }
+		internal static List<GameObject> All() { return objects.Where(o => !o.destroyed && !o.transform.root.gameObject.prefab).ToList(); }
 
 		internal static Type FindType(string name)
 		{
