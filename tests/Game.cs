@@ -91,6 +91,14 @@ public sealed class Game : IDisposable
 		return go;
 	}
 
+	/// Registers a blank element for each element of these views that has none yet.
+	public static void Blanks(params Type[] views)
+	{
+		foreach (Type view in views)
+			foreach (string name in (string[])view.GetField("view").GetValue(null))
+				if (Resources.Load("Elements/" + name) == null) Element(name);
+	}
+
 	public static string[] OpenElements { get { return PlayerStart.OpenElements(); } }
 
 	/// What was logged as an error or exception.
