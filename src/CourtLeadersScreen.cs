@@ -33,6 +33,7 @@ internal class CourtLeadersScreen : GPBehavior {
          // 4, then the local player.
          if (i == lastIndex && !localPlayerPlaced && localPlayerCourt != null) {
             pc = localPlayerCourt;
+            isLocalPlayer = true;
             place = string.Empty;
          } else
             place = (i + 1).ToString();

@@ -1,0 +1,167 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+using Config = ELMERIA.Config;
+using Object = UnityEngine.Object;
+
+/// J8: the results flow after a round, its jumbotron screens, the score sent to the server and the buttons
+/// that leave it. J9: choosing and buying a power-up from the results view.
+public class ResultsTests
+{
+	const string Session = "{\"JSESSIONID\":\"abc\"}";
+
+	/// The agents keep the options and caches of the process's first config: point them at this test's.
+	static void FreshAgents()
+	{
+		Game.SetStatic(typeof(ResultsAgent), "data", Config.GetString("results"));
+		Game.SetStatic(typeof(PlayerAgent), "data", Config.GetString("localPlayer"));
+		Game.SetStatic(typeof(PlayerAgent), "players", new Dictionary<int, Player>());
+		Game.SetStatic(typeof(PlayerAgent), "localPlayerId", 0);
+		Game.SetStatic(typeof(PlayerItemAgent), "data", Config.GetString("playerItems"));
+		PlayerItemAgent.Clear();
+	}
+
+	/// A view element prefab holding T (and the other components), its widget fields filled.
+	static T Prefab<T>(string name, params Type[] more) where T : Component
+	{
+		return Widgets((T)Game.Element(name, more.Append(typeof(T)).ToArray()).GetComponent(typeof(T)));
+	}
+
+	/// A prefab that is not a view element (a row or grid item).
+	static GameObject Item<T>(string name) where T : Component
+	{
+		GameObject go = Host.Prefab("Items/" + name, new GameObject(name) { active = false });
+		Widgets(go.AddComponent<T>());
+		return go;
+	}
+
+	static Component Add(GameObject parent, string name, Type type)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		return type == typeof(Transform) ? go.transform : go.AddComponent(type);
+	}
+
+	/// Gives each unset widget field of the component (label, sprite, button, table, grid) a child holding one.
+	static T Widgets<T>(T c) where T : Component
+	{
+		foreach (FieldInfo f in typeof(T).GetFields())
+			if (typeof(Component).IsAssignableFrom(f.FieldType) && f.GetValue(c) == null)
+				f.SetValue(c, Add(c.gameObject, f.Name, f.FieldType));
+		return c;
+	}
+
+	static T Find<T>() where T : Object { return (T)Object.FindObjectOfType(typeof(T)); }
+
+	/// The state a finished round leaves on this court, the results view's elements as the scene holds them,
+	/// and the view stack of map, court and round, the round's end replacing the round with the results.
+	static void EndRound(Game game, Court court, Score score, Player player)
+	{
+		FreshAgents();
+		PlayerAgent.LocalPlayer = player;
+		Broker.SelectedCourt = court;
+		CourtLeadersAgent.RequestLeaders(court);
+		Scorekeeper.score = score;
+		SPTutorialLogic.activeTutorial = SPTutorialLogic.TutorialType.None;
+		ShootingGame round = new GameObject("Shooting Space") { active = false }.AddComponent<ShootingGame>();
+		round.completedAchievements = new HashSet<AchievementProgressTracker>();
+		round.completedChallenges = new HashSet<ChallengeProgressTracker>();
+		Game.SetStatic(typeof(ShootingGame), "instance", round);
+		Broker.GameCamera.animation.AddClip(new AnimationClip(), "courtOutro");
+
+		Game.Blanks(typeof(MPMapView));
+		JumbotronLogic jumbotron = Prefab<JumbotronLogic>("Jumbotron Element");
+		Add(jumbotron.gameObject, "Background", typeof(ScreenBackground));
+		ResultsLogic results = Prefab<ResultsLogic>("Results Element");
+		results.closeButton = Add(results.gameObject, "Close", typeof(ResultsCloseButton)).gameObject;
+		results.shootAgainButton = Add(results.gameObject, "Shoot Again", typeof(ShootAgainButton)).gameObject;
+		results.setPowerupButton = Widgets((SetPowerupButton)Add(results.gameObject, "Set Powerup", typeof(SetPowerupButton))).gameObject;
+		Add(results.gameObject, "Advance", typeof(ScreenFlowAdvance));
+		ResultsScreen screen = Prefab<ResultsScreen>("Results Screen", typeof(JumbotronScreen));
+		screen.assists.text = "Assists: {0}";
+		screen.score.text = "{0}";
+		CourtLeadersScreen leaders = Prefab<CourtLeadersScreen>("Court Leaders Screen", typeof(JumbotronScreen));
+		leaders.courtLeadersItemPrefab = Item<CourtLeadersItem>("Court Leaders Item");
+		leaders.courtLeadersItemPrefab.GetComponent<CourtLeadersItem>().selectedColor = Color.yellow;
+		Prefab<JumbotronTeamBackground>("Team Background Screen", typeof(JumbotronScreen));
+		Prefab<BecameKingScreenLogic>("Became King Screen", typeof(JumbotronScreen));
+
+		game.Frames(1f);
+		ViewManager.Push(typeof(MPMapView));
+		ViewManager.Tag("MP");
+		game.Frames(0.2f);
+		ViewManager.Push(new string[0]);
+		game.Frames(0.2f);
+		ViewManager.Push(new string[0]);
+		ViewManager.Tag("Shooting");
+		game.Frames(0.2f);
+		ViewManager.Replace(typeof(ResultsView), "Shooting");
+		game.Frames(0.2f);
+		Find<ResultsLogic>().SendMessage("OnIntroFinished");
+		game.Frames(0.1f);
+	}
+
+	static Court MPCourt { get { return new Court { id = 7 }; } }
+
+	[Fact]
+	public void MPResultsShowTheScorePostItShowTheNewKingAndCloseToTheMap()
+	{
+		using (Game game = new Game())
+		{
+			game.Answer("user/useraccount/startsession", Session);
+			game.Answer("playercourt/shot", "{\"results\":{},\"kingUpdate\":{\"becameKing\":true,\"previousKingName\":\"Bob\"}}");
+			game.Answer("playercourt/getleaders", "{\"leaderIds\":[]}");
+			EndRound(game, MPCourt, new Score { court_id = 7, points = 24, shotsMade = 12, shotsAssisted = 3 },
+				new Player { id = 5, player_name = "Me", favorite_team = 3 });
+
+			Assert.Contains("Results Screen", Game.OpenElements);
+			Assert.Equal("24", Find<ResultsScreen>().score.text);
+			Assert.Equal("Assists: 3", Find<ResultsScreen>().assists.text);
+			GameServer.Request shot = game.Requests("playercourt/shot").Single();
+			Assert.Contains("\"points\":24", shot.body);
+			Assert.Contains("\"court_id\":7", shot.body);
+			Assert.Equal(shot.body, (string)Config.GetString("results"));
+			game.Frames(1f);
+			Assert.Equal("Empty", (string)Config.GetString("results"));
+			Assert.Null(GameObject.Find("Close"));
+
+			game.Frames(4f);
+			Assert.Contains("Became King Screen", Game.OpenElements);
+			Assert.Equal("Bob", Find<BecameKingScreenLogic>().previousKingLabel.text);
+			Assert.Equal("Me", Find<BecameKingScreenLogic>().kingLabel.text);
+
+			game.Frames(4f);
+			Assert.Contains("Results Screen", Game.OpenElements);
+			Assert.NotNull(GameObject.Find("Shoot Again"));
+			GameObject.Find("Close").SendMessage("OnClick");
+			game.Frames(1f);
+			Assert.Equal(MPMapView.view, Game.OpenElements);
+			Assert.Empty(Game.Errors);
+		}
+	}
+
+	[Fact]
+	public void CourtLeadersKeepTheLocalPlayerInTheLastRowSelectedWhenHeIsNotAmongThem()
+	{
+		using (Game game = new Game())
+		{
+			game.Answer("user/useraccount/startsession", Session);
+			game.Answer("playercourt/getleaders", "{\"players\":[{\"id\":1,\"player_name\":\"Ann\"},{\"id\":2,\"player_name\":\"Bob\"},"
+				+ "{\"id\":3,\"player_name\":\"Cy\"},{\"id\":5,\"player_name\":\"Me\"}],\"playerCourts\":[{\"id\":101,\"player\":1,\"court\":7,\"score\":90},"
+				+ "{\"id\":102,\"player\":2,\"court\":7,\"score\":80},{\"id\":103,\"player\":3,\"court\":7,\"score\":70},"
+				+ "{\"id\":105,\"player\":5,\"court\":7,\"score\":24}],\"leaderIds\":[101,102,103]}");
+			game.Answer("playercourt/shot", "{\"results\":{}}");
+			EndRound(game, MPCourt, new Score { court_id = 7, points = 24 }, new Player { id = 5, player_name = "Me", favorite_team = 3 });
+			game.Frames(4.5f);
+
+			Assert.Contains("Court Leaders Screen", Game.OpenElements);
+			CourtLeadersItem[] rows = Find<CourtLeadersScreen>().table.GetComponentsInChildren<CourtLeadersItem>().OrderBy(r => r.name).ToArray();
+			Assert.Equal(new[] { "1 ANN 90", "2 BOB 80", " ME 24" }, rows.Select(r => r.place.text + " " + r.playerName.text + " " + r.score.text));
+			Assert.Equal(new[] { Color.white, Color.white, Color.yellow }, rows.Select(r => r.playerName.color));
+			Assert.Empty(Game.Errors);
+		}
+	}
+}
