@@ -19,8 +19,8 @@ public class PowerupConfirmBuyButton : GPBehavior
 		PlayerItemAgent.AddItem( PowerupPurchaseScreen.item.id, 1 );
 		// Take the coins out of the players balance.
 		PlayerAgent.AddOrRemoveCoin( -(PowerupPurchaseScreen.item.cost_coins) );
-		// Send the adjusted coin amount to the server.
-		PlayerAgent.UpdateServer();
+		// Send the new item and the adjusted coin amount (the coin item) to the server.
+		PlayerItemAgent.UpdateServer();
 	
 		PowerupPurchaseScreen.Refresh();
 		selectedPowerUpItemId.Value = PowerupPurchaseScreen.item.id;

@@ -164,4 +164,106 @@ public class ResultsTests
 			Assert.Empty(Game.Errors);
 		}
 	}
+
+	[Fact]
+	public void APowerUpBoughtWithCoinsIsSelectedSentAndOfferedNextRoundUntilTheCoinsRunShort()
+	{
+		using (Game game = new Game())
+		{
+			game.Answer("user/useraccount/startsession", "{\"JSESSIONID\":\"abc\",\"playerItems\":[{\"id\":1,\"guid\":\"g1\",\"item\":2,\"quantity\":250},"
+				+ "{\"id\":2,\"guid\":\"g2\",\"item\":10,\"quantity\":2}]}");
+			game.Answer("playercourt/getleaders", "{\"leaderIds\":[]}");
+			game.Answer("playercourt/shot", "{\"results\":{},\"kingUpdate\":{\"becameKing\":false}}");
+			game.Answer("profile/updateplayeritems", "{}");
+			Item<PowerupOverviewItem>("Powerup Item");
+			Prefab<PowerupOverviewScreen>("Powerup Overview Screen").powerupItemPrefab = Resources.Load("Items/Powerup Item") as GameObject;
+			PowerupDetailsScreen details = Prefab<PowerupDetailsScreen>("Powerup Details Screen");
+			details.buyButton.gameObject.AddComponent<PowerupBuyButton>();
+			Prefab<PowerupPurchaseScreen>("Powerup Purchase Screen").confirmButton.gameObject.AddComponent<PowerupConfirmBuyButton>();
+			EndRound(game, MPCourt, new Score { court_id = 7 }, new Player { id = 5, player_name = "Me", favorite_team = 3 });
+			game.Frames(5f);
+
+			GameObject.Find("Set Powerup").SendMessage("OnClick");
+			game.Frames(0.5f);
+			Assert.Contains("Powerup Overview Screen", Game.OpenElements);
+			PowerupOverviewItem[] items = Find<PowerupOverviewScreen>().grid.GetComponentsInChildren<PowerupOverviewItem>();
+			Assert.Equal(8, items.Length);
+			Assert.Equal(new[] { "*2" }, items.Where(i => i.quantityLabel.enabled).Select(i => i.quantityLabel.text));
+			GameObject.Find("5fireball").SendMessage("OnClick");
+			game.Frames(0.5f);
+			Assert.Equal("FIRE BALL", Find<PowerupDetailsScreen>().nameLabel.text);
+			Find<PowerupDetailsScreen>().buyButton.SendMessage("OnClick");
+			game.Frames(0.5f);
+			PowerupPurchaseScreen purchase = Find<PowerupPurchaseScreen>();
+			Assert.Equal("140 coin", purchase.costLabel.text);
+			Assert.Equal("250 coin", purchase.youHaveLabel.text);
+			Assert.Null(GameObject.Find("deniedLabel"));
+
+			purchase.confirmButton.SendMessage("OnClick");
+			game.Frames(0.5f);
+			Assert.Equal("1", purchase.quantityLabel.text);
+			Assert.Equal("110 coin", purchase.youHaveLabel.text);
+			Assert.Equal(14, (int)Config.GetInt("selectedPowerUpItemId"));
+			Assert.Equal("basketball_icon_fireball", Find<SetPowerupButton>().powerupIcon.spriteName);
+			Assert.True(Find<SetPowerupButton>().powerupIcon.enabled);
+			string sent = game.Requests("profile/updateplayeritems").Single().body;
+			Assert.Contains("\"item\":14", sent);
+			Assert.Contains("\"quantity\":110", sent);
+			Assert.Null(GameObject.Find("confirmButton"));
+			Assert.NotNull(GameObject.Find("deniedLabel"));
+			GameObject.Find("Set Powerup").SendMessage("OnClick");
+			game.Frames(0.5f);
+			Assert.Equal(new[] { "Jumbotron Element", "Results Screen", "Results Element" }, Game.OpenElements);
+
+			BallRack rack = new GameObject("Ball Rack").AddComponent<BallRack>();
+			game.Frames(0.1f);
+			rack.Reset();
+			Assert.Equal(14, rack.powerUpBall.item.id);
+			Assert.Empty(Game.Errors);
+		}
+	}
+
+	[Fact]
+	public void ClosingAnMPRoundWithoutAFavouriteTeamAsksForOne()
+	{
+		using (Game game = new Game())
+		{
+			game.Answer("user/useraccount/startsession", Session);
+			game.Answer("playercourt/getleaders", "{\"leaderIds\":[]}");
+			game.Answer("playercourt/shot", "{\"results\":{},\"kingUpdate\":{\"becameKing\":false}}");
+			Game.Blanks(typeof(TutorialFavoriteTeamView));
+			EndRound(game, MPCourt, new Score { court_id = 7 }, new Player { id = 5, player_name = "Me" });
+			game.Frames(5f);
+
+			GameObject.Find("Close").SendMessage("OnClick");
+			game.Frames(1f);
+			Assert.Equal(TutorialFavoriteTeamView.view, Game.OpenElements);
+			Assert.True(ViewManager.TopHasTag("FavoriteTeam"));
+			Assert.Empty(Game.Errors);
+		}
+	}
+
+	[Fact]
+	public void AScoreLeftUnacknowledgedBySomeEarlierRunIsSentAgainOnEnteringMultiplayer()
+	{
+		using (Game game = new Game())
+		{
+			game.Answer("user/useraccount/startsession", Session);
+			game.Answer("playercourt/shot", "{\"results\":{}}");
+			FreshAgents();
+			PlayerAgent.LocalPlayer = new Player { id = 5, registered = true };
+			Config.GetBool("mpWelcomeShown").Value = true;
+			Config.GetString("results").Set("{\"court_id\":7,\"points\":30}");
+			Host.Prefab("Spaces/MP Map Space", new GameObject("MP Map Space") { active = false });
+			Game.Blanks(typeof(MPMapView));
+			game.Frames(1f);
+
+			GameMode.TransitionToMP();
+			game.Frames(1f);
+			Assert.Equal("{\"court_id\":7,\"points\":30}", game.Requests("playercourt/shot").Single().body);
+			Assert.Equal("Empty", (string)Config.GetString("results"));
+			Assert.Equal(MPMapView.view.OrderBy(e => e), Game.OpenElements.OrderBy(e => e));
+			Assert.Empty(Game.Errors);
+		}
+	}
 }
