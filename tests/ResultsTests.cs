@@ -22,6 +22,7 @@ public class ResultsTests
 		Game.SetStatic(typeof(PlayerAgent), "localPlayerId", 0);
 		Game.SetStatic(typeof(PlayerItemAgent), "data", Config.GetString("playerItems"));
 		PlayerItemAgent.Clear();
+		PlayerAgent.ClearAchievementsAndChallenges();
 	}
 
 	/// A view element prefab holding T (and the other components), its widget fields filled.
@@ -58,14 +59,14 @@ public class ResultsTests
 
 	/// The state a finished round leaves on this court, the results view's elements as the scene holds them,
 	/// and the view stack of map, court and round, the round's end replacing the round with the results.
-	static void EndRound(Game game, Court court, Score score, Player player)
+	static void EndRound(Game game, Court court, Score score, Player player, SPTutorialLogic.TutorialType tutorial = 0)
 	{
 		FreshAgents();
 		PlayerAgent.LocalPlayer = player;
 		Broker.SelectedCourt = court;
-		CourtLeadersAgent.RequestLeaders(court);
+		if (court.IsMPCourt) CourtLeadersAgent.RequestLeaders(court);
 		Scorekeeper.score = score;
-		SPTutorialLogic.activeTutorial = SPTutorialLogic.TutorialType.None;
+		SPTutorialLogic.activeTutorial = tutorial;
 		ShootingGame round = new GameObject("Shooting Space") { active = false }.AddComponent<ShootingGame>();
 		round.completedAchievements = new HashSet<AchievementProgressTracker>();
 		round.completedChallenges = new HashSet<ChallengeProgressTracker>();
@@ -105,6 +106,16 @@ public class ResultsTests
 	}
 
 	static Court MPCourt { get { return new Court { id = 7 }; } }
+
+	/// An MP round with no leaders and no new king, run to the end of the first lap (the buttons show).
+	static void PlainMPRound(Game game, Player player, string session = Session)
+	{
+		game.Answer("user/useraccount/startsession", session);
+		game.Answer("playercourt/getleaders", "{\"leaderIds\":[]}");
+		game.Answer("playercourt/shot", "{\"results\":{},\"kingUpdate\":{\"becameKing\":false}}");
+		EndRound(game, MPCourt, new Score { court_id = 7 }, player);
+		game.Frames(5f);
+	}
 
 	[Fact]
 	public void MPResultsShowTheScorePostItShowTheNewKingAndCloseToTheMap()
@@ -170,18 +181,12 @@ public class ResultsTests
 	{
 		using (Game game = new Game())
 		{
-			game.Answer("user/useraccount/startsession", "{\"JSESSIONID\":\"abc\",\"playerItems\":[{\"id\":1,\"guid\":\"g1\",\"item\":2,\"quantity\":250},"
-				+ "{\"id\":2,\"guid\":\"g2\",\"item\":10,\"quantity\":2}]}");
-			game.Answer("playercourt/getleaders", "{\"leaderIds\":[]}");
-			game.Answer("playercourt/shot", "{\"results\":{},\"kingUpdate\":{\"becameKing\":false}}");
 			game.Answer("profile/updateplayeritems", "{}");
-			Item<PowerupOverviewItem>("Powerup Item");
-			Prefab<PowerupOverviewScreen>("Powerup Overview Screen").powerupItemPrefab = Resources.Load("Items/Powerup Item") as GameObject;
-			PowerupDetailsScreen details = Prefab<PowerupDetailsScreen>("Powerup Details Screen");
-			details.buyButton.gameObject.AddComponent<PowerupBuyButton>();
+			Prefab<PowerupOverviewScreen>("Powerup Overview Screen").powerupItemPrefab = Item<PowerupOverviewItem>("Powerup Item");
+			Prefab<PowerupDetailsScreen>("Powerup Details Screen").buyButton.gameObject.AddComponent<PowerupBuyButton>();
 			Prefab<PowerupPurchaseScreen>("Powerup Purchase Screen").confirmButton.gameObject.AddComponent<PowerupConfirmBuyButton>();
-			EndRound(game, MPCourt, new Score { court_id = 7 }, new Player { id = 5, player_name = "Me", favorite_team = 3 });
-			game.Frames(5f);
+			PlainMPRound(game, new Player { id = 5, favorite_team = 3 }, "{\"JSESSIONID\":\"abc\",\"playerItems\":["
+				+ "{\"id\":1,\"guid\":\"g1\",\"item\":2,\"quantity\":250},{\"id\":2,\"guid\":\"g2\",\"item\":10,\"quantity\":2}]}");
 
 			GameObject.Find("Set Powerup").SendMessage("OnClick");
 			game.Frames(0.5f);
@@ -228,12 +233,8 @@ public class ResultsTests
 	{
 		using (Game game = new Game())
 		{
-			game.Answer("user/useraccount/startsession", Session);
-			game.Answer("playercourt/getleaders", "{\"leaderIds\":[]}");
-			game.Answer("playercourt/shot", "{\"results\":{},\"kingUpdate\":{\"becameKing\":false}}");
 			Game.Blanks(typeof(TutorialFavoriteTeamView));
-			EndRound(game, MPCourt, new Score { court_id = 7 }, new Player { id = 5, player_name = "Me" });
-			game.Frames(5f);
+			PlainMPRound(game, new Player { id = 5 });
 
 			GameObject.Find("Close").SendMessage("OnClick");
 			game.Frames(1f);
@@ -263,6 +264,34 @@ public class ResultsTests
 			Assert.Equal("{\"court_id\":7,\"points\":30}", game.Requests("playercourt/shot").Single().body);
 			Assert.Equal("Empty", (string)Config.GetString("results"));
 			Assert.Equal(MPMapView.view.OrderBy(e => e), Game.OpenElements.OrderBy(e => e));
+			Assert.Empty(Game.Errors);
+		}
+	}
+
+	[Fact]
+	public void AFailedTutorialRoundSaysSoAndOffersToShootAgainButNoPowerUp()
+	{
+		using (Game game = new Game())
+		{
+			game.Answer("user/useraccount/startsession", Session);
+			Prefab<TutorialResultScreen>("Tutorial Result Screen", typeof(JumbotronScreen));
+			Prefab<ChallengesScreen>("Challenges Screen", typeof(JumbotronScreen)).itemParents = new Transform[0];
+			new GameObject("Shot Clock").AddComponent<ShotClock>();
+			ShotClock.StopClock();
+			Broker.currentChallenges = new List<ChallengeProgressTracker>();
+			Court court = SPCourtAgent.FindCourtBySPCity(SPCityAgent.FindSPCityByCodeName("sp_tutorial_1"));
+			EndRound(game, court, new Score { court_id = court.id }, new Player { id = 5 }, SPTutorialLogic.TutorialType.Shooting);
+
+			Assert.Contains("Tutorial Result Screen", Game.OpenElements);
+			Assert.StartsWith("NICE TRY! MAKE THREE BASKETS", Find<TutorialResultScreen>().label.text);
+			Assert.Empty(game.Requests("playercourt/shot"));
+			game.Frames(7.5f);
+			Assert.Contains("Challenges Screen", Game.OpenElements);
+			Assert.Null(GameObject.Find("Close"));
+			game.Frames(4f);
+			Assert.Contains("Tutorial Result Screen", Game.OpenElements);
+			Assert.NotNull(GameObject.Find("Shoot Again"));
+			Assert.Null(GameObject.Find("Set Powerup"));
 			Assert.Empty(Game.Errors);
 		}
 	}
