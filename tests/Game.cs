@@ -5,21 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using Xunit;
-using Xunit.Abstractions;
 using Config = ELMERIA.Config;
-
-[assembly: TestCollectionOrderer("StartFirst", "Tests")]
-
-/// The game's static constructors run once a process, as on the device: the start's test runs first, so
-/// that it sees what a fresh start sends.
-public class StartFirst : ITestCollectionOrderer
-{
-	public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> collections)
-	{
-		return collections.OrderBy(c => c.DisplayName.EndsWith(" StartTests") ? 0 : 1);
-	}
-}
 
 /// The test scene: a fresh config over a temporary persistent folder, the server stand-in on a free loopback
 /// port answering from its own folder, and (unless told otherwise) the game booted as the player boots it.
