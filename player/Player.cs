@@ -41,6 +41,7 @@ public static class PlayerStart
 		boot.AddComponent<SessionPostData>();
 		boot.AddComponent<DefaultErrorHandler>();
 		boot.AddComponent<LocationServiceErrorHandler>();
+		boot.AddComponent<GPLocationService>();
 		new GameObject("Main View", typeof(MainView));
 	}
 

@@ -579,9 +579,10 @@ public class MapLogic : GPBehavior {
 			mesh.enabled = true;
 		}
 		
-		// This assumes mainTexture is already set. A failed download on a plane that never had a
-		// texture would fail here.
-		mesh.material.mainTexture.wrapMode = TextureWrapMode.Repeat;
+		// A failed download on a plane that never had a texture leaves it without one.
+		if (mesh.material.mainTexture != null) {
+			mesh.material.mainTexture.wrapMode = TextureWrapMode.Repeat;
+		}
 		
 		if (isLocalTile) {
 			pin.GotMapTiles();
