@@ -124,7 +124,7 @@ namespace UnityEngine
 
 	public sealed class Animation : Behaviour, IEnumerable, IFrameStep
 	{
-		List<AnimationState> states = new List<AnimationState>();	// not readonly: Instantiate copies the clips
+		List<AnimationState> states = new List<AnimationState>(); // not readonly: Instantiate copies the clips
 		readonly List<string> queued = new List<string>();
 		public AnimationClip clip;
 		public bool playAutomatically = true;
