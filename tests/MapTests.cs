@@ -376,6 +376,12 @@ public class MapTests : IDisposable
 			Open(MPMapView.view);
 			Assert.Equal("SANTA MONICA", Text("Label"));
 			Assert.Equal(new[] { "Pier Court" }, MapCourts().Select(c => c.court.name));
+
+			// The Local filter brings the map back to the player.
+			Click(game, "Filter", 0f);
+			Click(game, "Local", 2f);
+			Assert.Equal("LOCAL COURTS", Text("Label"));
+			Assert.Contains("\"lng\":-118.45", game.Requests("playercourt/getcourts").Last().body);
 			Assert.Empty(Game.Errors);
 		}
 	}
