@@ -108,4 +108,28 @@ public sealed class Game : IDisposable
 		Directory.Delete(answers, true);
 		Directory.Delete(store, true);
 	}
+
+	/// An object under a prefab being built, its components added once it is in place (so that none wakes).
+	public static GameObject Child(GameObject parent, string name, params Type[] components)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		foreach (Type t in components) go.AddComponent(t);
+		return go;
+	}
+
+	public static T Child<T>(GameObject parent, string name, params Type[] components) where T : Component
+	{
+		return Child(parent, name, components.Concat(new[] { typeof(T) }).ToArray()).GetComponent<T>();
+	}
+
+	/// A view element prefab built inactive; Register hands it over once its children and fields are set.
+	public static T Element<T>(string name, params Type[] components) where T : Component
+	{
+		GameObject go = PlayerStart.Blank(name);
+		foreach (Type t in components.Concat(new[] { typeof(T) })) go.AddComponent(t);
+		return go.GetComponent<T>();
+	}
+
+	public static void Register(params Component[] elements) { foreach (Component c in elements) Host.Prefab("Elements/" + c.name, c.gameObject); }
 }

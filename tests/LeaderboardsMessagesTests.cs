@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game;
 
 /// J15 leaderboards and J16 messages, from the menu and profile buttons to the rows the player sees.
 public class LeaderboardsMessagesTests
@@ -12,16 +13,16 @@ public class LeaderboardsMessagesTests
 		"{\"id\":9,\"player_name\":\"bob\",\"lbRank\":3,\"lbKingdomSize\":1,\"lbHighScore\":50}]," +
 		"\"leaderBoard\":{\"leaderIds\":[5,7,9]},\"priority\":[\"profile\",\"players\",\"leaderBoard\"]}";
 
-	internal static UILabel Label(GameObject parent, string name) { return RoundScene.Child(parent, name, typeof(UILabel)).GetComponent<UILabel>(); }
+	internal static UILabel Label(GameObject parent, string name) { return Child(parent, name, typeof(UILabel)).GetComponent<UILabel>(); }
 
 	/// The slide-out menu and the title, as the elements of every screen hold them.
 	internal static void MenuAndTitle(string title)
 	{
 		Menu menu = Game.Element("Menu", typeof(Menu)).GetComponent<Menu>();
-		menu.inputBlocker = RoundScene.Child(menu.gameObject, "Blocker");
-		menu.buttonBackground = RoundScene.Child(menu.gameObject, "Background");
-		menu.buttonRoot = RoundScene.Child(menu.gameObject, "Buttons");
-		menu.closeButton = RoundScene.Child(menu.gameObject, "Close", typeof(UISprite));
+		menu.inputBlocker = Child(menu.gameObject, "Blocker");
+		menu.buttonBackground = Child(menu.gameObject, "Background");
+		menu.buttonRoot = Child(menu.gameObject, "Buttons");
+		menu.closeButton = Child(menu.gameObject, "Close", typeof(UISprite));
 		menu.disabledObjects = new GameObject[0];
 		Title t = Game.Element(title, typeof(Title)).GetComponent<Title>();
 		t.label = Label(t.gameObject, "Label");
@@ -29,7 +30,7 @@ public class LeaderboardsMessagesTests
 		GameObject wait = new GameObject("Wait Indicator");
 		wait.active = false;
 		wait.AddComponent<Animation>();
-		wait.AddComponent<WaitIndicator>().indicator = RoundScene.Child(wait, "Spinner");
+		wait.AddComponent<WaitIndicator>().indicator = Child(wait, "Spinner");
 		Host.Prefab("Wait Indicator", wait);
 	}
 
@@ -38,16 +39,16 @@ public class LeaderboardsMessagesTests
 		MenuAndTitle("Leaderboards Title Element");
 		Game.Element("Leaderboards Element", typeof(LeaderboardsLogic));
 		GameObject filters = Game.Element("Leaderboards Filter Buttons Element");
-		LeaderboardsFilterButton filter = RoundScene.Child(filters, "Filter", typeof(LeaderboardsFilterButton)).GetComponent<LeaderboardsFilterButton>();
-		filter.buttonGroup = RoundScene.Child(filters, "Groups");
+		LeaderboardsFilterButton filter = Child(filters, "Filter", typeof(LeaderboardsFilterButton)).GetComponent<LeaderboardsFilterButton>();
+		filter.buttonGroup = Child(filters, "Groups");
 		filter.buttonGroup.transform.localPosition = new Vector3(240, 0, 0);
 		foreach (LeaderboardsGroup g in Enum.GetValues(typeof(LeaderboardsGroup)))
-			RoundScene.Child(filter.buttonGroup, g.ToString(), typeof(LeaderboardsFilterSubButton)).GetComponent<LeaderboardsFilterSubButton>().group = g;
+			Child(filter.buttonGroup, g.ToString(), typeof(LeaderboardsFilterSubButton)).GetComponent<LeaderboardsFilterSubButton>().group = g;
 		foreach (LeaderboardsSort s in Enum.GetValues(typeof(LeaderboardsSort)))
-			RoundScene.Child(filters, s.ToString(), typeof(LeaderboardsSortButton), typeof(UICheckbox)).GetComponent<LeaderboardsSortButton>().sort = s;
+			Child(filters, s.ToString(), typeof(LeaderboardsSortButton), typeof(UICheckbox)).GetComponent<LeaderboardsSortButton>().sort = s;
 		LeaderboardsTable table = Game.Element("Leaderboards Table Element", typeof(LeaderboardsTable)).GetComponent<LeaderboardsTable>();
 		table.noLeadersLabel = Label(table.gameObject, "No Leaders");
-		table.table = RoundScene.Child(table.gameObject, "Table", typeof(UITable)).GetComponent<UITable>();
+		table.table = Child(table.gameObject, "Table", typeof(UITable)).GetComponent<UITable>();
 		GameObject row = new GameObject("Row");
 		row.active = false;
 		LeaderboardsItem item = row.AddComponent<LeaderboardsItem>();
@@ -55,7 +56,7 @@ public class LeaderboardsMessagesTests
 		item.playerName = Label(row, "Name");
 		item.kingdom = Label(row, "Kingdom");
 		item.highScore = Label(row, "High Score");
-		item.button = RoundScene.Child(row, "Button", typeof(UISlicedSprite), typeof(LeaderboardsItemButton)).GetComponent<LeaderboardsItemButton>();
+		item.button = Child(row, "Button", typeof(UISlicedSprite), typeof(LeaderboardsItemButton)).GetComponent<LeaderboardsItemButton>();
 		item.selectedColor = Color.yellow;
 		table.leaderboardsItemPrefab = Host.Prefab("Row", row);
 		Game.Blanks(typeof(LeaderboardsTableView));
@@ -141,22 +142,22 @@ public class LeaderboardsMessagesTests
 		logic.noMessagesLabel = Label(logic.gameObject, "No Messages");
 		logic.countMessages = Label(logic.gameObject, "Count");
 		GameObject filters = Game.Element("Messages Filter Buttons Element");
-		MessagesFilterButton filter = RoundScene.Child(filters, "Filter", typeof(MessagesFilterButton)).GetComponent<MessagesFilterButton>();
-		filter.buttonGroup = RoundScene.Child(filters, "Group");
-		filter.buttonClearGroup = RoundScene.Child(filters, "Clear Group");
-		RoundScene.Child(filter.buttonGroup, "Read All", typeof(UIButton), typeof(MessagesFilterReadAllButton));
+		MessagesFilterButton filter = Child(filters, "Filter", typeof(MessagesFilterButton)).GetComponent<MessagesFilterButton>();
+		filter.buttonGroup = Child(filters, "Group");
+		filter.buttonClearGroup = Child(filters, "Clear Group");
+		Child(filter.buttonGroup, "Read All", typeof(UIButton), typeof(MessagesFilterReadAllButton));
 		MessagesTable table = Game.Element("Messages Table Element", typeof(MessagesTable)).GetComponent<MessagesTable>();
-		table.table = RoundScene.Child(table.gameObject, "Table", typeof(UITable)).GetComponent<UITable>();
+		table.table = Child(table.gameObject, "Table", typeof(UITable)).GetComponent<UITable>();
 		GameObject row = new GameObject("Message Row");
 		row.active = false;
-		MessageItem item = RoundScene.Child(row, "Item", typeof(UISlicedSprite), typeof(MessageItem)).GetComponent<MessageItem>();
-		item.icon = RoundScene.Child(item.gameObject, "Icon", typeof(UISprite)).GetComponent<UISprite>();
+		MessageItem item = Child(row, "Item", typeof(UISlicedSprite), typeof(MessageItem)).GetComponent<MessageItem>();
+		item.icon = Child(item.gameObject, "Icon", typeof(UISprite)).GetComponent<UISprite>();
 		item.titleLine1 = Label(item.gameObject, "Title 1");
 		item.titleLine2 = Label(item.gameObject, "Title 2");
 		item.content = Label(item.gameObject, "Content");
 		item.time = Label(item.gameObject, "Time");
 		item.readColor = Color.gray;
-		RoundScene.Child(item.gameObject, "Delete", typeof(MessageItemDeleteButton)).GetComponent<MessageItemDeleteButton>().item = item;
+		Child(item.gameObject, "Delete", typeof(MessageItemDeleteButton)).GetComponent<MessageItemDeleteButton>().item = item;
 		table.itemPrefab = Host.Prefab("Message Row", row);
 		Game.Blanks(typeof(MessagesTableView));
 	}

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game;
 
 /// J13 and J14: the multiplayer map near the player (location, tiles, courts, pin, filters, court details) and
 /// searching courts by place.
@@ -14,14 +15,6 @@ public class MapTests : IDisposable
 
 	const float Lat = 34.0608f, Lng = -118.4471f;
 	static readonly byte[] Tile = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAABAAAAAQCAAAAAA6mKC9AAAAD0lEQVR42mNoQAMMI1sAAAUMgAHjM1mKAAAAAElFTkSuQmCC");
-
-	static GameObject Child(GameObject parent, string name, params Type[] components)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		foreach (Type t in components) go.AddComponent(t);
-		return go;
-	}
 
 	static GameObject Inactive(string name)
 	{

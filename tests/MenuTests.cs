@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game;
 
 /// J22: the slide-out menu and its buttons, help, options, generic popups, server alerts and errors, the wait
 /// indicator.
@@ -12,21 +13,6 @@ public class MenuTests : IDisposable
 	{
 		Game.SetStatic(typeof(AlertAgent), "alert", null);
 		Game.SetStatic(typeof(GenericPopup), "onDismiss", null);
-	}
-
-	/// A child object with the given components under parent (added once parented, so that nothing wakes in a
-	/// prefab being built).
-	static GameObject Child(GameObject parent, string name, params Type[] components)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		foreach (Type t in components) go.AddComponent(t);
-		return go;
-	}
-
-	static T Child<T>(GameObject parent, string name) where T : Component
-	{
-		return Child(parent, name, typeof(T)).GetComponent<T>();
 	}
 
 	/// The menu element as the scene holds it: blocker, background, the button root with the menu buttons,

@@ -5,35 +5,12 @@ using System.IO.Compression;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game;
 
 /// J17, J18, J19: the profile with its kingdom and the super courts; logging in, registering and resetting the
 /// password; choosing the favourite team.
 public class ProfileTests
 {
-	/// An object under a prefab being built (inactive), so that nothing wakes.
-	static GameObject Child(GameObject parent, string name, params Type[] components)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		foreach (Type t in components) go.AddComponent(t);
-		return go;
-	}
-
-	static T Child<T>(GameObject parent, string name, params Type[] components) where T : Component
-	{
-		return Child(parent, name, components.Concat(new[] { typeof(T) }).ToArray()).GetComponent<T>();
-	}
-
-	/// A view element prefab built inactive; Register hands it over once its children and fields are set.
-	static T Element<T>(string name, params Type[] components) where T : Component
-	{
-		GameObject go = PlayerStart.Blank(name);
-		foreach (Type t in components.Concat(new[] { typeof(T) })) go.AddComponent(t);
-		return go.GetComponent<T>();
-	}
-
-	static void Register(params Component[] elements) { foreach (Component c in elements) Host.Prefab("Elements/" + c.name, c.gameObject); }
-
 	/// A prefab of its own (not a view element), handed over at once: what is added to it later stays asleep.
 	static GameObject Prefab(string name, params Type[] components)
 	{

@@ -3,35 +3,12 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Game;
 
 /// J12: the single-player career map and the tutorial: the welcome, the map of city pins and links, zoom and
 /// divisions, the tutorial courts, court details, and the tutorial callout sequences in the round.
 public class SPMapTests
 {
-	/// An object under a prefab being built (inactive), so that nothing wakes.
-	static GameObject Child(GameObject parent, string name, params Type[] components)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		foreach (Type t in components) go.AddComponent(t);
-		return go;
-	}
-
-	static T Child<T>(GameObject parent, string name, params Type[] components) where T : Component
-	{
-		return Child(parent, name, components.Concat(new[] { typeof(T) }).ToArray()).GetComponent<T>();
-	}
-
-	/// A view element prefab built inactive; Register hands it over once its children and fields are set.
-	static T Element<T>(string name, params Type[] components) where T : Component
-	{
-		GameObject go = PlayerStart.Blank(name);
-		foreach (Type t in components.Concat(new[] { typeof(T) })) go.AddComponent(t);
-		return go.GetComponent<T>();
-	}
-
-	static void Register(params Component[] elements) { foreach (Component c in elements) Host.Prefab("Elements/" + c.name, c.gameObject); }
-
 	static GameObject Prefab(string name, params Type[] components)
 	{
 		GameObject go = new GameObject(name);
