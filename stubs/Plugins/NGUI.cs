@@ -36,7 +36,6 @@ public abstract class UIWidget : MonoBehaviour
 	/// The widget's size relative to its local scale.
 	public virtual Vector2 relativeSize { get { return Vector2.one; } }
 	public virtual void MakePixelPerfect() { }
-	public void MarkAsChanged() { }
 	public virtual bool OnUpdate() { return false; }
 	public virtual void OnFill(BetterList<Vector3> verts, BetterList<Vector2> uvs, BetterList<Color32> cols) { }
 }
@@ -80,7 +79,6 @@ public class UIAtlas : MonoBehaviour
 		public Rect outer, inner;
 	}
 	public List<Sprite> spriteList = new List<Sprite>();
-	public Material spriteMaterial;
 	public Sprite GetSprite(string name) { return spriteList.Find(s => s.name == name); }
 }
 
@@ -92,7 +90,6 @@ public class UISprite : UIWidget
 
 	public UIAtlas atlas { get { return mAtlas; } set { mAtlas = value; } }
 	public string spriteName { get { return mSpriteName; } set { mSpriteName = value; } }
-	public Rect outerUV { get { return mOuterUV; } }
 }
 
 public class UISlicedSprite : UISprite { }
@@ -107,7 +104,6 @@ public class UIPanel : MonoBehaviour
 {
 	public enum Clipping { None, HardClip, AlphaClip, SoftClip }
 	[SerializeField] Vector4 mClipRange;
-	public Clipping clipping;
 	[SerializeField] Vector2 mClipSoftness = new Vector2(40f, 40f);
 	Transform mTrans;
 	public Vector4 clipRange { get { return mClipRange; } set { mClipRange = value; } }
@@ -131,7 +127,6 @@ public class UIPanel : MonoBehaviour
 
 public class UIRoot : MonoBehaviour
 {
-	public bool automatic = true;
 	public int manualHeight = 720;
 }
 
@@ -237,12 +232,10 @@ public class UITable : MonoBehaviour
 
 public class UIDraggablePanel : MonoBehaviour
 {
-	public bool restrictWithinPanel = true;
 	/// The axes the panel drags along (0 on an axis it does not move on).
 	public Vector3 scale = new Vector3(0f, 1f, 0f);
 	public UIPanel panel { get { return GetComponent<UIPanel>(); } }
 	public void MoveRelative(Vector3 relative) { transform.localPosition += relative; }
-	public void ResetPosition() { }
 	public void RestrictWithinBounds(bool instant) { }
 	public void UpdateScrollbars(bool recalculateClipping) { }
 }
@@ -302,15 +295,11 @@ public class UICamera : MonoBehaviour
 
 	/// The touch being processed; the host sets it up before delivering a press, drag or click.
 	public static MouseOrTouch currentTouch = new MouseOrTouch();
-	public static Camera currentCamera;
-	public static GameObject hoveredObject;
-	public static Vector2 lastTouchPosition;
 }
 
 public class UISpriteAnimation : MonoBehaviour
 {
 	public int framesPerSecond = 30;
-	public string namePrefix = "";
 	public bool loop = true;
 	/// Called once the frames have played (not when looping).
 	public Action onFinishedPlaying;
@@ -340,7 +329,6 @@ public abstract class UITweener : MonoBehaviour
 	public Style style = Style.Once;
 	public float delay;
 	public float duration = 1f;
-	public int tweenGroup;
 	public bool ignoreTimeScale = true;
 	public GameObject eventReceiver;
 	public string callWhenFinished;
@@ -350,7 +338,6 @@ public abstract class UITweener : MonoBehaviour
 	float mAmountPerDelta = 1f;
 	float mStartTime = -1f;
 
-	public float tweenFactor { get { return mFactor; } }
 	public AnimationOrTween.Direction direction { get { return mAmountPerDelta < 0f ? AnimationOrTween.Direction.Reverse : AnimationOrTween.Direction.Forward; } }
 
 	/// Sets the tween at its start (or end when reversed) and lets it run again.

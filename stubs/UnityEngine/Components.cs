@@ -127,7 +127,6 @@ namespace UnityEngine
 		List<AnimationState> states = new List<AnimationState>(); // not readonly: Instantiate copies the clips
 		readonly List<string> queued = new List<string>();
 		public AnimationClip clip;
-		public bool playAutomatically = true;
 		public WrapMode wrapMode;
 
 		public AnimationState this[string name]
@@ -137,8 +136,6 @@ namespace UnityEngine
 		public IEnumerator GetEnumerator() { return states.ToArray().GetEnumerator(); }
 		public bool isPlaying { get { return states.Exists(s => s.playing); } }
 		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.playing; }
-		public int GetClipCount() { return states.Count; }
-		public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s == null ? null : s.clip; }
 
 		public void AddClip(AnimationClip clip, string newName)
 		{
@@ -146,7 +143,6 @@ namespace UnityEngine
 			states.Add(new AnimationState { name = newName, stateClip = clip, wrapMode = clip.wrapMode });
 			if (this.clip == null) this.clip = clip;
 		}
-		public void RemoveClip(string name) { states.RemoveAll(s => s.name == name); }
 
 		AnimationState StateOf(AnimationClip c)
 		{
@@ -201,7 +197,6 @@ namespace UnityEngine
 			AnimationState s = this[name];
 			if (s != null) { s.playing = false; s.time = 0f; }
 		}
-		public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0f; }
 		/// Applies every playing state at its current time.
 		public void Sample() { foreach (AnimationState s in states) if (s.playing) Apply(s); }
 
@@ -336,7 +331,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
 		/// World-space box around the collider's own centre and size (a unit box for a plain collider).
 		public Bounds bounds
 		{
@@ -433,7 +427,6 @@ namespace UnityEngine
 			pixels = new Color[width * height];
 		}
 		public void SetPixel(int x, int y, Color color) { pixels[y * width + x] = color; }
-		public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
 		public void Apply() { }
 		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 		/// Keeps the image data; its size is read from a PNG header when there is one.

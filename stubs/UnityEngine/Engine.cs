@@ -29,7 +29,6 @@ namespace UnityEngine
 	public struct LocationInfo
 	{
 		public float latitude, longitude, altitude, horizontalAccuracy;
-		public double timestamp;
 	}
 
 	public class LocationService
@@ -134,7 +133,6 @@ namespace UnityEngine
 			Object o = Load(path);
 			return o != null && type.IsInstanceOfType(o) ? o : null;
 		}
-		public static void UnloadUnusedAssets() { }
 	}
 
 	/// A plain asset bundle: a zip archive whose entries are text assets named by their path without extension.

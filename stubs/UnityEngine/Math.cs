@@ -69,7 +69,6 @@ namespace UnityEngine
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 		public void Scale(Vector3 s) { x *= s.x; y *= s.y; z *= s.z; }
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-		public static Vector3 Project(Vector3 v, Vector3 n) { float s = Dot(n, n); return s < 1e-9f ? zero : n * (Dot(v, n) / s); }
 		public static Vector3 MoveTowards(Vector3 a, Vector3 b, float maxDelta)
 		{
 			Vector3 d = b - a; float m = d.magnitude;
@@ -272,19 +271,9 @@ namespace UnityEngine
 			for (int i = 0; i < 4; i++) r[i] = m[i, 0] * v.x + m[i, 1] * v.y + m[i, 2] * v.z + m[i, 3] * v.w;
 			return r;
 		}
-		public Vector3 MultiplyPoint(Vector3 p)
-		{
-			Vector4 r = this * new Vector4(p.x, p.y, p.z, 1);
-			return new Vector3(r.x / r.w, r.y / r.w, r.z / r.w);
-		}
 		public Vector3 MultiplyPoint3x4(Vector3 p)
 		{
 			Vector4 r = this * new Vector4(p.x, p.y, p.z, 1);
-			return new Vector3(r.x, r.y, r.z);
-		}
-		public Vector3 MultiplyVector(Vector3 v)
-		{
-			Vector4 r = this * new Vector4(v.x, v.y, v.z, 0);
 			return new Vector3(r.x, r.y, r.z);
 		}
 		public static Matrix4x4 TRS(Vector3 t, Quaternion q, Vector3 s)
@@ -450,7 +439,6 @@ namespace UnityEngine
 		/// Unity's Sign gives 1 for 0.
 		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 		public static float Floor(float f) { return (float)Math.Floor(f); }
-		public static float Ceil(float f) { return (float)Math.Ceiling(f); }
 		public static float Round(float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
 		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
 		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
@@ -459,16 +447,11 @@ namespace UnityEngine
 		public static int Clamp(int v, int lo, int hi) { return v < lo ? lo : v > hi ? hi : v; }
 		public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-		public static float InverseLerp(float a, float b, float v) { return a == b ? 0f : Clamp01((v - a) / (b - a)); }
 		public static float Repeat(float t, float length) { return t - Floor(t / length) * length; }
 		public static float PingPong(float t, float length) { t = Repeat(t, length * 2f); return length - Abs(t - length); }
 		public static float DeltaAngle(float a, float b) { float d = Repeat(b - a, 360f); return d > 180f ? d - 360f : d; }
 		public static float LerpAngle(float a, float b, float t) { return a + DeltaAngle(a, b) * Clamp01(t); }
 		public static float MoveTowards(float a, float b, float d) { return Abs(b - a) <= d ? b : a + Sign(b - a) * d; }
-		public static float SmoothStep(float a, float b, float t) { t = Clamp01(t); t = t * t * (3f - 2f * t); return a + (b - a) * t; }
-		public static bool Approximately(float a, float b) { return Abs(a - b) < Math.Max(1e-6f * Math.Max(Abs(a), Abs(b)), 1e-6f); }
-		public static bool IsPowerOfTwo(int v) { return v > 0 && (v & (v - 1)) == 0; }
-		public static int ClosestPowerOfTwo(int v) { int p = 1; while (p * 2 <= v) p *= 2; return v - p < p * 2 - v ? p : p * 2; }
 	}
 
 	public static class Random
@@ -480,14 +463,6 @@ namespace UnityEngine
 		public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
 		/// The upper bound is exclusive for ints, as in Unity.
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
-		public static Vector3 insideUnitSphere
-		{
-			get { Vector3 v; do v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f); return v; }
-		}
-		public static Vector2 insideUnitCircle
-		{
-			get { Vector2 v; do v = new Vector2(Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f); return v; }
-		}
 		public static Quaternion rotation
 		{
 			get { return Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f)); }

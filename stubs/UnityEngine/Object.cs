@@ -32,7 +32,6 @@ namespace UnityEngine
 		public override bool Equals(object o) { return o is Object ? this == (Object)o : o == null && destroyed; }
 		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name; }
-		public int GetInstanceID() { return base.GetHashCode(); }
 		internal object CloneShallow() { Object o = (Object)MemberwiseClone(); o.destroyPending = false; return o; }
 
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
@@ -41,7 +40,6 @@ namespace UnityEngine
 			if (!obj) return;
 			Scene.ScheduleDestroy(obj, Time.time + t);
 		}
-		public static void DestroyImmediate(Object obj) { if (obj) Scene.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object obj)
 		{
 			GameObject go = obj as GameObject ?? (obj is Component ? ((Component)obj).gameObject : null);
@@ -209,11 +207,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag)
-		{
-			foreach (GameObject go in Scene.All()) if (go.activeInHierarchy && go.tag == tag) return go;
-			return null;
-		}
 	}
 
 	public class Component : Object
@@ -304,7 +297,6 @@ namespace UnityEngine
 		internal readonly List<Scene.Routine> routines = new List<Scene.Routine>();
 		internal readonly List<Scene.Invocation> invocations = new List<Scene.Invocation>();
 
-		public bool useGUILayout = true;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Scene.StartRoutine(this, routine); }
 		public Coroutine StartCoroutine(string methodName, object value = null)
@@ -318,15 +310,9 @@ namespace UnityEngine
 		{
 			invocations.Add(new Scene.Invocation { method = methodName, time = Time.time + time });
 		}
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			invocations.Add(new Scene.Invocation { method = methodName, time = Time.time + time, repeat = repeatRate });
-		}
 		public void CancelInvoke() { invocations.Clear(); }
 		public void CancelInvoke(string methodName) { invocations.RemoveAll(i => i.method == methodName); }
-		public bool IsInvoking(string methodName) { return invocations.Exists(i => i.method == methodName); }
 
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public sealed class Transform : Component, IEnumerable
@@ -340,7 +326,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
 		public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
 		public Vector3 localScale { get { return localScl; } set { localScl = value; } }
-		public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
 
 		public Transform parent
 		{
@@ -383,13 +368,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string name) { return Find(name); }
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; t != null; t = t.parentTransform) if (t == p) return true;
-			return false;
-		}
-		public void DetachChildren() { foreach (Transform c in children.ToArray()) c.parent = null; }
 
 		public Matrix4x4 localToWorldMatrix
 		{
@@ -427,11 +405,6 @@ namespace UnityEngine
 			return new Vector3(Div(d.x, localScl.x), Div(d.y, localScl.y), Div(d.z, localScl.z));
 		}
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-		public void Translate(Vector3 d, Space space = Space.Self)
-		{
-			position += space == Space.World ? d : TransformDirection(d);
-		}
 		public void Rotate(Vector3 euler, Space space = Space.Self)
 		{
 			Quaternion q = Quaternion.Euler(euler);
