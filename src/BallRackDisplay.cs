@@ -198,6 +198,7 @@ class BallRackDisplay : GPBehavior
 		}
 
 		Invoke("SetPowerUpGlow", duration);
+		Invoke("OnAnimateBallFinished", duration);
 	}
 
 	/// <summary>
@@ -278,6 +279,7 @@ class BallRackDisplay : GPBehavior
 		AnimateTo.Target(sprite.gameObject,  beginPosition, null, duration, 0.0f, "AnimateTo", null, 1.0f, false);
 
 		Invoke("SetPowerUpGlow", duration);
+		Invoke("OnAnimateBallFinished", duration);
 	}
 
 	private void AnimateBallRemoval(int i)

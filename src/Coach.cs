@@ -78,7 +78,8 @@ public class Coach : GPBehavior {
         // Splits the depth range into coachMaxTargets slots, e.g. min 1, max 5, 4 targets gives
         // step 1 and depths 1, 2, 3, 4 (a float step can add one more).
         depthInc = ((float)coachTargetMaxDepth - coachTargetMinDepth) / (int)coachMaxTargets;
-        // Adds to the static list without clearing, so a second Awake appends duplicate depths.
+        // The static list may still hold the previous round's slots, handed back as its targets went.
+        availableDepths.Clear();
         for (float depth=coachTargetMinDepth; depth<coachTargetMaxDepth; depth+=depthInc) {
             availableDepths.Add(depth);
         }

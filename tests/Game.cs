@@ -29,6 +29,8 @@ public sealed class Game : IDisposable
 		SetStatic(typeof(WebAgent), "abortDispatch", false);
 		SetStatic(typeof(WebAgent), "queue", new Queue<WebRequest>());
 		SetStatic(typeof(Broker), "debugNetConnectionOn", null);
+		// A round left running (the clock not out) leaves the analytics queueing its events.
+		SetStatic(typeof(Analytics), "queueing", false);
 		// The session request is sticky: until it is answered, it holds back every later request.
 		Answer("user/useraccount/startsession", "{\"JSESSIONID\":\"test-session\"}");
 		if (boot) PlayerStart.Boot();

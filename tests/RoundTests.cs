@@ -7,7 +7,8 @@ using Object = UnityEngine.Object;
 
 /// The round's scene as the game holds it: the "Spaces/Shooting Space" prefab (game, coach, scorekeeper, rack,
 /// clock, rig, hoop with basket, rim and net, floor, background, free-throw locator, kill box), the ball, target
-/// and court prefabs it loads, the game camera's intro clip, and the shooting, pause and results view elements.
+/// (with their knock-down, turn-around and crossing clips) and court prefabs it loads, the game camera's intro
+/// clip, and the shooting, pause and results view elements.
 public static class RoundScene
 {
 	/// Builds and registers everything for a round on this court (a multiplayer court without a king by default).
@@ -27,8 +28,17 @@ public static class RoundScene
 		ball.GetComponent<TweenScale>().enabled = false;
 		Host.Prefab("Shooting/Ball", ball);
 		foreach (var t in new[] { ("AssistTeammate", typeof(AllyTarget)), ("Defender", typeof(OpponentTarget)), ("AlleyOopTeammate", typeof(AlleyOopTarget)) })
-			Host.Prefab("Shooting/" + t.Item1, Inactive(t.Item1, typeof(MeshRenderer), typeof(Animation), typeof(Collider), typeof(TrackedTarget), t.Item2));
-		Host.Prefab("Shooting/Blocker", Inactive("Blocker", typeof(MeshRenderer), typeof(Animation), typeof(Collider), typeof(BlockerTarget)));
+		{
+			GameObject target = Inactive(t.Item1, typeof(MeshRenderer), typeof(Animation), typeof(Collider), typeof(TrackedTarget), t.Item2);
+			Fill(target.GetComponent(t.Item2), typeof(ParticleSystem));
+			Clip(target, "KnockDown", 0.5f, "Cleanup");
+			Clip(target, "TurnAround", 0.5f);
+			Host.Prefab("Shooting/" + t.Item1, target);
+		}
+		GameObject blocker = Inactive("Blocker", typeof(MeshRenderer), typeof(Animation), typeof(Collider), typeof(BlockerTarget));
+		Clip(blocker, "BlockerLeftToRight", 2f, "Cleanup");
+		Clip(blocker, "BlockerRightToLeft", 2f, "Cleanup");
+		Host.Prefab("Shooting/Blocker", blocker);
 		GameObject skin = Inactive("driveway", typeof(Animation));
 		Clip(skin, "intro", 1f);
 		Host.Prefab("Courts/driveway", skin);
@@ -68,7 +78,7 @@ public static class RoundScene
 		rack.ballPositions = Enumerable.Range(0, 5).Select(i => Add<UISprite>(shooting, "Ball " + i)).ToArray();
 		rack.ballExtra = Add<UISprite>(shooting, "Ball Extra");
 		rack.ball0Extra = Add<UISprite>(shooting, "Ball0 Extra");
-		rack.powerUpDisplay = Child(shooting, "Power Up");
+		rack.powerUpDisplay = Child(shooting, "Power Up", typeof(BoxCollider), typeof(PushPowerUpButton));
 		rack.powerUpBall = Add<UISprite>(rack.powerUpDisplay, "Power Up Ball");
 		rack.powerUpBallExtra = Add<UISprite>(rack.powerUpDisplay, "Power Up Ball Extra");
 		rack.powerUpBallGlow = Add<UISprite>(rack.powerUpDisplay, "Power Up Glow");
@@ -123,8 +133,8 @@ public static class RoundScene
 	}
 
 	/// Boots the game, builds the scene, presses the court details' shoot button and runs through the intro and
-	/// the 3-2-1-GO countdown until the clock runs.
-	public static Game Start(Court court = null)
+	/// the 3-2-1-GO countdown until the clock runs; setup, if any, runs on the built scene before the press.
+	public static Game Start(Court court = null, Action<Game> setup = null)
 	{
 		Game game = new Game(boot: false);
 		game.Answer("get_version", "{\"version\":\"1.0\"}");
@@ -132,6 +142,7 @@ public static class RoundScene
 		PlayerStart.Boot();
 		game.Frames(1f);
 		Build(court);
+		if (setup != null) setup(game);
 		UnityEngine.Random.seed = 4;
 		new GameObject("Shoot", typeof(CourtDetailsShootButton)).SendMessage("OnClick");
 		for (int i = 0; i < 100 && !(ShootingGame.Instance && ShootingGame.Instance.GetComponent<ShotClock>().enabled && !Game.OpenElements.Contains("Shooting Countdown Element")); i++) game.Frames(0.1f);
