@@ -41,6 +41,23 @@ class GyroDroidOrientationCameraControl : CameraControl
         SensorHelper.DeactivateRotation();
     }
 
+    /// <summary>
+    /// While not engaged the current orientation becomes the calibration; engaged, the filtered
+    /// angles away from it turn the camera: phi, about x, as pitch and theta, about y, as yaw
+    /// within the yaw limit.
+    /// </summary>
+    protected override void UpdateCameraControl(ref Transform camera, ref Vector2 pitchYaw, bool released)
+    {
+        if (!released)
+        {
+            calibration = Quaternion.Inverse(SensorHelper.rotation);
+            return;
+        }
+        UpdateSensors();
+        pitchYaw.x = phi_out[0];
+        pitchYaw.y = Mathf.Clamp(theta_out[0], -yawLimit, yawLimit);
+    }
+
     private void UpdateSensors()
     {
         Quaternion q = SensorHelper.rotation;

@@ -169,17 +169,17 @@ public static class RoundScene
 		return ball;
 	}
 
-	/// A touch dragged across the screen by dx pixels over ten frames.
-	public static void Drag(Game game, float dx)
+	/// A touch dragged across the screen by dx (and dy) pixels over ten frames.
+	public static void Drag(Game game, float dx, float dy = 0f)
 	{
 		Host.Mouse(new Vector3(400f, 240f, 0f), true, true);
 		for (int i = 1; i <= 10; i++)
 		{
 			game.Frames(1f / 30f);
-			Host.Mouse(new Vector3(400f + dx * i / 10f, 240f, 0f), true, false);
+			Host.Mouse(new Vector3(400f + dx * i / 10f, 240f + dy * i / 10f, 0f), true, false);
 		}
 		game.Frames(1f / 30f);
-		Host.Mouse(new Vector3(400f + dx, 240f, 0f), false, false);
+		Host.Mouse(new Vector3(400f + dx, 240f + dy, 0f), false, false);
 	}
 
 	/// The physics report of a ball dropping through the basket trigger: in above the hoop, out below it.
