@@ -31,6 +31,8 @@ public sealed class Game : IDisposable
 		SetStatic(typeof(Broker), "debugNetConnectionOn", null);
 		// Left by a flow that an earlier test ended before its interstitial came up.
 		InterstitialView.onPrimaryButton = InterstitialView.onSecondaryButton = null;
+		// A round left running (the clock not out) leaves the analytics queueing its events.
+		SetStatic(typeof(Analytics), "queueing", false);
 		// The session request is sticky: until it is answered, it holds back every later request.
 		Answer("user/useraccount/startsession", "{\"JSESSIONID\":\"test-session\"}");
 		if (boot) PlayerStart.Boot();
