@@ -207,15 +207,9 @@ public static class RoundScene
 		return go;
 	}
 
-	public static GameObject Child(GameObject parent, string name, params Type[] components)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		foreach (Type t in components) go.AddComponent(t);
-		return go;
-	}
+	public static GameObject Child(GameObject parent, string name, params Type[] components) { return Game.Child(parent, name, components); }
 
-	public static T Add<T>(GameObject parent, string name) where T : Component { return (T)Child(parent, name, typeof(T)).GetComponent(typeof(T)); }
+	public static T Add<T>(GameObject parent, string name) where T : Component { return Game.Child<T>(parent, name); }
 
 	/// Gives every empty GameObject (or component type) field of the component a child of that name with the component.
 	static void Fill(Component c, Type component)
