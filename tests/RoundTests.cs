@@ -129,7 +129,8 @@ public static class RoundScene
 		screen.highScore = Add<UILabel>(details, "High Score");
 		screen.king = Add<UILabel>(details, "King");
 		Host.Prefab("Elements/MP Court Details Screen", details);
-		foreach (string blank in new[] { "Team Background Screen", "Results Element", "Spin To Win Element" }) Game.Element(blank);
+		foreach (string blank in new[] { "Team Background Screen", "Spin To Win Element" }) Game.Element(blank);
+		Game.Element("Results Element", typeof(ScreenFlow));
 	}
 
 	/// Boots the game, builds the scene, presses the court details' shoot button and runs through the intro and
@@ -280,6 +281,16 @@ public class RoundTests
 			Assert.Equal(1, ended);
 			Assert.Equal(new[] { "Jumbotron Element", "Results Element" }, Game.OpenElements);
 			Assert.Equal(new[] { 5, 2, 1 }, new[] { score.points, score.shotsMade, score.shotsMissed });
+			Assert.Empty(Game.Errors);
+
+			// Shoot again pops the results and starts a new round.
+			new GameObject("Shoot Again", typeof(ShootAgainButton)).SendMessage("OnClick");
+			game.Frames(6f);
+			Assert.Equal(shooting, Game.OpenElements);
+			Assert.Equal(0, Scorekeeper.score.points);
+			clock = ShotClock.Seconds;
+			game.Frames(1f);
+			Assert.True(ShotClock.Seconds < clock);
 			Assert.Empty(Game.Errors);
 		}
 	}
