@@ -17,24 +17,13 @@ public class ResourcesTests : IDisposable
 
 	public void Dispose() { Directory.Delete(folder, true); }
 
-	/// Starts like a new process over the given persistent folder: the config singleton and the loaded stores
-	/// are static and have no reset of their own, so both are cleared by reflection before the config loads.
-	static void LoadConfig(string persistentDataPath)
-	{
-		Host.PersistentDataPath = persistentDataPath;
-		Host.DeviceId = "resources-test-device";
-		typeof(Config).GetField("config", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		((IDictionary)typeof(PersistentConfig).GetField("stores", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
-		Config.Initialize();
-	}
-
 	[Fact]
 	public void ConfigResourceDefinesTypedOptionsAndKeepsTheUserConfigLocked()
 	{
 		Host.Reset();
 		File.WriteAllText(Path.Combine(folder, "userconfigkey.txt"), "");
 		File.WriteAllText(Path.Combine(folder, "userconfig.txt"), "debug = true\nappURL = example.org\n");
-		LoadConfig(folder);
+		Game.NewConfig(folder);
 
 		Assert.Equal("localhost", (string)Config.GetString("appURL"));
 		Assert.EndsWith("/", (string)Config.GetString("mapPath"));
@@ -57,7 +46,7 @@ public class ResourcesTests : IDisposable
 	public void BundledDictionariesFillTheAgentsWhileNothingIsCached()
 	{
 		Host.Reset();
-		LoadConfig(folder);
+		Game.NewConfig(folder);
 		Host.Reachability = NetworkReachability.NotReachable;
 		new GameObject("Web").AddComponent<WebAgent>();
 		new GameObject("Agents").AddComponent<AgentAgent>();
@@ -98,14 +87,14 @@ public class ResourcesTests : IDisposable
 	public void StoredOptionsComeBackAfterARestartAndOthersKeepTheFileDefault()
 	{
 		Host.Reset();
-		LoadConfig(folder);
+		Game.NewConfig(folder);
 		Assert.False(Config.GetBool("spWelcomeShown"));
 		Config.GetBool("spWelcomeShown").Value = true;
 		Config.GetInt("touchSensitivityDigit").Value = 8;
 		Config.GetBool("debug").Value = true;
 		Assert.DoesNotContain("spWelcomeShown", File.ReadAllText(Path.Combine(folder, "prefs.store")));
 
-		LoadConfig(folder);
+		Game.NewConfig(folder);
 		Assert.True(Config.GetBool("spWelcomeShown"));
 		Assert.Equal(8, (int)Config.GetInt("touchSensitivityDigit"));
 		Assert.False(Config.GetBool("debug"));
