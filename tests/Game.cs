@@ -134,4 +134,35 @@ public sealed class Game : IDisposable
 	}
 
 	public static void Register(params Component[] elements) { foreach (Component c in elements) Host.Prefab("Elements/" + c.name, c.gameObject); }
+
+	/// The slide-out menu element as the scenes hold it, to register once its buttons are in: blocker,
+	/// background, button root and close button.
+	internal static Menu MenuElement()
+	{
+		Menu menu = Element<Menu>("Menu");
+		menu.inputBlocker = Child(menu.gameObject, "Blocker");
+		menu.buttonBackground = Child(menu.gameObject, "Background");
+		menu.buttonRoot = Child(menu.gameObject, "Buttons");
+		menu.closeButton = Child(menu.gameObject, "Close", typeof(UISprite));
+		menu.disabledObjects = new GameObject[0];
+		return menu;
+	}
+
+	/// A title element: its label and the label's shadow.
+	internal static Title TitleElement(string name)
+	{
+		Title title = Element<Title>(name);
+		title.label = Child<UILabel>(title.gameObject, "Title");
+		title.shadow = Child<UILabel>(title.gameObject, "Shadow");
+		return title;
+	}
+
+	/// Registers the wait indicator prefab: its spinner and the animation it plays.
+	public static void WaitIndicatorPrefab()
+	{
+		GameObject wait = new GameObject("Wait Indicator") { active = false };
+		wait.AddComponent<Animation>();
+		wait.AddComponent<WaitIndicator>().indicator = Child(wait, "Spinner");
+		Host.Prefab("Wait Indicator", wait);
+	}
 }

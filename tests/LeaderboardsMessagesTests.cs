@@ -13,25 +13,11 @@ public class LeaderboardsMessagesTests
 		"{\"id\":9,\"player_name\":\"bob\",\"lbRank\":3,\"lbKingdomSize\":1,\"lbHighScore\":50}]," +
 		"\"leaderBoard\":{\"leaderIds\":[5,7,9]},\"priority\":[\"profile\",\"players\",\"leaderBoard\"]}";
 
-	internal static UILabel Label(GameObject parent, string name) { return Child(parent, name, typeof(UILabel)).GetComponent<UILabel>(); }
-
 	/// The slide-out menu and the title, as the elements of every screen hold them.
-	internal static void MenuAndTitle(string title)
+	static void MenuAndTitle(string title)
 	{
-		Menu menu = Game.Element("Menu", typeof(Menu)).GetComponent<Menu>();
-		menu.inputBlocker = Child(menu.gameObject, "Blocker");
-		menu.buttonBackground = Child(menu.gameObject, "Background");
-		menu.buttonRoot = Child(menu.gameObject, "Buttons");
-		menu.closeButton = Child(menu.gameObject, "Close", typeof(UISprite));
-		menu.disabledObjects = new GameObject[0];
-		Title t = Game.Element(title, typeof(Title)).GetComponent<Title>();
-		t.label = Label(t.gameObject, "Label");
-		t.shadow = Label(t.gameObject, "Shadow");
-		GameObject wait = new GameObject("Wait Indicator");
-		wait.active = false;
-		wait.AddComponent<Animation>();
-		wait.AddComponent<WaitIndicator>().indicator = Child(wait, "Spinner");
-		Host.Prefab("Wait Indicator", wait);
+		Register(MenuElement(), TitleElement(title));
+		WaitIndicatorPrefab();
 	}
 
 	static void LeaderboardScreens()
@@ -47,15 +33,15 @@ public class LeaderboardsMessagesTests
 		foreach (LeaderboardsSort s in Enum.GetValues(typeof(LeaderboardsSort)))
 			Child(filters, s.ToString(), typeof(LeaderboardsSortButton), typeof(UICheckbox)).GetComponent<LeaderboardsSortButton>().sort = s;
 		LeaderboardsTable table = Game.Element("Leaderboards Table Element", typeof(LeaderboardsTable)).GetComponent<LeaderboardsTable>();
-		table.noLeadersLabel = Label(table.gameObject, "No Leaders");
+		table.noLeadersLabel = Child<UILabel>(table.gameObject, "No Leaders");
 		table.table = Child(table.gameObject, "Table", typeof(UITable)).GetComponent<UITable>();
 		GameObject row = new GameObject("Row");
 		row.active = false;
 		LeaderboardsItem item = row.AddComponent<LeaderboardsItem>();
-		item.rank = Label(row, "Rank");
-		item.playerName = Label(row, "Name");
-		item.kingdom = Label(row, "Kingdom");
-		item.highScore = Label(row, "High Score");
+		item.rank = Child<UILabel>(row, "Rank");
+		item.playerName = Child<UILabel>(row, "Name");
+		item.kingdom = Child<UILabel>(row, "Kingdom");
+		item.highScore = Child<UILabel>(row, "High Score");
 		item.button = Child(row, "Button", typeof(UISlicedSprite), typeof(LeaderboardsItemButton)).GetComponent<LeaderboardsItemButton>();
 		item.selectedColor = Color.yellow;
 		table.leaderboardsItemPrefab = Host.Prefab("Row", row);
@@ -139,8 +125,8 @@ public class LeaderboardsMessagesTests
 	{
 		MenuAndTitle("Messages Title Element");
 		MessagesLogic logic = Game.Element("Messages Element", typeof(MessagesLogic)).GetComponent<MessagesLogic>();
-		logic.noMessagesLabel = Label(logic.gameObject, "No Messages");
-		logic.countMessages = Label(logic.gameObject, "Count");
+		logic.noMessagesLabel = Child<UILabel>(logic.gameObject, "No Messages");
+		logic.countMessages = Child<UILabel>(logic.gameObject, "Count");
 		GameObject filters = Game.Element("Messages Filter Buttons Element");
 		MessagesFilterButton filter = Child(filters, "Filter", typeof(MessagesFilterButton)).GetComponent<MessagesFilterButton>();
 		filter.buttonGroup = Child(filters, "Group");
@@ -152,10 +138,10 @@ public class LeaderboardsMessagesTests
 		row.active = false;
 		MessageItem item = Child(row, "Item", typeof(UISlicedSprite), typeof(MessageItem)).GetComponent<MessageItem>();
 		item.icon = Child(item.gameObject, "Icon", typeof(UISprite)).GetComponent<UISprite>();
-		item.titleLine1 = Label(item.gameObject, "Title 1");
-		item.titleLine2 = Label(item.gameObject, "Title 2");
-		item.content = Label(item.gameObject, "Content");
-		item.time = Label(item.gameObject, "Time");
+		item.titleLine1 = Child<UILabel>(item.gameObject, "Title 1");
+		item.titleLine2 = Child<UILabel>(item.gameObject, "Title 2");
+		item.content = Child<UILabel>(item.gameObject, "Content");
+		item.time = Child<UILabel>(item.gameObject, "Time");
 		item.readColor = Color.gray;
 		Child(item.gameObject, "Delete", typeof(MessageItemDeleteButton)).GetComponent<MessageItemDeleteButton>().item = item;
 		table.itemPrefab = Host.Prefab("Message Row", row);

@@ -94,15 +94,9 @@ public class LockerTests
 		using (Game game = Start("[{\"guid\":\"a\",\"item\":10,\"quantity\":3},{\"guid\":\"b\",\"item\":11,\"quantity\":0}]"))
 		{
 			// The slide-out menu with its locker button.
-			GameObject menu = PlayerStart.Blank("Menu");
-			Menu m = menu.AddComponent<Menu>();
-			m.inputBlocker = Part(menu, "Blocker");
-			m.buttonBackground = Part(menu, "Background");
-			m.buttonRoot = Part(menu, "Buttons");
-			m.closeButton = Part(menu, "Close");
-			m.disabledObjects = new GameObject[0];
+			Menu m = Game.MenuElement();
 			Part(m.buttonRoot, "Locker", typeof(MenuLockerButton));
-			Host.Prefab("Elements/Menu", menu);
+			Game.Register(m);
 			LockerElements();
 			game.Frames(1f);
 

@@ -91,10 +91,7 @@ public class MapTests : IDisposable
 		logic.courtPrefab = Host.Prefab("Test/MP Map Court", court);
 		Host.Prefab("Spaces/MP Map Space", space);
 
-		GameObject wait = Inactive("Wait Indicator");
-		wait.AddComponent<Animation>();
-		wait.AddComponent<WaitIndicator>().indicator = Child(wait, "Spinner");
-		Host.Prefab("Wait Indicator", wait);
+		WaitIndicatorPrefab();
 
 		GenericPopup popup = Element<GenericPopup>("Generic Popup Element");
 		popup.title = Part<UILabel>(popup, "Title");

@@ -186,10 +186,7 @@ public class MenuTests : IDisposable
 			MenuElement();
 			PopupElement();
 			HelpElements();
-			GameObject wait = new GameObject("Wait Indicator") { active = false };
-			wait.AddComponent<Animation>();
-			wait.AddComponent<WaitIndicator>().indicator = Child(wait, "Spinner");
-			Host.Prefab("Wait Indicator", wait);
+			WaitIndicatorPrefab();
 			game.Answer("user/useraccount/startsession", "{}");
 			game.Frames(1f);
 			Host.Reachability = NetworkReachability.NotReachable;

@@ -44,24 +44,16 @@ public class ProfileTests
 			+ (registered ? "true" : "false") + "},'playerItems':[{'guid':'c7','item':2,'quantity':42}],'newMessagesCount':3,"
 			+ "'bundles':[{'name':'summerslam','version':1,'url':'http://127.0.0.1:" + game.server.port + "/'}]}");
 		if (bundle) Bundle(game);
-		Menu menu = Element<Menu>("Menu");
-		menu.inputBlocker = Child(menu.gameObject, "Blocker");
-		menu.buttonBackground = Child(menu.gameObject, "Background");
-		menu.buttonRoot = Child(menu.gameObject, "Buttons");
+		Menu menu = MenuElement();
 		Child<MenuProfileButton>(menu.buttonRoot, "Profile", typeof(BoxCollider));
 		Child<MenuSupercourtsButton>(menu.buttonRoot, "Supercourts", typeof(BoxCollider));
-		menu.closeButton = Child(menu.gameObject, "Close", typeof(UISprite));
-		menu.disabledObjects = new GameObject[0];
-		Title title = Element<Title>("Top Border Element");
-		title.label = Child<UILabel>(title.gameObject, "Title");
-		title.shadow = Child<UILabel>(title.gameObject, "Shadow");
+		Title title = TitleElement("Top Border Element");
 		GenericPopup popup = Element<GenericPopup>("Generic Popup Element");
 		popup.title = Child<UILabel>(popup.gameObject, "Popup Title");
 		popup.body = Child<UILabel>(popup.gameObject, "Popup Body");
 		popup.blocker = Child(popup.gameObject, "Popup Blocker", typeof(UISprite));
 		Register(menu, title, popup, Element<Transform>("Bottom Border Element"), Element<BackButton>("Back Button Element"));
-		GameObject wait = Prefab("Wait Indicator", typeof(Animation));
-		wait.AddComponent<WaitIndicator>().indicator = Child(wait, "Spinner");
+		WaitIndicatorPrefab();
 		Login();
 		game.Frames(1f);
 		return game;

@@ -29,16 +29,9 @@ public class SPMapTests
 	{
 		Transform main = Element<Transform>("Main Element");
 		Child<SPButton>(main.gameObject, "SP", typeof(BoxCollider));
-		Menu menu = Element<Menu>("Menu");
-		menu.inputBlocker = Child(menu.gameObject, "Blocker");
-		menu.buttonBackground = Child(menu.gameObject, "Background");
-		menu.buttonRoot = Child(menu.gameObject, "Buttons");
+		Menu menu = MenuElement();
 		Child<MenuSPButton>(menu.buttonRoot, "Menu SP", typeof(BoxCollider));
-		menu.closeButton = Child(menu.gameObject, "Close", typeof(UISprite));
-		menu.disabledObjects = new GameObject[0];
-		Title title = Element<Title>("Top Border Element");
-		title.label = Child<UILabel>(title.gameObject, "Title");
-		title.shadow = Child<UILabel>(title.gameObject, "Shadow");
+		Title title = TitleElement("Top Border Element");
 
 		InterstitialLogic interstitial = Element<InterstitialLogic>("Interstitial Element");
 		interstitial.content = Child<UILabel>(interstitial.gameObject, "Content");

@@ -102,7 +102,6 @@ public class UIFilledSprite : UISprite
 
 public class UIPanel : MonoBehaviour
 {
-	public enum Clipping { None, HardClip, AlphaClip, SoftClip }
 	[SerializeField] Vector4 mClipRange;
 	[SerializeField] Vector2 mClipSoftness = new Vector2(40f, 40f);
 	Transform mTrans;

@@ -122,7 +122,6 @@ namespace UnityEngine
 		{
 			List<GameObject> all = new List<GameObject>();
 			Collect(all);
-			bool before = activeInHierarchy;
 			Dictionary<GameObject, bool> was = new Dictionary<GameObject, bool>();
 			foreach (GameObject g in all) was[g] = g.activeInHierarchy;
 			foreach (GameObject g in all) g.activeSelfFlag = state;
@@ -404,7 +403,6 @@ namespace UnityEngine
 			Vector3 d = Quaternion.Inverse(localRot) * (local - localPos);
 			return new Vector3(Div(d.x, localScl.x), Div(d.y, localScl.y), Div(d.z, localScl.z));
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 		public void Rotate(Vector3 euler, Space space = Space.Self)
 		{
 			Quaternion q = Quaternion.Euler(euler);

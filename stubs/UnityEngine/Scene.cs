@@ -380,7 +380,7 @@ namespace UnityEngine
 					if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
 					if (!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
 					if (!engine && !Serializable(f.FieldType)) continue;
-					f.SetValue(to, Copy(f.GetValue(from), map, engine));
+					f.SetValue(to, Copy(f.GetValue(from), map));
 				}
 			}
 		}
@@ -394,7 +394,7 @@ namespace UnityEngine
 			return t.IsDefined(typeof(SerializableAttribute), false) && !typeof(IEnumerable).IsAssignableFrom(t);
 		}
 
-		static object Copy(object value, Dictionary<object, object> map, bool engine)
+		static object Copy(object value, Dictionary<object, object> map)
 		{
 			if (value == null) return null;
 			Type t = value.GetType();
@@ -403,8 +403,7 @@ namespace UnityEngine
 				object mapped;
 				return map.TryGetValue(value, out mapped) ? mapped : value;
 			}
-			if (t.IsPrimitive || t.IsEnum || value is string) return value;
-			if (t.IsValueType) return value;
+			if (t.IsValueType || value is string) return value;
 			object done;
 			if (map.TryGetValue(value, out done)) return done;
 			if (value is Array)
@@ -412,35 +411,28 @@ namespace UnityEngine
 				Array a = (Array)value;
 				Array n = Array.CreateInstance(t.GetElementType(), a.Length);
 				map[value] = n;
-				for (int i = 0; i < a.Length; i++) n.SetValue(Copy(a.GetValue(i), map, engine), i);
+				for (int i = 0; i < a.Length; i++) n.SetValue(Copy(a.GetValue(i), map), i);
 				return n;
 			}
 			if (value is IList && t.IsGenericType)
 			{
 				IList n = (IList)Activator.CreateInstance(t);
 				map[value] = n;
-				foreach (object o in (IList)value) n.Add(Copy(o, map, engine));
-				return n;
-			}
-			if (value is IDictionary)
-			{
-				IDictionary n = (IDictionary)Activator.CreateInstance(t);
-				map[value] = n;
-				foreach (DictionaryEntry e in (IDictionary)value) n[e.Key] = Copy(e.Value, map, engine);
+				foreach (object o in (IList)value) n.Add(Copy(o, map));
 				return n;
 			}
 			if (value is Delegate || !(IsEngineType(t) || t.IsDefined(typeof(SerializableAttribute), false))) return value;
 			object copy = RuntimeHelpers.GetUninitializedObject(t);
 			map[value] = copy;
-			CopyPlain(value, copy, map, engine);
+			CopyPlain(value, copy, map);
 			return copy;
 		}
 
-		static void CopyPlain(object from, object to, Dictionary<object, object> map, bool engine)
+		static void CopyPlain(object from, object to, Dictionary<object, object> map)
 		{
 			for (Type t = from.GetType(); t != null && t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					f.SetValue(to, Copy(f.GetValue(from), map, engine));
+					f.SetValue(to, Copy(f.GetValue(from), map));
 		}
 	}
 
