@@ -1,7 +1,8 @@
 // The start: stands in for the Unity player loading the game's first scene. Scenes are not in this
 // repository, so this does the host's part in code: it creates the root objects and boot components the
-// scripts look up, a blank placeholder prefab for each element the main menu opens, and the object whose
-// View pushes the main menu; then it runs frames, printing the log and the open view elements.
+// scripts look up, a blank placeholder prefab for each element the main menu opens (the main menu element
+// with its MainLogic), and the object whose View pushes the main menu; then it runs frames, printing the
+// log and the open view elements.
 //   dotnet run --project player -- [seconds, default 5]
 using System;
 using System.Collections.Generic;
@@ -24,7 +25,13 @@ public static class PlayerStart
 	/// Registers the placeholder elements and builds the boot scene.
 	public static void Boot()
 	{
-		foreach (string element in MainView.view) Host.Prefab("Elements/" + element, Blank(element));
+		foreach (string element in MainView.view)
+		{
+			GameObject go = Blank(element);
+			// The main menu element carries its own logic, as in the game's scene.
+			if (element == "Main Element") go.AddComponent<MainLogic>();
+			Host.Prefab("Elements/" + element, go);
+		}
 
 		GameObject gameCamera = new GameObject("Game Camera", typeof(Camera), typeof(UICamera), typeof(Animation), typeof(AudioListener));
 		gameCamera.tag = "MainCamera";

@@ -18,9 +18,9 @@ internal class DebugTriggers : MonoBehaviour {
    }
    public static bool SetCoin() {
       ELMERIA.Config.IntOption value = ELMERIA.Config.GetInt("coinCount");
-      // Sets coins from the coinCount option and then sends them to the server.
+      // Sets coins from the coinCount option and then sends them (the coin item) to the server.
       PlayerAgent.DebugSetCoin(value);
-      PlayerAgent.UpdateServer();
+      PlayerItemAgent.UpdateServer();
       return true;
    }
 }

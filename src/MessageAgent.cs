@@ -113,6 +113,9 @@ public static class MessageAgent
 
         messages.Remove(message.id);
         messagesCount--;
+        if(!message.read_flag) {
+            localUnreadCount--;
+        }
 
         // Listeners are notified only once the count reaches zero or below; other removals raise
         // no event.

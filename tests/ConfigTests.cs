@@ -71,6 +71,7 @@ public class ConfigTests
 		using (Game game = new Game())
 		{
 			game.Answer("user/useraccount/startsession", "{\"JSESSIONID\":\"abc\"}");
+			game.Answer("profile/updateplayeritems", "{}");
 			game.Frames(1f);
 			Config.GetInt("coinCount").Value = 1234;
 			OpenMenu();
@@ -85,7 +86,7 @@ public class ConfigTests
 			Tap(960, 10); // the Set Coin trigger
 			game.Frames(0.5f);
 			Assert.Equal(1234, PlayerAgent.LocalPlayer.coins);
-			Assert.Single(game.Requests("profile/updateplayer"));
+			Assert.Contains("\"quantity\":1234", game.Requests("profile/updateplayeritems").Single().body);
 
 			Tap(896, -1);
 			Tap(1150, -1); // the Root crumb on the root page closes the menu
@@ -169,9 +170,9 @@ public class ConfigTests
 		{
 			GameObject buttons = new GameObject("Buttons");
 			buttons.active = false;
-			LagButton lag = buttons.AddComponent<LagButton>();
-			WebButton web = buttons.AddComponent<WebButton>();
-			ConfigToggleButton sfx = buttons.AddComponent<ConfigToggleButton>();
+			LagButton lag = Game.Child<LagButton>(buttons, "Lag Button");
+			WebButton web = Game.Child<WebButton>(buttons, "Web Button");
+			ConfigToggleButton sfx = Game.Child<ConfigToggleButton>(buttons, "Sfx Button");
 			lag.caption = new GameObject("Lag", typeof(UILabel)).GetComponent<UILabel>();
 			web.caption = new GameObject("Web", typeof(UILabel)).GetComponent<UILabel>();
 			sfx.configKey = "playSfx";
@@ -190,6 +191,7 @@ public class ConfigTests
 			Assert.True(Config.GetBool("netLagOn"));
 			Assert.Equal(Color.red, sfx.tweenTarget.GetComponent<UISprite>().color);
 			Assert.Equal("Web: Off", web.caption.text);
+			Assert.False(Config.GetBool("debugNetConnectionOn"));
 			Assert.False(Broker.NetConnectionOn);
 
 			new WebRequest("anything").Submit(true);

@@ -171,6 +171,7 @@ public class LeaderboardsMessagesTests
 			rows[1].transform.Find("Delete").SendMessage("OnClick");
 			game.Frames(0.5f);
 			Assert.Equal(0f, rows[1].transform.parent.localScale.y);
+			Assert.Equal(1, MessageAgent.localUnreadCount); // the count that Read All is enabled by
 
 			MessagesFilterButton.instance.SendMessage("OnClick");
 			game.Frames(0.5f);

@@ -230,7 +230,6 @@ public class MenuTests : IDisposable
 			game.Frames(1f);
 			ViewManager.Push(typeof(OptionsView));
 			game.Frames(1f);
-			EffectsConduit.TriggerEvent(Broker.GameCamera, EffectEvent.Type.Visible, "Main");
 			AudioSource audio = Broker.GameCamera.GetComponent<AudioSource>();
 			Assert.True(audio.isPlaying);
 

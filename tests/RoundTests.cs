@@ -119,6 +119,8 @@ public static class RoundScene
 		GameObject pause = PlayerStart.Blank("Pause Element");
 		pause.AddComponent<PauseLogic>();
 		Clip(pause, "intro", 0.5f, "OnIntroFinished");
+		// The intro pushes the jumbotron screens when it ends, so the view must not wait for it.
+		pause.GetComponent<ViewElement>().introMode = ViewElement.WaitMode.DontWait;
 		Child(pause, "Resume", typeof(BoxCollider), typeof(UnpauseButton));
 		Child(pause, "End Round", typeof(BoxCollider), typeof(EndRoundButton));
 		Host.Prefab("Elements/Pause Element", pause);

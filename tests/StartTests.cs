@@ -24,6 +24,7 @@ public class StartTests
 			Assert.Equal(2, game.Requests("loaddictionary").Count);
 			Assert.Equal("abc", (string)ELMERIA.Config.GetString("sessionId"));
 			Assert.Contains(Host.Log, e => e.Value.StartsWith("Server Version 9.9"));
+			Assert.Contains(Host.Log, e => e.Value.EndsWith("running on Device.Type Nexus S"));
 			Assert.Equal(new[] { "Asphalt Background Element", "Main Element", "Menu" }, Game.OpenElements);
 			Assert.Empty(Game.Errors);
 		}
