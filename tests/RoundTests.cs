@@ -335,7 +335,7 @@ public class RoundTests
 			Assert.True(Broker.GameCamera.transform.eulerAngles.y - yaw > 5f);
 			RoundScene.Make(RoundScene.Shoot());
 			Assert.Equal(3, Scorekeeper.score.points);
-
+			game.Frames(5f); // a second timeout later in the round
 			RoundScene.Find<ShootingViewTimeoutButton>().SendMessage("OnClick");
 			game.Frames(2f);
 			RoundScene.Find<EndRoundButton>().SendMessage("OnClick");
