@@ -20,9 +20,9 @@ public class AimTests : IDisposable
 			ControlsLogic prefab = controls.GetComponent<ControlsLogic>();
 			prefab.gyroItem = Item(controls, "Gyro", false);
 			prefab.touchItem = Item(controls, "Touch", true);
-			prefab.gyroText = RoundScene.Add<UILabel>(controls, "Gyro Text");
-			SensitivityDigit sensitivity = RoundScene.Add<SensitivityDigit>(controls, "Sensitivity");
-			sensitivity.label = RoundScene.Add<UILabel>(sensitivity.gameObject, "Digit");
+			prefab.gyroText = Game.Child<UILabel>(controls, "Gyro Text");
+			SensitivityDigit sensitivity = Game.Child<SensitivityDigit>(controls, "Sensitivity");
+			sensitivity.label = Game.Child<UILabel>(sensitivity.gameObject, "Digit");
 			sensitivity.plus = Button(sensitivity, "Plus", 1);
 			sensitivity.minus = Button(sensitivity, "Minus", -1);
 			Game.Blanks(typeof(ControlsView));
@@ -54,8 +54,8 @@ public class AimTests : IDisposable
 
 	static ControlsItem Item(GameObject controls, string name, bool isTouch)
 	{
-		ControlsItem item = RoundScene.Add<ControlsItem>(controls, name);
-		item.background = RoundScene.Child(item.gameObject, "Background", typeof(UISlicedSprite));
+		ControlsItem item = Game.Child<ControlsItem>(controls, name);
+		item.background = Game.Child(item.gameObject, "Background", typeof(UISlicedSprite));
 		item.selectedColor = Color.green;
 		item.gameObject.AddComponent<ControlsItemSelectButton>().isTouch = isTouch;
 		return item;
@@ -65,7 +65,7 @@ public class AimTests : IDisposable
 
 	static UIButton Button(SensitivityDigit digit, string name, int increment)
 	{
-		UIButton button = RoundScene.Add<UIButton>(digit.gameObject, name);
+		UIButton button = Game.Child<UIButton>(digit.gameObject, name);
 		SensitivityButton press = button.gameObject.AddComponent<SensitivityButton>();
 		press.digit = digit;
 		press.increment = increment;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game;
 
 /// J10 and J11: achievements and challenges progress from the round's events, complete, are saved and synced,
 /// and show on their screens. The round is what the shooting scene holds when its countdown ends (ShootingGame
@@ -51,15 +52,6 @@ public class ProgressTests
 		Messenger.OnResultsFlowStart();
 	}
 
-	static GameObject Child(GameObject parent, string name, params Type[] components)
-	{
-		GameObject go = new GameObject(name, components);
-		go.transform.parent = parent.transform;
-		return go;
-	}
-
-	static T Add<T>(GameObject parent, string name) where T : Component { return Child(parent, name, typeof(T)).GetComponent<T>(); }
-
 	/// Animation clips of half a second, an event at the end of each given as "clip:Message".
 	static Animation Clips(GameObject go, params string[] clips)
 	{
@@ -77,7 +69,7 @@ public class ProgressTests
 
 	static UIAtlas[] Atlas(GameObject parent, params string[] sprites)
 	{
-		UIAtlas atlas = Add<UIAtlas>(parent, "Atlas");
+		UIAtlas atlas = Child<UIAtlas>(parent, "Atlas");
 		foreach (string s in sprites) atlas.spriteList.Add(new UIAtlas.Sprite { name = s });
 		return new[] { atlas };
 	}
@@ -96,8 +88,8 @@ public class ProgressTests
 			GameObject hud = new GameObject("Achievement Display");
 			hud.active = false;
 			AchievementDisplay display = hud.AddComponent<AchievementDisplay>();
-			display.badge = Add<UISprite>(hud, "Badge");
-			display.trophy = Add<UISprite>(hud, "Trophy");
+			display.badge = Child<UISprite>(hud, "Badge");
+			display.trophy = Child<UISprite>(hud, "Trophy");
 			display.atlases = Atlas(hud, "achievement_points");
 			Clips(hud, "intro", "outro");
 			hud.active = true;
@@ -129,22 +121,22 @@ public class ProgressTests
 			// Profile → Achievements → a filter: its grid of trophies, then a locked one's details.
 			foreach (string name in new[] { "Top Border Element", "Bottom Border Element", "Back Button Element" }) Game.Element(name);
 			GameObject title = PlayerStart.Blank("Achievements Title Element");
-			title.AddComponent<AchievementsTitle>().achievementsUnlockedLabel = Add<UILabel>(title, "Count");
+			title.AddComponent<AchievementsTitle>().achievementsUnlockedLabel = Child<UILabel>(title, "Count");
 			GameObject filters = PlayerStart.Blank("Achievements Element");
 			GameObject trophy = new GameObject("Trophy");
 			trophy.active = false;
 			AchievementsTrophyItem item = trophy.AddComponent<AchievementsTrophyItem>();
-			item.badge = Add<UISprite>(trophy, "Badge");
-			item.trophy = Add<UISprite>(trophy, "Trophy");
-			item.lockedIcon = Add<UISprite>(trophy, "Locked");
-			item.label = Add<UILabel>(trophy, "Label");
+			item.badge = Child<UISprite>(trophy, "Badge");
+			item.trophy = Child<UISprite>(trophy, "Trophy");
+			item.lockedIcon = Child<UISprite>(trophy, "Locked");
+			item.label = Child<UILabel>(trophy, "Label");
 			item.atlases = Atlas(trophy, "achievement_points");
 			Host.Prefab("Trophy", trophy);
 			foreach (AchievementsView.FilterType filter in new[] { AchievementsView.FilterType.MELTANIA, AchievementsView.FilterType.Other })
 			{
 				Child(filters, filter.ToString(), typeof(UICheckbox), typeof(AchievementsFilterButton)).GetComponent<AchievementsFilterButton>().filter = filter;
 				GameObject grid = PlayerStart.Blank("Achievements " + filter + " Grid Element");
-				AchievementsGrid trophies = Add<AchievementsGrid>(grid, "Grid");
+				AchievementsGrid trophies = Child<AchievementsGrid>(grid, "Grid");
 				trophies.grid = trophies.gameObject.AddComponent<UICenteredGrid>();
 				trophies.grid.maxPerLine = 4;
 				trophies.filter = filter;
@@ -153,10 +145,10 @@ public class ProgressTests
 			}
 			GameObject details = PlayerStart.Blank("Achievements Detail Popup Element");
 			AchievementsDetailPopup popup = details.AddComponent<AchievementsDetailPopup>();
-			popup.title = Add<UILabel>(details, "Title");
-			popup.body = Add<UILabel>(details, "Body");
-			popup.badge = Add<UISprite>(details, "Badge");
-			popup.lockedIcon = Add<UISprite>(details, "Locked");
+			popup.title = Child<UILabel>(details, "Title");
+			popup.body = Child<UILabel>(details, "Body");
+			popup.badge = Child<UISprite>(details, "Badge");
+			popup.lockedIcon = Child<UISprite>(details, "Locked");
 			foreach (GameObject e in new[] { title, filters, details }) Host.Prefab("Elements/" + e.name, e);
 
 			new GameObject("Achievements Button", typeof(ProfileViewButton)).GetComponent<ProfileViewButton>().filter = ProfileView.Buttons.Achievements;
@@ -246,9 +238,9 @@ public class ProgressTests
 			GameObject hud = new GameObject("Challenge Display");
 			hud.active = false;
 			ChallengeDisplay display = hud.AddComponent<ChallengeDisplay>();
-			display.checkmark = Add<UISprite>(hud, "Check");
-			display.icon = Add<UISprite>(hud, "Icon");
-			display.debug = Add<UILabel>(hud, "Debug");
+			display.checkmark = Child<UISprite>(hud, "Check");
+			display.icon = Child<UISprite>(hud, "Icon");
+			display.debug = Child<UILabel>(hud, "Debug");
 			Clips(hud, "intro", "outro");
 			hud.active = true;
 			Broker.gameMode = Broker.GameMode.SP;
@@ -289,12 +281,12 @@ public class ProgressTests
 			for (int i = 0; i < 3; i++)
 			{
 				challenges.itemParents[i] = Child(screen, "Slot " + i).transform;
-				ChallengeItem item = Add<ChallengeItem>(challenges.itemParents[i].gameObject, "Item");
-				item.label = Add<UILabel>(item.gameObject, "Label");
-				item.icon = Add<UISprite>(item.gameObject, "Icon");
+				ChallengeItem item = Child<ChallengeItem>(challenges.itemParents[i].gameObject, "Item");
+				item.label = Child<UILabel>(item.gameObject, "Label");
+				item.icon = Child<UISprite>(item.gameObject, "Icon");
 				item.check = Child(item.gameObject, "Check", typeof(Animation));
-				item.coins = Add<UILabel>(item.gameObject, "Coins");
-				item.swapText = Add<UILabel>(item.gameObject, "Swap");
+				item.coins = Child<UILabel>(item.gameObject, "Coins");
+				item.swapText = Child<UILabel>(item.gameObject, "Swap");
 				Clips(item.gameObject, "introNewChallenge:OnOutroCompleted");
 			}
 			Host.Prefab("Elements/Challenges Screen", screen);
@@ -319,8 +311,8 @@ public class ProgressTests
 			Game.Element("SP Division Challenge Element", typeof(SPDivisionViewLogic));
 			GameObject list = PlayerStart.Blank("SP Division Challenge Screen");
 			SPDivisionChallengeScreen division = list.AddComponent<SPDivisionChallengeScreen>();
-			division.challengeLabels = Enumerable.Range(0, 3).Select(i => Add<UILabel>(list, "Label " + i)).ToArray();
-			division.challengeIcons = Enumerable.Range(0, 3).Select(i => Add<UISprite>(list, "Icon " + i)).ToArray();
+			division.challengeLabels = Enumerable.Range(0, 3).Select(i => Child<UILabel>(list, "Label " + i)).ToArray();
+			division.challengeIcons = Enumerable.Range(0, 3).Select(i => Child<UISprite>(list, "Icon " + i)).ToArray();
 			Host.Prefab("Elements/SP Division Challenge Screen", list);
 			SPDivisionViewLogic.spDivision = pacific;
 			ViewManager.Push(typeof(SPDivisionChallengeView));

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Game;
 using Object = UnityEngine.Object;
 
 /// The round's scene as the game holds it: the "Spaces/Shooting Space" prefab (game, coach, scorekeeper, rack,
@@ -71,31 +72,31 @@ public static class RoundScene
 		Child(shooting, "Shoot Button", typeof(BoxCollider), typeof(ShootButton));
 		Child(shooting, "Timeout Button", typeof(BoxCollider), typeof(ShootingViewTimeoutButton));
 		ShootHandsDisplay hands = shooting.AddComponent<ShootHandsDisplay>();
-		hands.passSprite = Add<UISprite>(shooting, "Pass Hand");
-		hands.shootSprite = Add<UISprite>(shooting, "Shoot Hand");
+		hands.passSprite = Child<UISprite>(shooting, "Pass Hand");
+		hands.shootSprite = Child<UISprite>(shooting, "Shoot Hand");
 		BallRackDisplay rack = shooting.AddComponent<BallRackDisplay>();
 		rack.shootHandsDisplay = hands;
-		rack.ballPositions = Enumerable.Range(0, 5).Select(i => Add<UISprite>(shooting, "Ball " + i)).ToArray();
-		rack.ballExtra = Add<UISprite>(shooting, "Ball Extra");
-		rack.ball0Extra = Add<UISprite>(shooting, "Ball0 Extra");
+		rack.ballPositions = Enumerable.Range(0, 5).Select(i => Child<UISprite>(shooting, "Ball " + i)).ToArray();
+		rack.ballExtra = Child<UISprite>(shooting, "Ball Extra");
+		rack.ball0Extra = Child<UISprite>(shooting, "Ball0 Extra");
 		rack.powerUpDisplay = Child(shooting, "Power Up", typeof(BoxCollider), typeof(PushPowerUpButton));
-		rack.powerUpBall = Add<UISprite>(rack.powerUpDisplay, "Power Up Ball");
-		rack.powerUpBallExtra = Add<UISprite>(rack.powerUpDisplay, "Power Up Ball Extra");
-		rack.powerUpBallGlow = Add<UISprite>(rack.powerUpDisplay, "Power Up Glow");
-		rack.powerUpBallCount = Add<UILabel>(rack.powerUpDisplay, "Power Up Count");
+		rack.powerUpBall = Child<UISprite>(rack.powerUpDisplay, "Power Up Ball");
+		rack.powerUpBallExtra = Child<UISprite>(rack.powerUpDisplay, "Power Up Ball Extra");
+		rack.powerUpBallGlow = Child<UISprite>(rack.powerUpDisplay, "Power Up Glow");
+		rack.powerUpBallCount = Child<UILabel>(rack.powerUpDisplay, "Power Up Count");
 		rack.centorAnchor = Child(shooting, "Center").transform;
 		rack.bottomLeftAnchor = Child(shooting, "Bottom Left").transform;
 		rack.bottomRightAnchor = Child(shooting, "Bottom Right").transform;
 		ShotClockDisplay clock = shooting.AddComponent<ShotClockDisplay>();
-		clock.label = Add<UILabel>(shooting, "Clock");
+		clock.label = Child<UILabel>(shooting, "Clock");
 		clock.greencolor = Color.green;
 		clock.redcolor = Color.red;
-		clock.clockpips = Add<UIFilledSprite>(shooting, "Clock Pips");
-		clock.clockGlowRing = Add<UISprite>(shooting, "Clock Glow");
-		ShootAnims anims = Add<ShootAnims>(shooting, "Shoot Anims");
+		clock.clockpips = Child<UIFilledSprite>(shooting, "Clock Pips");
+		clock.clockGlowRing = Child<UISprite>(shooting, "Clock Glow");
+		ShootAnims anims = Child<ShootAnims>(shooting, "Shoot Anims");
 		Fill(anims, typeof(Animation));
 		foreach (Animation a in anims.GetComponentsInChildren<Animation>(true)) Clip(a.gameObject, a.name, 1f);
-		anims.scorelabels = new[] { Add<UILabel>(anims.MakeAnim, "Points") };
+		anims.scorelabels = new[] { Child<UILabel>(anims.MakeAnim, "Points") };
 		anims.slamdunklabels = anims.putbacklabels = new UILabel[0];
 		Host.Prefab("Elements/Shooting Element", shooting);
 
@@ -108,11 +109,11 @@ public static class RoundScene
 		s.tweenScale.enabled = false;
 		s.stars = Enumerable.Range(0, 3).Select(i => Child(s.starsObject, "Star " + i)).ToArray();
 		s.grayStars = Enumerable.Range(0, 3).Select(i => Child(s.starsObject, "Gray Star " + i)).ToArray();
-		s.streakProgress = Add<UIFilledSprite>(streak, "Progress");
-		s.streakBG = Add<UISlicedSprite>(streak, "Background");
+		s.streakProgress = Child<UIFilledSprite>(streak, "Progress");
+		s.streakBG = Child<UISlicedSprite>(streak, "Background");
 		Host.Prefab("Elements/Streak Display Element", streak);
 		GameObject countdown = PlayerStart.Blank("Shooting Countdown Element");
-		countdown.AddComponent<ShootingCountdown>().valueObject = Add<UILabel>(countdown, "Value").gameObject;
+		countdown.AddComponent<ShootingCountdown>().valueObject = Child<UILabel>(countdown, "Value").gameObject;
 		Clip(countdown, "intro", 0.5f, "BeginCountdown");
 		Host.Prefab("Elements/Shooting Countdown Element", countdown);
 
@@ -127,9 +128,9 @@ public static class RoundScene
 		Game.Element("Jumbotron Element", typeof(JumbotronLogic));
 		GameObject details = PlayerStart.Blank("MP Court Details Screen");
 		MPCourtDetailsScreen screen = details.AddComponent<MPCourtDetailsScreen>();
-		screen.courtName = Add<UILabel>(details, "Court Name");
-		screen.highScore = Add<UILabel>(details, "High Score");
-		screen.king = Add<UILabel>(details, "King");
+		screen.courtName = Child<UILabel>(details, "Court Name");
+		screen.highScore = Child<UILabel>(details, "High Score");
+		screen.king = Child<UILabel>(details, "King");
 		Host.Prefab("Elements/MP Court Details Screen", details);
 		foreach (string blank in new[] { "Team Background Screen", "Spin To Win Element" }) Game.Element(blank);
 		Game.Element("Results Element", typeof(ScreenFlow));
@@ -210,10 +211,6 @@ public static class RoundScene
 		return go;
 	}
 
-	public static GameObject Child(GameObject parent, string name, params Type[] components) { return Game.Child(parent, name, components); }
-
-	public static T Add<T>(GameObject parent, string name) where T : Component { return Game.Child<T>(parent, name); }
-
 	/// Gives every empty GameObject (or component type) field of the component a child of that name with the component.
 	static void Fill(Component c, Type component)
 	{
@@ -238,7 +235,7 @@ public static class RoundScene
 	{
 		GameObject go = PlayerStart.Blank(name);
 		T display = go.AddComponent<T>();
-		UILabel label = Add<UILabel>(go, "Label");
+		UILabel label = Child<UILabel>(go, "Label");
 		TweenColor tween = label.gameObject.AddComponent<TweenColor>();
 		tween.enabled = false;
 		set(display, label, tween);
