@@ -113,7 +113,8 @@ class ScreenFlow : GPBehavior
             // move to the next screen
             if (++cursor >= sequence.Length)
             {
-                cursor = 0;
+                // A lap begun from the start (marker -1) ends here, back at the start.
+                cursor = last < 0 ? -1 : 0;
                 isFirstCycle = false;
                 if (onCycleFinished != null)
                 {

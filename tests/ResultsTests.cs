@@ -295,4 +295,26 @@ public class ResultsTests
 			Assert.Empty(Game.Errors);
 		}
 	}
+
+	[Fact]
+	public void AFlowWithNoScreenValidAtFirstKeepsCheckingAndShowsOneOnceItIsValid()
+	{
+		using (Game game = new Game())
+		{
+			foreach (string name in TutorialIntroScreen.screen) Game.Element(name);
+			Broker.SelectedMapCourt = null;
+			game.Frames(1f);
+			ViewManager.Push(new string[0], true);
+			ViewManager.Tag("JumbotronScreen");
+			new GameObject("Court Details Logic", typeof(ScreenFlow)).GetComponent<ScreenFlow>().sequence = new[] { typeof(TutorialIntroScreen) };
+			ScreenFlow.Start();
+			game.Frames(1f);
+			Assert.DoesNotContain("Tutorial Intro Screen", Game.OpenElements);
+
+			Broker.SelectedMapCourt = new GameObject("Tutorial Court").AddComponent<SPTutorialCourt>();
+			game.Frames(7f);
+			Assert.Contains("Tutorial Intro Screen", Game.OpenElements);
+			Assert.Empty(Game.Errors);
+		}
+	}
 }
