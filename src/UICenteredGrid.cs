@@ -59,6 +59,8 @@ public class UICenteredGrid : MonoBehaviour {
       
       // Children are laid out in name order.
       list.Sort(SortByName);
+      // A per-line count of 0 puts every child on one line.
+      int maxPerLine = this.maxPerLine > 0 ? this.maxPerLine : Mathf.Max(list.Count, 1);
       
       // Centres full rows. With 3 per line at 200 wide, x = -200, 0, 200.
       float startX = -(maxPerLine * cellWidth / 2f) + cellWidth / 2f;

@@ -317,4 +317,24 @@ public class LockerTests
 			Assert.True(Game.Errors.Length == 0, string.Join("\n", Game.Errors));
 		}
 	}
+
+	[Fact]
+	public void AGridLeftAtItsDefaultPerLineCountLaysTheTilesInOneCentredRow()
+	{
+		using (Game game = Start("[]"))
+		{
+			LockerElements();
+			((GameObject)Resources.Load("Elements/LockerSub Element")).GetComponent<LockerSubLogic>().regularGrid.maxPerLine = 0;
+			game.Frames(1f);
+			ViewManager.Push(typeof(LockerView));
+			game.Frames(1f);
+			TypeButton(Item.Type.PowerUpBall).SendMessage("OnClick");
+			game.Frames(1f);
+
+			Vector3[] tiles = Find<LockerSubLogic>().regularGrid.GetComponentsInChildren<LockerSubItem>().Select(t => t.transform.localPosition).OrderBy(p => p.x).ToArray();
+			Assert.Equal(Enumerable.Range(0, tiles.Length).Select(i => 200f * i - 100f * (tiles.Length - 1)), tiles.Select(p => p.x));
+			Assert.All(tiles, p => Assert.Equal(0f, p.y));
+			Assert.True(Game.Errors.Length == 0, string.Join("\n", Game.Errors));
+		}
+	}
 }
