@@ -10,6 +10,8 @@ using UnityEngine;
 class AnimationIgnoreTimeScale : GPBehavior {
 	public AnimationIgnoreTimeScale() {}
 
+	// The time scale the speeds were last set for.
+	float speedScale;
 
 	void Awake() {
 		foreach (AnimationState animState in animation) {
@@ -17,5 +19,14 @@ class AnimationIgnoreTimeScale : GPBehavior {
 			// of 0 here gives an infinite speed.
 			animState.speed = 1f / Time.timeScale;
 		}
+		speedScale = Time.timeScale;
+	}
+
+	void Update() {
+		// Follows later changes of the time scale (a pause), keeping each state's own speed.
+		foreach (AnimationState animState in animation) {
+			animState.speed *= speedScale / Time.timeScale;
+		}
+		speedScale = Time.timeScale;
 	}
 }

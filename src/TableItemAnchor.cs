@@ -37,7 +37,7 @@ internal class TableItemAnchor : GPBehavior {
       if (edge == Edge.Right || edge == Edge.BottomRight) {
          // Right edges are measured from the item width, less the parent's x offset.
          position.x = itemWidth - itemOffset.x + offset.x;
-      } else if (edge == Edge.BottomCenter) {
+      } else if (edge == Edge.Center || edge == Edge.BottomCenter) {
          position.x = -itemOffset.x + itemWidth / 2 + offset.x;
       } else {
          position.x = offset.x;

@@ -281,4 +281,42 @@ public class MenuTests : IDisposable
 			Assert.Equal(500, Open("Shadow").GetComponent<UILabel>().lineWidth);
 		}
 	}
+
+	[Fact]
+	public void AnAnimationIgnoringTheTimeScaleKeepsItsPaceThroughAPause()
+	{
+		using (Game game = new Game())
+		{
+			GameObject go = new GameObject("Spinner", typeof(Animation));
+			AnimationClip clip = new AnimationClip();
+			clip.SetCurve("", typeof(Transform), "localScale.z", new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(10f, 1f)));
+			go.animation.AddClip(clip, "spin");
+			go.AddComponent<AnimationIgnoreTimeScale>();
+			go.animation.Play("spin");
+			game.Frames(1f);
+			Time.timeScale = 0.0001f;
+			game.Frames(1f);
+			Time.timeScale = 1f;
+			game.Frames(1f);
+			Assert.Equal(3f, go.animation["spin"].time, 1);
+		}
+	}
+
+	[Fact]
+	public void AnchorsInATableRowSitAtTheirEdgeOfTheRow()
+	{
+		using (Game game = new Game())
+		{
+			GameObject row = Child(new GameObject("Table", typeof(UITable)), "Row");
+			GameObject background = Child(row, "Background");
+			foreach (TableItemAnchor.Edge edge in new[] { TableItemAnchor.Edge.Left, TableItemAnchor.Edge.Center, TableItemAnchor.Edge.Right })
+				Child<TableItemAnchor>(row, edge.ToString()).edge = edge;
+			row.AddComponent<TableItem>().background = background;
+			game.Frames(0.1f);
+
+			float width = row.GetComponent<TableItem>().width;
+			Assert.Equal(1024f / 480f * 800f, width, 2);
+			Assert.Equal(new[] { 0f, width / 2f, width }, row.GetComponentsInChildren<TableItemAnchor>().Select(a => a.transform.localPosition.x));
+		}
+	}
 }
