@@ -14,6 +14,8 @@ internal class Callout : GPBehavior
 		if (this.onDismiss != null)
 		{
 			this.onDismiss();
+			// Fires once: a tap during the outro dismisses nothing more.
+			this.onDismiss = null;
 		}
 
 		this.PlayOutroRecursive(this.transform);

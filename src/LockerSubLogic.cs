@@ -48,6 +48,8 @@ class LockerSubLogic : GPBehavior {
         GameObject grid = regularGrid.gameObject;
         // Clears tiles left in the grid before new ones are added.
         foreach (Transform child in grid.transform) {
+            // Hidden now, so the layout skips them until Destroy takes them at the frame's end.
+            child.gameObject.active = false;
             Destroy(child.gameObject);
         }
         foreach (Item item in items) {

@@ -66,7 +66,7 @@ public class RegisterForm : GPBehavior
   {
     // Checks run in order and stop at the first failure; password needs 6 characters and nickname
     // 3.
-    if (!ValidateEmail.validateEmailAddress(emailInput.label.text))
+    if (!ValidateEmail.validateEmailAddress(emailInput.text))
     {
       GenericPopup.Show("Email", "Email is not formatted correctly.");
       return;

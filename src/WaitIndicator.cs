@@ -64,13 +64,13 @@ internal class WaitIndicator : GPBehavior
 			Object.Instantiate(asset);
 		}
 
-		if(started == false)
+		if(started == false || stopping)
 		{
 			started = true;
 			stopping = false;
 			instance.CancelInvoke();
 			// The indicator only appears after a 2.5 second delay, so short waits never show it; a
-			// later On cancels nothing once started.
+			// later On cancels nothing once started, but one during Off's outro cancels its ending.
 			instance.Invoke("InstanceOn", 2.5f);
 		}
 	}
