@@ -200,7 +200,10 @@ class SessionAgentSelector
 {
 	void Awake()
 	{
-		gameObject.AddComponent(typeof(SessionAgentForAndroid));
+		if (Application.platform == RuntimePlatform.Android)
+			gameObject.AddComponent(typeof(SessionAgentForAndroid));
+		else
+			gameObject.AddComponent(typeof(SessionAgentForEditor));
 		Destroy(this);
 	}
 }

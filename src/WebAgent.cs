@@ -348,7 +348,9 @@ class WebAgent
 		// Decode the JSON string.
 		bool success = false;
 		object results_object = JSON.JsonDecode(results, ref success);
-		Hashtable results_hash = (Hashtable)results_object;
+		Hashtable results_hash = results_object as Hashtable;
+		if (results_hash == null)
+			return false;
 
 		PersistentConfig.SuspendWrite();
 

@@ -62,7 +62,11 @@ public class WebTests
 		{
 			new UnityEngine.GameObject("Web Agent").AddComponent<WebAgent>();
 			game.Answer("ok", "{\"done\":1}");
+			game.Answer("page", "<html>Server Error</html>");
 			new WebRequest("missing").Submit();
+			game.Frames(1f);
+			// An error page served as OK is no JSON object: it gives no results, and the queue goes on.
+			new WebRequest("page").Submit();
 			game.Frames(1f);
 			new WebRequest("missing").Submit(true);
 			new WebRequest("ok").Submit();
@@ -84,6 +88,21 @@ public class WebTests
 			new WebRequest("ok").Submit();
 			game.Frames(3f);
 			Assert.Equal("error:Timeout", handlers.seen.Last());
+		}
+	}
+
+	[Fact]
+	public void OffAndroidTheEditorSessionAgentStartsTheSession()
+	{
+		using (Game game = new Game(boot: false))
+		{
+			UnityEngine.Host.Platform = UnityEngine.RuntimePlatform.WindowsEditor;
+			PlayerStart.Boot();
+			game.Frames(1f);
+			string session = game.Requests("user/useraccount/startsession").Single().body;
+			Assert.Contains("\"platformId\":\"editor\"", session);
+			Assert.Contains("\"deviceInfo\":\"Editor^3.5.7f6\"", session);
+			Assert.Empty(Game.Errors);
 		}
 	}
 

@@ -16,6 +16,7 @@ namespace UnityEngine
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 	public enum LocationServiceStatus { Stopped, Initializing, Running, Failed }
 	public enum LogType { Error, Assert, Warning, Log, Exception }
+	public enum RuntimePlatform { WindowsEditor = 7, Android = 11 }
 
 	public static class Time
 	{
@@ -74,6 +75,7 @@ namespace UnityEngine
 		public static bool isPlaying { get; internal set; }
 		public static string unityVersion { get { return "3.5.7f6"; } }
 		public static NetworkReachability internetReachability { get; internal set; }
+		public static RuntimePlatform platform { get; internal set; } = RuntimePlatform.Android;
 	}
 
 	public static class SystemInfo

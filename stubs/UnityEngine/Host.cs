@@ -66,6 +66,7 @@ namespace UnityEngine
 			AndroidJavaObject.calls.Clear();
 			AndroidJavaObject.statics.Clear();
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			Application.platform = RuntimePlatform.Android;
 		}
 
 		/// Makes Resources.Load(path) answer this asset.
@@ -92,6 +93,8 @@ namespace UnityEngine
 		public static string PersistentDataPath { get { return Application.dataPath; } set { Application.dataPath = value; } }
 		public static NetworkReachability Reachability { set { Application.internetReachability = value; } }
 		public static string DeviceId { set { SystemInfo.deviceUniqueIdentifier = value; } }
+		/// The platform the player runs on (Android unless set).
+		public static RuntimePlatform Platform { set { Application.platform = value; } }
 
 		/// The location service: whether the user allowed it, the status it reaches when started, and the fix.
 		public static void SetLocation(bool enabledByUser, LocationServiceStatus startsAs, float latitude, float longitude)
