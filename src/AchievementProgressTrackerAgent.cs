@@ -36,6 +36,7 @@ public static class AchievementProgressTrackerAgent
 	public static void Clear()
 	{
 		achievementProgressTrackers.Clear();
+		data.Set("Empty");
 	}
 
     public static bool SendProgressTrackersFromServer()

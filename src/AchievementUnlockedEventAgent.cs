@@ -37,6 +37,7 @@ public static class AchievementUnlockedEventAgent
 	public static void Clear()
 	{
 		achievementUnlockedEvents.Clear();
+		data.Set("Empty");
 	}
 
     /// If there is no achievement progress cached, send it from server

@@ -37,6 +37,7 @@ public static class ChallengeProgressTrackerAgent
         challengeProgressTrackers.Clear();
         // Completion is derived from the trackers, so both collections are cleared together.
         completedSPCities.Clear();
+        data.Set("Empty");
     }
 
     public static bool SendProgressTrackersFromServer()

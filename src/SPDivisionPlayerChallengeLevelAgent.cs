@@ -32,6 +32,7 @@ public static class SPDivisionPlayerChallengeLevelAgent {
 
 	public static void Clear() {
 		spDivisionPlayerChallengeLevels.Clear();
+		data.Set("Empty");
 	}
 	
 	/// <summary>

@@ -357,6 +357,14 @@ public class ProgressTests
 			Assert.True(won > 0);
 			Assert.Equal(coins + won, PlayerAgent.LocalPlayer.coins);
 			Assert.Empty(Game.Errors);
+
+			// Another player's login forgets the stored progress, so the next session asks the server for all of it.
+			Assert.False(ChallengeProgressTrackerAgent.SendProgressTrackersFromServer());
+			PlayerAgent.ClearAchievementsAndChallenges();
+			Assert.True(ChallengeProgressTrackerAgent.SendProgressTrackersFromServer());
+			Assert.True(AchievementProgressTrackerAgent.SendProgressTrackersFromServer());
+			Assert.True(AchievementUnlockedEventAgent.SendUnlockedEventsFromServer());
+			Assert.True(SPDivisionPlayerChallengeLevelAgent.SendSPDivisionPlayerChallengeLevelFromServer());
 		}
 	}
 }
