@@ -12,5 +12,6 @@ class AssertProxy : GPBehavior
 	void Awake() { DontDestroyOnLoad(this); }
 	void OnGUI()
 	{
+		ELMERIA.Assert.OnGUI();
 	}
 }

@@ -17,7 +17,7 @@ namespace ELMERIA {
         return;
       }
       UnityEngine.Debug.LogError(Time.time.ToString() + " Assert Failed: " + message +
-                     "  " + body);
+                     "  Stack: " + System.Environment.StackTrace);
       // While a popup is up, further failures are only logged, so the popup keeps the first
       // failure's title and stack.
       if(present) {
@@ -65,6 +65,10 @@ namespace ELMERIA {
     public static void OnGUI() {
       if(!present) {
         return;
+      }
+      // The styles copy the GUI skin, which is only there during a GUI pass.
+      if(!initialized) {
+        Initialize();
       }
       
       GUI.Scale();
