@@ -51,6 +51,10 @@ namespace ELMERIA
 				Rect captionRect = new Rect(rect.x, rect.y, splitWidth, rect.height);
 				UnityEngine.GUI.Label(captionRect, caption + " -", config.captionStyle);
 				Rect controlRect = new Rect(rect.x + splitWidth, rect.y, splitWidth, rect.height);
+				if (HasFlag(Flags.ReadOnly)) {
+					UnityEngine.GUI.Label(controlRect, Get());
+					return false;
+				}
 				return DrawControl(controlRect);
 			}
 
@@ -446,7 +450,7 @@ namespace ELMERIA
 		public static bool IsGUIEnabled()
 		{
 			RequireInit();
-			return config.guiEnabled.Value;
+			return config.guiEnabled != null && config.guiEnabled.Value;
 		}
 
 		public static bool IsGUIShown()
@@ -532,7 +536,7 @@ namespace ELMERIA
 
 			PersistentConfig.ResumeWrite();
 
-			// Null if configGUIEnabled was never defined; OnGUI checks for that.
+			// Null if configGUIEnabled was never defined; OnGUI and IsGUIEnabled check for that.
 			config.guiEnabled = (BoolOption)GetOption("configGUIEnabled");
 		}
 
