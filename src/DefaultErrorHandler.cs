@@ -5,8 +5,12 @@ class DefaultErrorHandler : GPBehavior {
 	public DefaultErrorHandler() {}
 
 	void Awake() {
-		// Each instance adds its own handler; nothing removes it when the object goes away.
+		// Each instance adds its own handler and removes it when the object goes away.
 		WebAgent.HandleWebResults("error", new WebResultsHandler(OnError));
+	}
+
+	void OnDestroy() {
+		WebAgent.UnHandleWebResults("error", new WebResultsHandler(OnError));
 	}
 
 	void OnError(object response, ref bool interrupt) {
@@ -20,7 +24,9 @@ class DefaultErrorHandler : GPBehavior {
 			GenericPopup.Show("OFFLINE", "This feature requires a data connection.");
 		}
 		
-		// Removed on dismiss, so one popup triggers the return to Main once.
+		// Removed on dismiss, so one popup triggers the return to Main once; a second error before then
+		// does not add it again.
+		GenericPopup.onDismiss -= OnErrorPopupDismissed;
 		GenericPopup.onDismiss += OnErrorPopupDismissed;
 	}
 

@@ -47,6 +47,7 @@ public class GPBase
 		LogLevel logLevel = LogLevel.Unknown;
 		if (!logLevels.TryGetValue(type, out logLevel))
 		{
+			DetermineLogLevel(type, ref logLevel);
 			logLevels[type] = logLevel;
 		}
         if (logLevel <= LogLevel.Spam)
@@ -69,6 +70,7 @@ public class GPBase
         LogLevel logLevel = LogLevel.Unknown;
         if (!logLevels.TryGetValue(type, out logLevel))
         {
+            DetermineLogLevel(type, ref logLevel);
             logLevels[type] = logLevel;
         }
         if (logLevel <= LogLevel.Debug)
@@ -94,6 +96,7 @@ public class GPBase
         LogLevel logLevel = LogLevel.Unknown;
         if (!logLevels.TryGetValue(type, out logLevel))
         {
+            DetermineLogLevel(type, ref logLevel);
             logLevels[type] = logLevel;
         }
         if (logLevel <= LogLevel.Info)
@@ -117,6 +120,7 @@ public class GPBase
         LogLevel logLevel = LogLevel.Unknown;
         if (!logLevels.TryGetValue(type, out logLevel))
         {
+            DetermineLogLevel(type, ref logLevel);
             logLevels[type] = logLevel;
         }
         if (logLevel <= LogLevel.Warning)

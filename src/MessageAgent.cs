@@ -37,8 +37,9 @@ public static class MessageAgent
         foreach (Hashtable obj in (ArrayList)json) {
             Message message;
             Reflect.FromJson(out message, obj);
-            // created_at is milliseconds since the Unix epoch, e.g. 86400000 becomes 1970-01-02.
-            message.createdAt = new DateTime(1970, 1, 1).AddMilliseconds(message.created_at);
+            // created_at is milliseconds since the Unix epoch, e.g. 86400000 is 1970-01-02 UTC; it is shown in
+            // local time.
+            message.createdAt = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddMilliseconds(message.created_at).ToLocalTime();
             message.attachments = (ArrayList)obj["attachments"];
             messages[message.id] = message;
 

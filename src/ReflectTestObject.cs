@@ -18,7 +18,8 @@ class ReflectTestObject {
 
     public override int GetHashCode ()
     {
-        return base.GetHashCode ();
+        // Built from fields that == compares, so equal objects hash alike.
+        return (name == null ? 0 : name.GetHashCode ()) ^ id ^ (int)enum_value;
     }
 
     public override bool Equals (object obj)

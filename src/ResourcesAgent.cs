@@ -116,6 +116,7 @@ public static class ResourcesAgent
         rep.updateInProgress = false;
 
         if (www.error != null) {
+            www.Dispose();
             yield break;
         }
 

@@ -8,6 +8,11 @@ class SessionPostData : GPBehavior
         SessionAgent.addSessionPostData += AddSessionPostData;
     }
 
+    void OnDestroy()
+    {
+        SessionAgent.addSessionPostData -= AddSessionPostData;
+    }
+
     void AddSessionPostData(ref Hashtable postData)
     {
 		postData["dictionaryVersion"] = RemoteResourcesAgent.defaultDataVersion;
