@@ -10,7 +10,7 @@ internal class PowerupBallSelector : LootTable
 		var level = int.MaxValue;
 		List<CountLootPair> list = null;
 
-		foreach (BallSelectorLoot ballSelectorLoot in BallSelectorLootAgent.FindBallSelectorLootByType(Item.Type.PowerUpBall))
+		foreach (BallSelectorLoot ballSelectorLoot in BallSelectorLootAgent.FindBallSelectorLootByType(Item.Type.PowerUpBall) ?? new List<BallSelectorLoot>())
 		{
 			// Each entry is appended to the list for its own level, creating the list the first
 			// time that level appears.
@@ -37,7 +37,7 @@ internal class PowerdownBallSelector : LootTable
 		var level = int.MaxValue;
 		List<CountLootPair> list = null;
 
-		foreach (BallSelectorLoot ballSelectorLoot in BallSelectorLootAgent.FindBallSelectorLootByType(Item.Type.PowerDownBall))
+		foreach (BallSelectorLoot ballSelectorLoot in BallSelectorLootAgent.FindBallSelectorLootByType(Item.Type.PowerDownBall) ?? new List<BallSelectorLoot>())
 		{
 			if (ballSelectorLoot.level != level)
 			{

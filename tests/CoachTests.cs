@@ -144,6 +144,23 @@ public class CoachTests
 		}
 	}
 
+	[Fact]
+	public void ARoundStartsWithoutBallSelectorLoot()
+	{
+		var field = typeof(BallSelectorLootAgent).GetField("ballSelectorLootsByType", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+		object loot = null;
+		try
+		{
+			// The loot the boot received is taken away before the round's rack starts.
+			using (Game game = RoundScene.Start(setup: g => { loot = field.GetValue(null); field.SetValue(null, Activator.CreateInstance(loot.GetType())); }))
+			{
+				Assert.Equal(new[] { "common", "common", "common", "common", "common" }, Rack());
+				Assert.Empty(Game.Errors);
+			}
+		}
+		finally { if (loot != null) field.SetValue(null, loot); }
+	}
+
 	/// The player owns this many power-up balls of the item and has it selected for the round.
 	static void Own(int item, int quantity)
 	{
