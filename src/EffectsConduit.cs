@@ -22,4 +22,9 @@ static class EffectsConduit
 		// Duplicates are not checked, so registering twice plays effects twice.
 		subsystems.Add(subsystem);
 	}
+
+	public static void UnregisterSubsystem(EffectsSubsystem subsystem)
+	{
+		subsystems.Remove(subsystem);
+	}
 }

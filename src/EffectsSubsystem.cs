@@ -39,6 +39,11 @@ public abstract class EffectsSubsystem : GPBehavior
 		Initialize();
 	}
 
+	void OnDestroy()
+	{
+		EffectsConduit.UnregisterSubsystem(this);
+	}
+
 	protected virtual void Initialize()
 	{
 	}

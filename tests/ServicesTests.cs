@@ -17,13 +17,14 @@ public class SoundTests
 	}
 
 	/// The subsystem as the scene holds it, woken once its responses are set; the earlier tests' are forgotten.
-	internal static void Subsystem(params SoundEffectsSubsystem.SoundResponse[] responses)
+	internal static GameObject Subsystem(params SoundEffectsSubsystem.SoundResponse[] responses)
 	{
 		Game.SetStatic(typeof(EffectsConduit), "subsystems", new List<EffectsSubsystem>());
 		GameObject go = new GameObject("Sound Effects") { active = false };
 		SoundEffectsSubsystem s = go.AddComponent<SoundEffectsSubsystem>();
 		typeof(SoundEffectsSubsystem).GetField("soundResponses", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(s, responses.ToList());
 		go.active = true;
+		return go;
 	}
 
 	/// The clips each audio layer of the object played.
@@ -33,15 +34,20 @@ public class SoundTests
 	}
 
 	[Fact]
-	public void MadeShotPlaysItsResponseUnlessSoundIsOff()
+	public void MadeShotPlaysItsResponseUnlessSoundIsOffOrTheSubsystemIsGone()
 	{
 		using (Game game = new Game(boot: false))
 		{
-			Subsystem(Response(EffectEvent.Type.Made, "basketball", "swish"), Response(EffectEvent.Type.Made, "FireBall", "roar"));
+			GameObject sounds = Subsystem(Response(EffectEvent.Type.Made, "basketball", "swish"), Response(EffectEvent.Type.Made, "FireBall", "roar"));
 			GameObject basket = new GameObject("Basket");
 			EffectsConduit.TriggerEvent(basket, EffectEvent.Type.Made, "basketball");
 			Assert.Equal(new[] { "swish" }, Played(basket));
 			Config.GetBool("playSfx").Value = false;
+			EffectsConduit.TriggerEvent(basket, EffectEvent.Type.Made, "basketball");
+			Assert.Equal(new[] { "swish" }, Played(basket));
+			Config.GetBool("playSfx").Value = true;
+			UnityEngine.Object.Destroy(sounds);
+			game.Frames(0.1f);
 			EffectsConduit.TriggerEvent(basket, EffectEvent.Type.Made, "basketball");
 			Assert.Equal(new[] { "swish" }, Played(basket));
 			Assert.Empty(Game.Errors);
