@@ -161,6 +161,13 @@ public class Ball : GPBehavior
 	}
 
 	private GameObject visualEffects;
+	private Texture modelTexture;
+
+	void Awake()
+	{
+		// The model's own texture, shown again when a pooled ball is reused for a spec without one.
+		this.modelTexture = this.model.material.mainTexture;
+	}
 
 	public void Initialize(Spec spec)
 	{
@@ -172,10 +179,7 @@ public class Ball : GPBehavior
 		this.state = States.InPlay;
 		this.rigidbody.mass = ShootingGame.Instance.ballMassNormal;
 
-		if (this.spec.texture != null)
-		{
-			this.model.material.mainTexture = this.spec.texture;
-		}
+		this.model.material.mainTexture = this.spec.texture != null ? this.spec.texture : this.modelTexture;
 
 		if( this.spec.visualEffectsPrefab != null )
 		{

@@ -161,6 +161,23 @@ public class CoachTests
 		finally { if (loot != null) field.SetValue(null, loot); }
 	}
 
+	[Fact]
+	public void APooledBallTakenAgainForACommonBallLosesThePowerUpTexture()
+	{
+		using (Game game = RoundScene.Start())
+		{
+			BallTypes.ballSpecs.Values.First(b => b.item.code_name == "fireball").texture = new Texture2D(1, 1) { name = "fire" };
+			Ball fire = RoundScene.ShootPowerUp(game, "fireball");
+			Assert.Equal("fire", fire.model.material.mainTexture.name);
+			// The fire ball expires last, so the next shot takes it from the pool.
+			game.Frames(4f);
+			Ball ball = RoundScene.Shoot();
+			Assert.Same(fire, ball);
+			Assert.Equal("basketball", ball.model.material.mainTexture.name);
+			Assert.Empty(Game.Errors);
+		}
+	}
+
 	/// The player owns this many power-up balls of the item and has it selected for the round.
 	static void Own(int item, int quantity)
 	{

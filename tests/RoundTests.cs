@@ -27,6 +27,8 @@ public static class RoundScene
 		GameObject ball = Inactive("Ball", typeof(Rigidbody), typeof(SphereCollider), typeof(Ball), typeof(BallExpiry), typeof(TweenScale));
 		ball.tag = "Ball";
 		ball.GetComponent<TweenScale>().enabled = false;
+		ball.GetComponent<Ball>().model = Child<MeshRenderer>(ball, "Model");
+		ball.GetComponent<Ball>().model.sharedMaterial = new Material((Shader)null) { mainTexture = new Texture2D(1, 1) { name = "basketball" } };
 		Host.Prefab("Shooting/Ball", ball);
 		foreach (var t in new[] { ("AssistTeammate", typeof(AllyTarget)), ("Defender", typeof(OpponentTarget)), ("AlleyOopTeammate", typeof(AlleyOopTarget)) })
 		{
