@@ -60,7 +60,9 @@ class TouchCameraControl : CameraControl
             var delta = Input.mousePosition - lastMousePosition;
             var l = look;
 
-            float t = sensitivity * Time.deltaTime * dpiRatio;
+            // The delta is per frame, so it is scaled by a fixed 1/30 s frame (Unity's default mobile
+            // rate) rather than the frame time: the same drag turns the same at any frame rate.
+            float t = sensitivity * (1.0f / 30.0f) * dpiRatio;
             l.y += delta.x * t;
 
             if (touchPitchInvert)

@@ -41,13 +41,16 @@ public class AimTests : IDisposable
 		{
 			Assert.False(logic);
 			Assert.IsType<TouchCameraControl>(ShootingGame.Instance.controls.cameraControl);
-			// Digit 6 (base 5 at digit 5, power 2) gives 7.2, times a 1/30 s frame and 160/240 dpi: 0.16 degrees a pixel.
+			// Digit 6 (base 5 at digit 5, power 2) gives 7.2, times a fixed 1/30 s frame and 160/240 dpi: 0.16 degrees a pixel.
 			RoundScene.Drag(game, 100f, 60f);
 			Assert.InRange(Broker.GameCamera.transform.eulerAngles.y, 90f + 16f - 1.5f, 90f + 16f + 1.5f);
 			Assert.InRange(Mathf.DeltaAngle(0f, Broker.GameCamera.transform.eulerAngles.x), -9.6f - 1.5f, -9.6f + 1.5f);
 			ELMERIA.Config.GetBool("touchPitchInvert").Value = true;
 			RoundScene.Drag(game, 0f, 60f);
 			Assert.InRange(Mathf.DeltaAngle(0f, Broker.GameCamera.transform.eulerAngles.x), -1.5f, 1.5f);
+			// The same drag back at twice the frame rate turns as far.
+			RoundScene.Drag(game, -100f, 0f, 1f / 60f);
+			Assert.InRange(Broker.GameCamera.transform.eulerAngles.y, 90f - 1.5f, 90f + 1.5f);
 			Assert.Empty(Game.Errors);
 		}
 	}

@@ -175,16 +175,16 @@ public static class RoundScene
 		return ball;
 	}
 
-	/// A touch dragged across the screen by dx (and dy) pixels over ten frames.
-	public static void Drag(Game game, float dx, float dy = 0f)
+	/// A touch dragged across the screen by dx (and dy) pixels over ten frames (of 1/30 s unless given).
+	public static void Drag(Game game, float dx, float dy = 0f, float frame = 1f / 30f)
 	{
 		Host.Mouse(new Vector3(400f, 240f, 0f), true, true);
 		for (int i = 1; i <= 10; i++)
 		{
-			game.Frames(1f / 30f);
+			Host.Run(frame, frame);
 			Host.Mouse(new Vector3(400f + dx * i / 10f, 240f + dy * i / 10f, 0f), true, false);
 		}
-		game.Frames(1f / 30f);
+		Host.Run(frame, frame);
 		Host.Mouse(new Vector3(400f + dx, 240f + dy, 0f), false, false);
 	}
 
