@@ -35,8 +35,10 @@ class PlayerBasketWatcher : GPBehavior
 
         var normal = basket.transform.position - gameCameraTransform.position;
         normal.y = 0;
-        // Angle is measured on the horizontal plane, so basket height doesn't count.
-        var angle = Vector3.Angle(normal, gameCameraTransform.forward);
+        var forward = gameCameraTransform.forward;
+        forward.y = 0;
+        // Angle is measured on the horizontal plane, so basket height and camera pitch don't count.
+        var angle = Vector3.Angle(normal, forward);
 
         // Half the field of view times the fraction; for example, 60° × 0.8 × 0.5 = 24° off center
         // is allowed.

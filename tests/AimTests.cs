@@ -103,6 +103,21 @@ public class AimTests : IDisposable
 		}
 	}
 
+	[Fact]
+	public void TheBasketWatcherLeavesTheYawAloneWhileTheCameraLooksDownAtACenteredBasket()
+	{
+		using (Game game = new Game(boot: false))
+		{
+			Transform camera = new GameObject("Game Camera", typeof(Camera)).transform;
+			camera.rotation = Quaternion.Euler(40f, 90f, 0f);
+			PlayerBasketWatcher watcher = new GameObject("Watcher").AddComponent<PlayerBasketWatcher>();
+			watcher.basket = new GameObject("Basket");
+			watcher.basket.transform.position = new Vector3(9f, 3f, 0f);
+			game.Frames(0.1f);
+			Assert.Equal(90f, camera.eulerAngles.y, 1);
+		}
+	}
+
 	/// A round on a device with or without a gyroscope, its sensors at rest.
 	static Game Round(bool gyroscope, Action<Game> setup = null)
 	{
