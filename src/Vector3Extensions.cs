@@ -9,7 +9,7 @@ public static class Vector3Extensions
 		b.Normalize();
 
 		float angle = Mathf.Atan2(b.y, b.x) - Mathf.Atan2(a.y, a.x);
-		return angle;
+		return Mathf.Repeat(angle + Mathf.PI, 2f * Mathf.PI) - Mathf.PI;
 	}
 
 	public static float SignedAngleXZ(this Vector3 a, Vector3 b)
@@ -18,7 +18,7 @@ public static class Vector3Extensions
 		b.Normalize();
 
 		float angle = Mathf.Atan2(b.z, b.x) - Mathf.Atan2(a.z, a.x);
-		return angle;
+		return Mathf.Repeat(angle + Mathf.PI, 2f * Mathf.PI) - Mathf.PI;
 	}
 
 	public static float SignedAngleYZ(this Vector3 a, Vector3 b)
@@ -27,6 +27,6 @@ public static class Vector3Extensions
 		b.Normalize();
 
 		float angle = Mathf.Atan2(b.z, b.y) - Mathf.Atan2(a.z, a.y);
-		return angle;
+		return Mathf.Repeat(angle + Mathf.PI, 2f * Mathf.PI) - Mathf.PI;
 	}
 }
