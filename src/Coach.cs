@@ -76,12 +76,12 @@ public class Coach : GPBehavior {
 
         PopulatePlays();
         // Splits the depth range into coachMaxTargets slots, e.g. min 1, max 5, 4 targets gives
-        // step 1 and depths 1, 2, 3, 4 (a float step can add one more).
+        // step 1 and depths 1, 2, 3, 4.
         depthInc = ((float)coachTargetMaxDepth - coachTargetMinDepth) / (int)coachMaxTargets;
         // The static list may still hold the previous round's slots, handed back as its targets went.
         availableDepths.Clear();
-        for (float depth=coachTargetMinDepth; depth<coachTargetMaxDepth; depth+=depthInc) {
-            availableDepths.Add(depth);
+        for (int i=0; i<(int)coachMaxTargets; ++i) {
+            availableDepths.Add(coachTargetMinDepth + i*depthInc);
         }
 
         defaultPlaySelector.Initialize();

@@ -85,6 +85,8 @@ class ShotClockDisplay : GPBehavior {
     /// </summary>
     private void OnTimerFadeFinished(UITweener tweener) {
         isTimerAnimating = false;
+        // The '+time' text replaced the clock, so Update redraws it even if the second is unchanged.
+        currentSecondsAsInt = int.MaxValue;
     }
 
     private void ShowClockGlow(Color color) {
