@@ -27,6 +27,8 @@ public static class RoundScene
 		GameObject ball = Inactive("Ball", typeof(Rigidbody), typeof(SphereCollider), typeof(Ball), typeof(BallExpiry), typeof(TweenScale));
 		ball.tag = "Ball";
 		ball.GetComponent<TweenScale>().enabled = false;
+		ball.GetComponent<Ball>().model = Child<MeshRenderer>(ball, "Model");
+		ball.GetComponent<Ball>().model.sharedMaterial = new Material((Shader)null) { mainTexture = new Texture2D(1, 1) { name = "basketball" } };
 		Host.Prefab("Shooting/Ball", ball);
 		foreach (var t in new[] { ("AssistTeammate", typeof(AllyTarget)), ("Defender", typeof(OpponentTarget)), ("AlleyOopTeammate", typeof(AlleyOopTarget)) })
 		{
@@ -173,16 +175,16 @@ public static class RoundScene
 		return ball;
 	}
 
-	/// A touch dragged across the screen by dx (and dy) pixels over ten frames.
-	public static void Drag(Game game, float dx, float dy = 0f)
+	/// A touch dragged across the screen by dx (and dy) pixels over ten frames (of 1/30 s unless given).
+	public static void Drag(Game game, float dx, float dy = 0f, float frame = 1f / 30f)
 	{
 		Host.Mouse(new Vector3(400f, 240f, 0f), true, true);
 		for (int i = 1; i <= 10; i++)
 		{
-			game.Frames(1f / 30f);
+			Host.Run(frame, frame);
 			Host.Mouse(new Vector3(400f + dx * i / 10f, 240f + dy * i / 10f, 0f), true, false);
 		}
-		game.Frames(1f / 30f);
+		Host.Run(frame, frame);
 		Host.Mouse(new Vector3(400f + dx, 240f + dy, 0f), false, false);
 	}
 
