@@ -205,7 +205,7 @@ public class GPLocationService : GPBehavior
         {
             if(onBackgroundLocationChanged != null)
             {
-                onBackgroundLocationChanged(lastLocation);
+                onBackgroundLocationChanged(realLocation);
             }
         }
         else

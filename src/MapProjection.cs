@@ -16,7 +16,7 @@ public class MapProjection
     {
         pixelPerTile = pixelTileSize * scale;
         pixelGlobeSize = pixelPerTile * Math.Pow (2, zoomLevel);
-        xPixelsToDegreesRatio = pixelGlobeSize / (180.0 * scale);
+        xPixelsToDegreesRatio = pixelGlobeSize / 360.0;
         yPixelsToRadiansRatio = pixelGlobeSize / (2 * Math.PI);
     }
 
