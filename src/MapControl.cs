@@ -61,9 +61,9 @@ public class MapControl : GPBehavior
 		else
 		{
 			Quaternion rotation = transform.rotation;
-			// Sets the quaternion y part directly while x is moving, and skips it when x is
-			// clamped.
-			rotation.y += deltaTime.x * (float)rotateSpeed;
+			// Turns the heading about the vertical axis while x is moving, and skips it when x is
+			// clamped; the speed is half the turn in radians per unit of drag.
+			rotation = Quaternion.AngleAxis(2.0f * deltaTime.x * (float)rotateSpeed * Mathf.Rad2Deg, Vector3.up) * rotation;
 			transform.rotation = rotation;
 		}
 		transform.position = newPosition;
