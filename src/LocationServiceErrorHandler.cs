@@ -5,11 +5,16 @@ class LocationServiceErrorHandler : GPBehavior {
 	public LocationServiceErrorHandler() {}
 
 	/// <summary>
-	/// Subscriptions are never removed, so a destroyed instance stays registered.
+	/// Subscriptions are removed in OnDestroy, so a destroyed instance does not stay registered.
 	/// </summary>
 	void Awake() {
 		Messenger.onLocationServiceDisabled += OnDisabled;
 		GPLocationService.onStatusChanged += OnLocationStatusChanged;
+	}
+
+	void OnDestroy() {
+		Messenger.onLocationServiceDisabled -= OnDisabled;
+		GPLocationService.onStatusChanged -= OnLocationStatusChanged;
 	}
 
 	void OnDisabled() {
@@ -21,7 +26,9 @@ class LocationServiceErrorHandler : GPBehavior {
 			GenericPopup.Show("LOCATION SERVICE", "This feature requires location services.");
 		}
 		
-		// Each popup adds the dismiss handler once, and it removes itself when called.
+		// The dismiss handler is added once however many popups come before it, and it removes
+		// itself when called.
+		GenericPopup.onDismiss -= OnPopupDismissed;
 		GenericPopup.onDismiss += OnPopupDismissed;
 	}
 
@@ -34,6 +41,7 @@ class LocationServiceErrorHandler : GPBehavior {
 			GenericPopup.Show("LOCATION SERVICE", "Your location could not be determined.");
 		}
 		
+		GenericPopup.onDismiss -= OnPopupDismissed;
 		GenericPopup.onDismiss += OnPopupDismissed;
 	}
 	
