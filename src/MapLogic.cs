@@ -554,6 +554,8 @@ public class MapLogic : GPBehavior {
 			if (pendingTileQueries[planeNumber] != wwwMapTile) {
 				yield break;
 			}
+			// The plane stays hidden unless the new tile is shown below.
+			mesh.enabled = false;
 			
 			if (wwwMapTile.error == null) {
 				Texture2D tileTexture = new Texture2D(1, 1, TextureFormat.RGB24, true);
@@ -569,6 +571,8 @@ public class MapLogic : GPBehavior {
 					mesh.material.mainTexture = tileTexture;
 					mesh.enabled = true;
 					MapTileCache.AddTile(tileZXY, tileTexture);
+				} else {
+					Destroy(tileTexture);
 				}
 			}
 
