@@ -83,6 +83,9 @@ public class CourtSearchLogic : GPBehavior {
       // the cached list. At city level the courts are searched and the search screen closes.
       if (currentLevel + 1 != CourtSearchLevel.Courts) {
          if (hasChanged) {
+            // Picks below a changed one belonged to the old choice.
+            for (CourtSearchLevel level = currentLevel + 1; level < CourtSearchLevel.Courts; ++level)
+               CourtSearchAgent.SetSelectedValueAtLevel(level, string.Empty);
             WaitIndicator.On();
             waitingForResults = true;
             CourtSearchAgent.Search(currentLevel + 1);
