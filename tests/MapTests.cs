@@ -180,8 +180,8 @@ public class MapTests : IDisposable
 		return "{\"id\":" + id + ",\"name\":\"" + name + "\",\"king\":" + king + ",\"center\":{\"x\":" + lng + ",\"y\":" + lat + "},\"extents\":{\"x\":0.0004,\"y\":0.0003}" + more + "}";
 	}
 
-	/// A started game with the map's statics as a fresh process has them and the player at the place. The boot
-	/// handlers of earlier games never unsubscribe, so their subscriptions are dropped before this one boots.
+	/// A started game with the map's statics as a fresh process has them and the player at the place. Any
+	/// subscriptions left by earlier games are dropped before this one boots.
 	static Game Start()
 	{
 		Game game = new Game(boot: false);
@@ -307,10 +307,15 @@ public class MapTests : IDisposable
 				// Refused by the user, or allowed but never getting a fix before the timeout.
 				Host.SetLocation(allowed, LocationServiceStatus.Initializing, Lat, Lng);
 				ELMERIA.Config.GetFloat("locationServiceTimeout").Value = 2f;
+				// A scene change replaces the handler; only the new one answers.
+				UnityEngine.Object.Destroy(UnityEngine.Object.FindObjectOfType(typeof(LocationServiceErrorHandler)));
+				new GameObject("Handler", typeof(LocationServiceErrorHandler));
+				game.Frames(0.1f);
 				EnterMap(game, null);
 				Assert.StartsWith(allowed ? "YOUR LOCATION COULD NOT BE DETERMINED." : "YOU NEED LOCATION SERVICES TO PLAY MULTIPLAYER.",
 					Text("Body"));
 				Click(game, "Dismiss");
+				Assert.DoesNotContain(Host.Log, e => e.Value.Contains("GenericPopup.Show() while currently shown"));
 				Open(MainView.view);
 				Assert.Empty(game.Requests("playercourt/getcourts"));
 				Assert.Empty(Game.Errors);
@@ -418,14 +423,42 @@ public class MapTests : IDisposable
 		using (Game game = Start())
 		{
 			EnterMap(game, Courts(Court(2, "Rancho Park", 0, Lat - 0.003f, Lng - 0.002f)));
+			ELMERIA.Config.GetFloat("mapRotateSpeed").Value = 0.05f;
 			Transform control = GameObject.Find("Map Control").transform;
 			GameObject court = MapCourts()[0].colliderObject;
 			court.SendMessage("OnDrag", new Vector2(300f, -150f));
 			Assert.True(Vector3.Distance(new Vector3(10f, 0f, -5f), control.position) < 0.01f);
+			float turn = control.eulerAngles.y;
 			court.SendMessage("OnDrag", new Vector2(3000f, 3000f));
 			Assert.True(Vector3.Distance(new Vector3(10f, 0f, -5f), control.position) < 0.01f);
+			// The same sideways drag again turns the map as far again.
+			court.SendMessage("OnDrag", new Vector2(300f, 0f));
+			Assert.Equal(2f * turn, control.eulerAngles.y, 2);
 			Click(game, "Recenter", 1.5f);
 			Assert.True(control.localPosition.magnitude < 0.01f);
+		}
+	}
+
+	[Fact]
+	public void TheProjectionKeepsLongitudeAtAnyScaleAndTheDeviceMovingUnderAnExplicitPlaceIsHeardInTheBackground()
+	{
+		// A quarter turn east is a quarter of the globe's 8 tiles at zoom 3, whatever the tile scale.
+		Assert.Equal(2f, new MapProjection(1, 3).CoordinatesToPixel(new Vector2(90f, 0f)).x);
+		Assert.Equal(2f, new MapProjection(2, 3).CoordinatesToPixel(new Vector2(90f, 0f)).x);
+
+		using (Game game = Start())
+		{
+			GPLocationService.StartService();
+			game.Frames(1f);
+			GPLocationService.SetExplicitLocation(new Vector2(-118.4965f, 34.0122f));
+			Host.SetLocation(true, LocationServiceStatus.Running, Lat + 0.01f, Lng);
+			Vector2 heard = Vector2.zero;
+			GPLocationService.OnBackgroundLocationChanged listener = location => heard = location;
+			GPLocationService.onBackgroundLocationChanged += listener;
+			GPLocationService.UpdateLocation();
+			GPLocationService.onBackgroundLocationChanged -= listener;
+			Assert.Equal(new Vector2(Lng, Lat + 0.01f), heard);
+			Assert.Equal(new Vector2(-118.4965f, 34.0122f), GPLocationService.Location);
 		}
 	}
 
