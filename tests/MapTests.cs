@@ -440,12 +440,16 @@ public class MapTests : IDisposable
 	}
 
 	[Fact]
-	public void TheProjectionKeepsLongitudeAtAnyScaleAndTheDeviceMovingUnderAnExplicitPlaceIsHeardInTheBackground()
+	public void TheProjectionKeepsLongitudeAtAnyScale()
 	{
 		// A quarter turn east is a quarter of the globe's 8 tiles at zoom 3, whatever the tile scale.
 		Assert.Equal(2f, new MapProjection(1, 3).CoordinatesToPixel(new Vector2(90f, 0f)).x);
 		Assert.Equal(2f, new MapProjection(2, 3).CoordinatesToPixel(new Vector2(90f, 0f)).x);
+	}
 
+	[Fact]
+	public void TheDeviceMovingUnderAnExplicitPlaceIsHeardInTheBackground()
+	{
 		using (Game game = Start())
 		{
 			GPLocationService.StartService();
